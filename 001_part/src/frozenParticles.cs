@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Pauses the particle system on its first frame so the effect stays still.
+/// </summary>
+public class frozenParticles : MonoBehaviour {
+	public virtual void Start() {
+		ParticleSystem ps=GetComponent<ParticleSystem>();
+		ps.Pause();
+	}
+	public virtual void Update() {
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drifts upward forever at one local unit per second; startPosition is recorded but never used to
+/// reset.
+/// </summary>
+[System.Serializable]
+public class moveUp : MonoBehaviour
+{
+	public Vector3 startPosition;
+	
+	public virtual void Start()
+	{
+		startPosition = transform.localPosition;
+	}
+	public virtual void Update()
+	{
+		float  y1 = transform.localPosition.y + Time.deltaTime;
+		Vector3  tempPosition1 = transform.localPosition;
+		tempPosition1.y = y1;
+		transform.localPosition = tempPosition1;
+	}
+}

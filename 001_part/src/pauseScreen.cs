@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class pauseScreen : MonoBehaviour
+{
+	public GameObject Capsule;
+	public object IsPaused;
+	public float TimescaleOnReturn;
+	public bool CanReturnMuseum;
+	public bool CanPause;
+	public puppeteer PuppeteerScript;
+	public GameObject MuseumButton;
+	public cursorScript CursorScript;
+	UIpanel UIPanel;
+	
+	public virtual void Start()
+	{
+		Capsule.SetActive(false);
+		UIPanel = ((UIpanel)(object)GetComponent(typeof(UIpanel)));
+	}
+	public virtual void Update()
+	{
+	}
+	/// <summary>
+	/// IsPaused is an object, so true.Equals treats null or false alike as not paused.
+	/// </summary>
+	public virtual void PauseButton()
+	{
+		if(!true.Equals(IsPaused))
+			Pause();
+		else
+			UnPause();
+	}
+	public virtual void Pause()
+	{
+		if(true.Equals(IsPaused) || !CanPause)
+			return;
+		UIPanel.transitionInFast();
+		IsPaused = true;
+		Capsule.SetActive(true);
+		// The old time scale is kept so UnPause restores it rather than forcing 1.
+		TimescaleOnReturn = Time.timeScale;
+		// Time is nearly stopped rather than 0, so anything driven by scaled time still moves very
+		// slowly.
+		Time.timeScale = 0.001f;
+		MuseumButton.SetActive(CanReturnMuseum);
+		PuppeteerScript.CurrentPanel.transitionAlphaOut();
+		CursorScript.HideToolTip();
+	}
+	public virtual void UnPause()
+	{
+		if(!true.Equals(IsPaused))
+			return;
+		IsPaused = false;
+		Capsule.SetActive(false);
+		UIPanel.transitionOut();
+		PuppeteerScript.CurrentPanel.transitionAlphaIn();
+		Time.timeScale = TimescaleOnReturn;
+		CursorScript.HideToolTip();
+	}
+	/// <summary>
+	/// UnPause runs first so the time scale is restored before all panels transition out.
+	/// </summary>
+	public virtual void ReturnToMuseum()
+	{
+		UnPause();
+		PuppeteerScript.AllTransitionOut();
+		CursorScript.HideToolTip();
+	}
+}
