@@ -20,7 +20,7 @@ public partial class cameraTakePhoto : MonoBehaviour {
 	
 	// Update is called once per frame
 	public void Update () {
-		// Only active while hasFocus, which nothing shown sets.
+		// Only active while hasFocus, which SetupScreen sets and TakePhoto clears.
 		if (hasFocus) {
 			bool runButtonPressed = false;
 				runButtonPressed = Input.GetButton("test");

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class pauseScreen : MonoBehaviour
 {
 	public GameObject Capsule;
-	public object IsPaused;
+	public bool IsPaused;
 	public float TimescaleOnReturn;
 	public bool CanReturnMuseum;
 	public bool CanPause;
@@ -22,9 +22,6 @@ public class pauseScreen : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-	/// <summary>
-	/// IsPaused is an object, so true.Equals treats null or false alike as not paused.
-	/// </summary>
 	public virtual void PauseButton()
 	{
 		if(!true.Equals(IsPaused))

@@ -237,9 +237,14 @@ public class puppeteer : UnityEngine.MonoBehaviour
     }
     /// <summary>
     /// Runs in Awake so the defaults exist before any Start reads them, including the highScore
-    /// read by UpdateLevelIndicators.
+    /// read by UpdateLevelIndicators. The fade effect is found here so EyeOpen and EyeClose can
+    /// drive it from the first frame.
     /// </summary>
-    public virtual void Awake() => this.loadSaveData();
+    public virtual void Awake()
+    {
+        this.fadeBlackEffect = ((fadeToBlackEffect)(this.cameraObject.GetComponent(typeof(fadeToBlackEffect))));
+        this.loadSaveData();
+    }
     public virtual void Start()
     {
         ((UIpanel)(this.UIPanels[0].GetComponent(typeof(UIpanel)))).transitionIn();
@@ -250,8 +255,7 @@ public class puppeteer : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void UpdateLevelIndicators() => ((UnityEngine.UI.Text)(this.highScoreObject.GetComponent(typeof(UnityEngine.UI.Text)))).text = ES2.Load<int>("highScore") + string.Empty;
     /// <summary>
-    /// Records the fade parameters. fadeBlackEffect is never assigned in the code shown, so the
-    /// intensity line needs it to be set elsewhere first.
+    /// Starts a fade from clear to black over duration seconds; Update moves the intensity.
     /// </summary>
     public virtual void EyeClose(float duration)
     {
@@ -262,8 +266,7 @@ public class puppeteer : UnityEngine.MonoBehaviour
         this.fadeBlackEffect.intensity = this.startingBlack;
     }
     /// <summary>
-    /// Unlike EyeClose this does not touch fadeBlackEffect, so it runs even when no effect is
-    /// assigned.
+    /// Starts a fade from black to clear over duration seconds; Update moves the intensity.
     /// </summary>
     public virtual void EyeOpen(float duration)
     {
@@ -274,6 +277,7 @@ public class puppeteer : UnityEngine.MonoBehaviour
     }
     public virtual void Update()
     {
+        this.fadeBlackEffect.intensity = UnityEngine.Mathf.Lerp(this.startingBlack, this.targetBlack, (UnityEngine.Time.time - this.fadeStartTime) / this.fadeDuration);
         if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
         {
             UnityEngine.Application.Quit();

@@ -6,6 +6,7 @@ using UnityEngine.Analytics;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
 /// <summary>
 /// Results screen: fills the level ring, awards stars for marks crossed this round, sells plant
 /// traits for stars, and routes to level-up, ending or hub.
