@@ -316,10 +316,10 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		// short of the focus and never crosses it.
 		if(focusInCameraSpace.z < speedToMove)
 		{
-			// Leaves at least 0.01 between camera and focus so LookRotation never gets a zero
-			// vector.
+			// Steps back the distance to the focus plus 0.01 (at most the step), so a camera carried
+			// past the focus ends 0.01 in front of it and LookRotation never gets a zero vector.
 			float speedModification = Mathf.Min(speedToMove, Vector3.Distance(View.transform.position, _focusPoint)
-			             - 0.01f);
+			             + 0.01f);
 			View.transform.Translate(new Vector3(0.0f, 0.0f, -speedModification), Space.Self);
 		}
 	}
