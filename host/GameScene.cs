@@ -291,18 +291,19 @@ namespace Host
             for (int i = 0; i < 3; i++)
             {
                 GameObject slot = SceneKit.Ui("Slot" + i, SlotPanel.transform, typeof(Image), typeof(Button));
-                slot.transform.localPosition = new Vector3(-350 + 350 * i, 0, 0);
-                ((RectTransform)slot.transform).sizeDelta = new Vector2(300, 400);
+                // Stacked rows, full width at x 0: deleteAccountButton narrows them and slides delete buttons in beside them.
+                slot.transform.localPosition = new Vector3(0, 170 - 170 * i, 0);
+                ((RectTransform)slot.transform).sizeDelta = new Vector2(442, 150);
                 Image top = SceneKit.Picture("Top", slot.transform);
-                top.transform.localPosition = new Vector3(0, 170, 0);
+                top.transform.localPosition = new Vector3(-180, 0, 0);
                 Text name = SceneKit.Label("Name", slot.transform);
-                name.transform.localPosition = new Vector3(0, 80, 0);
-                Term("RankLabel", slot.transform, "UI_RANK").transform.localPosition = new Vector3(-70, -40, 0);
+                name.transform.localPosition = new Vector3(-40, 30, 0);
+                Term("RankLabel", slot.transform, "UI_RANK").transform.localPosition = new Vector3(-40, -30, 0);
                 Text rank = SceneKit.Label("Rank", slot.transform);
-                rank.transform.localPosition = new Vector3(70, -40, 0);
-                Picture("StarIcon", slot.transform, new Vector3(-70, -120, 0));
+                rank.transform.localPosition = new Vector3(40, -30, 0);
+                Picture("StarIcon", slot.transform, new Vector3(110, -30, 0));
                 Text stars = SceneKit.Label("Stars", slot.transform);
-                stars.transform.localPosition = new Vector3(70, -120, 0);
+                stars.transform.localPosition = new Vector3(170, -30, 0);
 
                 var look = slot.AddComponent<buttonScript>();
                 look.bottomObject = slot;
@@ -410,11 +411,13 @@ namespace Host
             SurfaceGen.HorizonLowPrefabs = new GameObject[0];
             SurfaceGen.HorizonHighPrefabs = new GameObject[0];
             SurfaceGen.capsuleSeasonalPrefab = new GameObject[12];
-            // Rock sizes are drawn as whole numbers from one of these ranges and then used as an index into them,
-            // so every range stays below the number of ranges.
-            SurfaceGen.landscapePropScaleRanges = new[] { new Vector2(0.5f, 1f), new Vector2(1f, 2f), new Vector2(1.5f, 2.5f) };
+            // A rock size is an index into these ranges: planetSelect saves 0 to 3.
+            SurfaceGen.landscapePropScaleRanges = new[] { new Vector2(0.5f, 1f), new Vector2(1f, 2f), new Vector2(1.5f, 2.5f), new Vector2(2f, 3f) };
             SurfaceGen.landscapePropCountRanges = new[] { new Vector2(10, 15), new Vector2(15, 25), new Vector2(20, 30) };
             SurfaceGen.landscapePropScaleFalloff = AnimationCurve.Linear(0f, 0.5f, 30f, 1.5f);
+            // Large props closer than 30 units are hidden by GenerateSurface, so they are placed beyond it.
+            SurfaceGen.landscapeNearDist = 30f;
+            SurfaceGen.landscapeFarDist = 80f;
             SurfaceGen.closeLandscapeNearDist = 1f;
             SurfaceGen.minMoonSize = 2f;
             SurfaceGen.maxMoonSize = 6f;
@@ -570,6 +573,17 @@ namespace Host
             p.uiWhite = new Color(0.95f, 0.95f, 0.95f);
             p.uiBlack = new Color(0.1f, 0.1f, 0.12f);
             SurfaceGen.musicHandlerScript = MusicHandler;
+        }
+
+        /// <summary>Whether a UI object lies within the canvas's area (the scripts hide buttons by moving them far off it).</summary>
+        public static bool OnCanvas(GameObject ui)
+        {
+            Transform up = ui.transform;
+            while (up != null && up != Canvas) up = up.parent;
+            if (up == null) return true;
+            Vector3 p = Canvas.InverseTransformPoint(ui.transform.position);
+            Vector2 half = ((RectTransform)Canvas).sizeDelta / 2f;
+            return Mathf.Abs(p.x) <= half.x && Mathf.Abs(p.y) <= half.y;
         }
 
         // ---- look ----

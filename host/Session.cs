@@ -28,6 +28,7 @@ namespace Host
             SceneKit.Reset();
             GvrController.HostReset();
             GvrController.State = GvrConnectionState.Connected;
+            I2.Loc.LocalizationManager.CurrentLanguage = "English";
             Application.persistentDataPath = Path.GetFullPath(saveDir ?? "save");
             Directory.CreateDirectory(Application.persistentDataPath);
             if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
@@ -63,7 +64,7 @@ namespace Host
                 {
                     case "wait": Wait(Num(words[1])); break;
                     case "click": Click(words[1]); break;
-                    case "point": Point(Find(words[1])); Frame(); Frame(); break;
+                    case "point": Hover(Find(words[1])); break;
                     case "drag": Drag(words[1], words[2]); break;
                     case "key": Key(words[1]); break;
                     case "controller": GvrController.State = words[1] == "off" ? GvrConnectionState.Disconnected : GvrConnectionState.Connected; Frame(); break;
@@ -111,8 +112,9 @@ namespace Host
                 Frame();
                 return;
             }
-            var button = Find(name).GetComponent<UnityEngine.UI.Button>();
-            if (button == null || !button.HostClick()) throw new HostError(name + " is not an active, interactable button");
+            GameObject target = Find(name);
+            var button = target.GetComponent<UnityEngine.UI.Button>();
+            if (button == null || !GameScene.OnCanvas(target) || !button.HostClick()) throw new HostError(name + " is not an active, interactable button on the screen");
             Frame();
         }
 
@@ -122,6 +124,19 @@ namespace Host
             Vector3 from = Camera.main != null ? Camera.main.transform.position : Vector3.zero;
             Vector3 dir = target.transform.position - from;
             if (dir.sqrMagnitude > 0) GvrController.Orientation = Quaternion.LookRotation(dir);
+        }
+
+        GameObject hovered;
+
+        /// <summary>Aims at the object; the pointer leaves what it was over and enters it, as the event system tells them.</summary>
+        void Hover(GameObject target)
+        {
+            Point(target);
+            if (hovered != null && hovered != target) EventTrigger.HostSend(hovered, EventTriggerType.PointerExit, new PointerEventData(null));
+            if (hovered != target) EventTrigger.HostSend(target, EventTriggerType.PointerEnter, new PointerEventData(null));
+            hovered = target;
+            Frame();
+            Frame();
         }
 
         void Drag(string fromName, string toName)

@@ -41,8 +41,8 @@ namespace Game.Tests
             session.Run("wait 4");
             look = session.Look();
             Assert.Contains("panel: SaveSlotPanel", look);
-            Assert.Contains("Slot2 (350, 0, 0)", look);
-            Assert.Contains("Name (0, 80, 0) \"UI_NEWSTARSEEKER\"", look);
+            Assert.Contains("Slot2 (0, -170, 0)", look);
+            Assert.Contains("Name (-40, 30, 0) \"UI_NEWSTARSEEKER\"", look);
             Assert.Empty(Debug.Errors);
 
             Assert.Equal(0, ES2.Load<int>("highScore"));

@@ -81,10 +81,11 @@ public class ballScript : MonoBehaviour {
             } 
             else if (isResumingSpeed) {
                 freezeTimer += Time.deltaTime;
-                // Ramps linearly from 0 back to 1 over freezeInOutDuration; it can pass 1 slightly
-                // on the last frame before isFrozen clears.
+                // Ramps linearly from 0 back to 1 over freezeInOutDuration, then is set to exactly 1,
+                // also when a ramp of zero or less (from stage 10) ends at once.
                 freezeSpeedCorrect = freezeTimer/freezeInOutDuration;
                 if (freezeTimer >= freezeInOutDuration) {
+                    freezeSpeedCorrect = 1;
                     freezeTimer = 0;
                     isResumingSpeed = false;
                     isFrozen = false;
@@ -266,7 +267,7 @@ public class ballScript : MonoBehaviour {
 						freezeCenter = targetPointScript.transform.localPosition;
 						// Longer holds and shorter ramps at higher stages, e.g. stage 4 holds 1 s
 						// and ramps in 0.6 s; from stage 10 the ramp is zero or negative and ends
-						// at once.
+						// at once, back at full speed.
 						freezeDuration = boardScript.stage * .25f;
 						freezeInOutDuration = 1-(boardScript.stage * .1f);
 						AudioController.Play("Gameplay_GUI_SlowDown" , new Vector3(0,0,1), audioControllerScript.gameObject.transform);

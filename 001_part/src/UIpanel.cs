@@ -185,9 +185,9 @@ public class UIpanel : MonoBehaviour {
 		}
 		if (isCutscene){
 			puppeteerObject.GetComponent<puppeteer>().PauseMenu.CanReturnMuseum = true;
-			// Only a start cutscene marks the tutorial as begun; either branch of this check
-			// leaves pausing and returning to the museum off.
-			if(GetComponent<cutsceneHandler>().isStartCutscene || GetComponent<cutsceneHandler>().isStartCutscene) {
+			// The opening and closing cutscenes leave pausing and returning to the museum off; only
+			// the opening one marks the tutorial as begun.
+			if(GetComponent<cutsceneHandler>().isStartCutscene || GetComponent<cutsceneHandler>().isEndCutscene) {
 				if(GetComponent<cutsceneHandler>().isStartCutscene) puppeteerObject.GetComponent<puppeteer>().inTutorial = true;
 				puppeteerObject.GetComponent<puppeteer>().PauseMenu.CanPause = false;
 				puppeteerObject.GetComponent<puppeteer>().PauseMenu.CanReturnMuseum = false;
@@ -295,8 +295,8 @@ public class UIpanel : MonoBehaviour {
 						// Random.Range with ints excludes the max, so maxMoonCount itself is never
 						// picked; with floats it can be.
 						tempMoonCount = (int)Random.Range(puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().minMoonCount,puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().maxMoonCount);
-						Vector2 tempRocksize = puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().landscapePropScaleRanges[Random.Range(0,puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().landscapePropScaleRanges.Length)];
-						tempRockSize = (int)Random.Range(tempRocksize.x, tempRocksize.y);
+						// The rock size is an index into landscapePropScaleRanges, as saved planets store it.
+						tempRockSize = Random.Range(0,puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().landscapePropScaleRanges.Length);
 						// Rock type is drawn from 0 to 3 and ring type from 0 to 2, as int
 						// Random.Range excludes the upper bound.
 						tempRockType = Random.Range(0,4);

@@ -55,7 +55,7 @@ public class cutsceneScript : MonoBehaviour {
             //get external object, move it
             if(externalObject != null) {
                 // Lowers the external object by three units over two seconds.
-                iTween.MoveTo(externalObject, iTween.Hash("to", externalObject.transform.localPosition - new Vector3(0, 3, 0), "time", 2, "delay", 0));
+                iTween.MoveTo(externalObject, iTween.Hash("position", externalObject.transform.localPosition - new Vector3(0, 3, 0), "islocal", true, "time", 2, "delay", 0));
             }
 
 

@@ -146,7 +146,7 @@ public virtual void  Update ()
 }
 public virtual void  DestroySurface ()
 {
-if (currentEnvironment == 2)
+if (whichPlanetAmbience > 0)
 {
 AudioController.Stop("Planet_Amb_Base_0" + whichPlanetAmbience + "_B");
 AudioController.Stop("Planet_Amb_Base_0" + whichPlanetAmbience + "_F");

@@ -1,0 +1,261 @@
+using System;
+using System.IO;
+using Host;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // G2 save slots, G3 delete a slot, G4 new profile, G5 hub, G15 settings.
+    [Collection("engine")]
+    public class ProfileTests
+    {
+        static string NewSaveDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "profiles-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // The game at the save-slot screen (past the splash), with the given profiles already saved.
+        static Session AtSlots(string dir, params Action[] profiles)
+        {
+            LocalizationManager.CurrentLanguage = "English";
+            Session session = Session.Start("game", dir, 1);
+            foreach (Action profile in profiles) profile();
+            GameScene.SlotPanel.GetComponent<starseekerSelectScript>().updateContents();
+            session.Run("wait 6");
+            Assert.Equal("SaveSlotPanel", Panel());
+            return session;
+        }
+
+        // A profile as the game saves it: createStarseekerButton's keys, moved on by play, with its planet unless score is -1.
+        static Action Profile(int slot, string name, int level, int stars, int score, int year = 2030)
+        {
+            return () =>
+            {
+                ES2.Save(name, "playerName" + slot);
+                ES2.Save(3, "playerColour" + slot);
+                ES2.Save(level, "playerLevel" + slot);
+                ES2.Save(stars, "playerStars" + slot);
+                ES2.Save(score, "playerScoreInLevel" + slot);
+                ES2.Save(year, "playerYear" + slot);
+                ES2.Save(0, "currentTrigger" + slot);
+                ES2.Save(0, "playerHand" + slot);
+                if (score < 0) return;
+                // The planet record planetSelect.SavePlanet writes on the warp.
+                ES2Writer planet = ES2Writer.Create(slot + "planetData" + level);
+                planet.Write("Veyra", "planetName");
+                planet.Write(12, "travelTime");
+                planet.Write(1f, "planetSize");
+                planet.Write(PlanetWeather.Clear, "planetWeather");
+                planet.Write(0f, "ringSize");
+                planet.Write(new Color(0.8f, 0.6f, 0.3f), "ringColor");
+                planet.Write(0.3f, "moonSize");
+                planet.Write(0, "ringCount");
+                planet.Write(1, "moonCount");
+                planet.Write(new Color(0.3f, 0.5f, 0.8f), "planetColor");
+                planet.Write(new Color(0.7f, 0.7f, 0.7f), "moonColor");
+                planet.Write(1, "rockType");
+                planet.Write(0, "ringType");
+                planet.Write(2, "rockSize");
+                planet.Save();
+                planet.Dispose();
+            };
+        }
+
+        static string Panel() => GameScene.Puppeteer.CurrentPanel.name;
+
+        static string TextOf(string name) => Session.Find(name).GetComponent<Text>().text;
+
+        static float X(string name) => Session.Find(name).transform.localPosition.x;
+
+        [Fact]
+        public void G2_SaveSlots_ShowEachProfile_AndChoosingOneFollowsItsSlot()
+        {
+            Session session = AtSlots(NewSaveDir(), Profile(1, "Ada Starrider", 2, 7, 100));
+            string look = session.Look();
+            Assert.Contains("Name (-40, 30, 0) \"Ada Starrider\"", look);
+            Assert.Contains("Rank (40, -30, 0) \"2\"", look);
+            Assert.Contains("Stars (170, -30, 0) \"7\"", look);
+            Assert.Equal("UI_NEWSTARSEEKER", GameScene.SlotButtons[0].textObject.GetComponent<Text>().text);
+            session.Run("click Slot1");
+            Assert.Equal(1, GameScene.Puppeteer.currentSaveData);
+            Assert.Equal("HubPanel", Panel());
+            Assert.Empty(Debug.Errors);
+        }
+
+        // An empty slot leads to a new profile, a profile without a planet (score -1) to planet choice.
+        [Fact]
+        public void G2_EmptySlotGoesToNewProfile_ProfileWithoutPlanetToPlanetChoice()
+        {
+            Session session = AtSlots(NewSaveDir(), Profile(2, "Quil Vell", 0, 0, -1));
+            session.Run("click Slot0");
+            Assert.Equal(0, GameScene.Puppeteer.currentSaveData);
+            Assert.Equal("NewProfilePanel", Panel());
+            session.Run("click NewProfileBack");
+            Assert.Equal("SaveSlotPanel", Panel());
+            session.Run("click Slot2");
+            Assert.Equal(2, GameScene.Puppeteer.currentSaveData);
+            Assert.Same(GameScene.PlanetPanel, GameScene.Puppeteer.CurrentPanel.gameObject);
+            Assert.Empty(Debug.Errors);
+        }
+
+        [Fact]
+        public void G3_DeleteSlot_RemovesItsNameAndEmptiesItsButton()
+        {
+            Session session = AtSlots(NewSaveDir(), Profile(1, "Ada Starrider", 2, 7, 100));
+            Assert.Equal(10000, X("Delete1"));
+            session.Run("click DeleteModeButton");
+            Assert.True(GameScene.SlotDeleteMode.deleteMode);
+            Assert.Equal(250, X("Delete1"));
+            session.Run("click Delete1");
+            Assert.False(ES2.Exists("playerName1"));
+            Assert.True(ES2.Exists("playerLevel1"));
+            Assert.Equal("UI_NEWSTARSEEKER", GameScene.SlotButtons[1].textObject.GetComponent<Text>().text);
+            Assert.False(GameScene.SlotDeleteMode.deleteMode);
+            Assert.Equal(10000, X("Delete1"));
+            session.Run("click Slot1");
+            Assert.Equal("NewProfilePanel", Panel());
+            Assert.Empty(Debug.Errors);
+        }
+
+        // Delete mode turns off again with its own button; deleting an empty slot changes nothing else.
+        [Fact]
+        public void G3_DeleteModeTogglesOff_AndDeletingAnEmptySlotIsHarmless()
+        {
+            Session session = AtSlots(NewSaveDir(), Profile(1, "Ada Starrider", 2, 7, 100));
+            var look = GameScene.SlotDeleteMode.GetComponent<buttonScript>();
+            session.Run("click DeleteModeButton");
+            Assert.Equal(GameScene.SlotDeleteMode.deleteColour, look.colour);
+            session.Run("click DeleteModeButton");
+            Assert.False(GameScene.SlotDeleteMode.deleteMode);
+            Assert.Equal(GameScene.SlotDeleteMode.normalColour, look.colour);
+            Assert.Equal(10000, X("Delete0"));
+            session.Run("click DeleteModeButton");
+            session.Run("click Delete0");
+            Assert.False(GameScene.SlotDeleteMode.deleteMode);
+            Assert.Equal("UI_NEWSTARSEEKER", GameScene.SlotButtons[0].textObject.GetComponent<Text>().text);
+            Assert.Equal("Ada Starrider", ES2.Load<string>("playerName1"));
+            Assert.Empty(Debug.Errors);
+        }
+
+        [Fact]
+        public void G4_NewProfile_GeneratedNameHandAndColourSaved()
+        {
+            Session session = AtSlots(NewSaveDir());
+            session.Run("click Slot0");
+            string name = TextOf("NameText");
+            Assert.False(string.IsNullOrWhiteSpace(name));
+            session.Run("click LeftHand");
+            Assert.Equal(X("LeftHand"), X("HandHighlight"));
+            session.Run("click Colour4");
+            Assert.Contains("colour ticked: Colour4", session.Look());
+            session.Run("click NewProfileOK");
+            Assert.Equal(name, ES2.Load<string>("playerName0"));
+            Assert.Equal(4, ES2.Load<int>("playerColour0"));
+            Assert.Equal(1, ES2.Load<int>("playerHand0"));
+            Assert.Equal(-1, ES2.Load<int>("playerScoreInLevel0"));
+            Assert.Equal(DateTime.Now.Year, ES2.Load<int>("playerYear0"));
+            Assert.Equal(name, GameScene.SlotButtons[0].textObject.GetComponent<Text>().text);
+            Assert.Same(GameScene.PlanetPanel, GameScene.Puppeteer.CurrentPanel.gameObject);
+            Assert.Empty(Debug.Errors);
+        }
+
+        // OK stays off screen (x 10000) until a colour is picked, and goes off again when the screen is left.
+        [Fact]
+        public void G4_OkAppearsOnlyAfterAColour()
+        {
+            Session session = AtSlots(NewSaveDir());
+            session.Run("click Slot0");
+            Assert.Equal(10000, X("NewProfileOK"));
+            Assert.Equal(100, GameScene.CreateProfileButton.colourValue);
+            session.Run("click Colour1");
+            Assert.Equal(-427, X("NewProfileOK"));
+            session.Run("click NewProfileBack");
+            Assert.False(ES2.Exists("playerName0"));
+            session.Run("click Slot0");
+            Assert.Equal(10000, X("NewProfileOK"));
+            Assert.Contains("colour ticked: none", session.Look());
+            Assert.Empty(Debug.Errors);
+        }
+
+        [Fact]
+        public void G5_Hub_ShowsTheSlotsSave()
+        {
+            Session session = AtSlots(NewSaveDir(), Profile(0, "Ada Starrider", 1, 9, 250, 2031));
+            session.Run("click Slot0");
+            session.Run("wait 0.5");
+            DateTime now = DateTime.Now;
+            string look = session.Look();
+            Assert.Contains("panel: HubPanel", look);
+            Assert.Contains("DateText (0, 330, 0) \"UI_Earthdate " + now.Day + "UI_Earthdate_AfterNumberUI_MONTH_" + now.Month + " 2031\"", look);
+            Assert.Contains("NameText (0, 250, 0) \"Ada Starrider\"", look);
+            Assert.Contains("RankText (120, 160, 0) \"1\"", look);
+            Assert.Contains("StarText (120, 80, 0) \"9\"", look);
+            Assert.Contains("PlanetNameText (120, 0, 0) \"Veyra\"", look);
+            Assert.Contains("CompletionBar (0, -90, 0) fill 0.67", look);   // 250 of level 1's 375
+            Assert.Contains("CompletionText (0, -90, 0) \"66 %\"", look);
+            Assert.Contains("backdrop: capsule", look);
+            Assert.Empty(Debug.Errors);
+        }
+
+        [Fact]
+        public void G15_SoundToggle_FlipsKeyAndMixer_AndStaysAfterRestart()
+        {
+            string dir = NewSaveDir();
+            Session session = AtSlots(dir);
+            session.Run("click SettingsButton");
+            Assert.Contains("Music icon: tick", session.Look());
+            session.Run("click MusicToggle");
+            Assert.False(ES2.Load<bool>("MusicVolume"));
+            Assert.True(ES2.Load<bool>("SFXVolume"));
+            Assert.True(GameScene.SettingsMixer.GetFloat("MusicVolume", out float volume));
+            Assert.Equal(-80f, volume);
+            Assert.Contains("muted: Music", session.Look());
+
+            session = AtSlots(dir);
+            session.Run("click SettingsButton");
+            Assert.Contains("Music icon: cross", session.Look());
+            GameScene.SettingsMixer.GetFloat("MusicVolume", out volume);
+            Assert.Equal(-80f, volume);
+            session.Run("click MusicToggle");
+            Assert.True(ES2.Load<bool>("MusicVolume"));
+            GameScene.SettingsMixer.GetFloat("MusicVolume", out volume);
+            Assert.Equal(0f, volume);
+            Assert.Empty(Debug.Errors);
+        }
+
+        // The language steps both ways and wraps; texts are relocalized and a shown tooltip is redrawn.
+        [Fact]
+        public void G15_Language_StepsAndWraps_RelocalizesAndRefreshesTooltip()
+        {
+            Session session = AtSlots(NewSaveDir());
+            try
+            {
+                session.Run("click SettingsButton");
+                Assert.Equal("UI_LANG_English", TextOf("Language"));
+                Session.Find("LanguageNext").GetComponent<buttonScript>().TooltipShow(2);   // the pointer over the arrow
+                session.Run("wait 0.2");
+                Assert.Contains("tooltip: UI_TOOLTIP_2", session.Look());
+                session.Run("click LanguageNext");
+                Assert.Equal("French", LocalizationManager.CurrentLanguage);
+                Assert.Equal("UI_LANG_French", TextOf("Language"));
+                Assert.Contains("tooltip: UI_TOOLTIP_2", session.Look());
+                session.Run("click LanguagePrevious");
+                session.Run("click LanguagePrevious");
+                Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
+                Assert.Equal("UI_LANG_Spanish", TextOf("Language"));
+                session.Run("click LanguageNext");
+                Assert.Equal("English", LocalizationManager.CurrentLanguage);
+                Assert.Empty(Debug.Errors);
+            }
+            finally
+            {
+                LocalizationManager.CurrentLanguage = "English";
+            }
+        }
+    }
+}
