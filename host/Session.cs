@@ -203,7 +203,8 @@ namespace Host
             var audio = new List<string>();
             foreach (AudioObject playing in AudioController.GetPlayingAudioObjects(false)) audio.Add(playing.audioID);
             foreach (AudioSource source in AudioSource.GetPlaying()) audio.Add(source.clip != null ? source.clip.name : source.name);
-            sb.AppendLine("audio: " + (audio.Count == 0 ? "none" : string.Join(", ", audio)));
+            var counted = audio.GroupBy(id => id).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
+            sb.AppendLine("audio: " + (audio.Count == 0 ? "none" : string.Join(", ", counted)));
             return sb.ToString();
         }
 

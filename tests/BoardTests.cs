@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -12,47 +11,16 @@ namespace Game.Tests
     // The board (G8 into a board, G9 playing it, G10 tutorial, G11 plant, G14 pause) through the host's scene on a
     // seeded profile, and the rules the board rests on.
     [Collection("engine")]
-    public class BoardTests
+    public class BoardTests : GameFixture
     {
         static prototypeBoard B => GameScene.Board;
         static ballScript Ball => B.ball.GetComponent<ballScript>();
 
-        // A profile in slot 0 at that level and score with its planet saved (as the planet choice's Warp writes it).
-        static void SeedProfile(int level, int scoreInLevel, int trigger)
+        // Boots on a profile in slot 0 at that level and score with its planet saved, picks the slot, launches from the hub
+        // to the trigger warning.
+        static Session Warning(int trigger, int level = 1, int scoreInLevel = 40)
         {
-            ES2.Save("Vega", "playerName0");
-            ES2.Save(level, "playerLevel0");
-            ES2.Save(scoreInLevel, "playerScoreInLevel0");
-            ES2.Save(trigger, "currentTrigger0");
-            ES2.Save(2, "playerColour0");
-            ES2.Save(5, "playerStars0");
-            ES2.Save(2100, "playerYear0");
-            ES2.Save(1, "playerHand0");
-            ES2.Save(0, "playerCurrentPlanetSeed0");
-            ES2.Save(0, "0gamesPlayedSinceLevelUp");
-            ES2.Save(0f, "0playDuration");
-            ES2.Save(0f, "0playDurationThisLevel");
-            ES2Writer w = ES2Writer.Create("0planetData" + level);
-            w.Write("Kepler", "planetName");
-            w.Write(new Color(0.8f, 0.5f, 0.3f), "ringColor");
-            w.Write(new Color(0.3f, 0.5f, 0.8f), "planetColor");
-            w.Write(new Color(0.9f, 0.9f, 0.9f), "moonColor");
-            w.Write(1, "moonCount");
-            w.Write(1, "rockSize");
-            w.Write(0, "rockType");
-            w.Write(1, "ringType");
-            w.Write(PlanetWeather.Clear, "planetWeather");
-            w.Save();
-            w.Dispose();
-        }
-
-        // Boots, picks the seeded slot, launches from the hub to the trigger warning.
-        static Session Warning(int trigger, int level = 1, int scoreInLevel = 40, int seed = 3)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "board-" + Guid.NewGuid().ToString("N"));
-            Session s = Session.Start("game", dir, seed);
-            SeedProfile(level, scoreInLevel, trigger);
-            s.Run("wait 6");
+            Session s = BootToSlots(() => SeedProfile(level: level, scoreInLevel: scoreInLevel, stars: 5, trigger: trigger, ringType: 1, rockType: 0, moons: 1), 3);
             s.Run("click Slot0");
             s.Run("wait 1");
             s.Run("click HubLaunch");
@@ -61,9 +29,9 @@ namespace Game.Tests
         }
 
         // ... then plays: the board is built, flies in for 2 s and takes input.
-        static Session Board(int trigger, int level = 1, int scoreInLevel = 40, int seed = 3)
+        static Session Board(int trigger, int level = 1, int scoreInLevel = 40)
         {
-            Session s = Warning(trigger, level, scoreInLevel, seed);
+            Session s = Warning(trigger, level, scoreInLevel);
             s.Run("click PlayButton");
             s.Run("wait 2.2");
             return s;

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -7,15 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("engine")]
-    public class BootTests
+    public class BootTests : GameFixture
     {
-        static string NewSaveDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         static float Fade() => GameScene.CameraObject.GetComponent<fadeToBlackEffect>().intensity;
 
         // G1 (and issue 2): splash, fade-in, museum ambience and opening music, auto-advance to the save slots;

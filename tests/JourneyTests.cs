@@ -9,38 +9,14 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("engine")]
-    public class JourneyTests
+    public class JourneyTests : GameFixture
     {
         static readonly string[] Names = { "UI_CAPSULE_NAVIGATION", "UI_CAPSULE_LANDING", "UI_CAPSULE_STABILIZE", "UI_CAPSULE_THRUST", "UI_CAPSULE_STEERING", "UI_CAPSULE_ENVIRO" };
         static readonly string[] Animations = { "navigation", "landing gear", "stabilizers", "thrust", "steering", "environment" };
         static readonly float[] Gestures = { 7.967f, 13.967f, 9.967f, 6f, 6f, 7.567f };
 
-        static string NewSaveDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "journey-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         // Slot 0 holds a level-0 profile with no planet yet (as createStarseekerButton saves it); the game is at the save slots.
-        static Session StartWithProfile()
-        {
-            Session s = Session.Start("game", NewSaveDir(), 1);
-            ES2.Save("Tess", "playerName0");
-            ES2.Save(2, "playerColour0");
-            ES2.Save(0f, "0playDuration");
-            ES2.Save(0f, "0playDurationThisLevel");
-            ES2.Save(0, "0gamesPlayedSinceLevelUp");
-            ES2.Save(0, "playerLevel0");
-            ES2.Save(2030, "playerYear0");
-            ES2.Save(0, "playerStars0");
-            ES2.Save(-1, "playerScoreInLevel0");
-            ES2.Save(0, "currentTrigger0");
-            ES2.Save(0, "playerHand0");
-            ES2.Save(0, "playerCurrentPlanetSeed0");
-            s.Run("wait 6");
-            return s;
-        }
+        static Session StartWithProfile() => BootToSlots(() => SeedProfile(name: "Tess", level: 0, scoreInLevel: -1));
 
         static Session AtPlanetChoice()
         {
@@ -254,8 +230,7 @@ namespace Game.Tests
         [Fact]
         public void G18_VoiceLineAskedForWhileAnotherPlays_IsSkipped()
         {
-            Session s = Session.Start("game", NewSaveDir(), 1);
-            s.Run("wait 1");
+            Session s = Boot();
             int land = ES2.Load<int>("nextLandString"), takeOff = ES2.Load<int>("nextTakeOffString");
             GameScene.VoHandler.PlayLandVO();
             s.Run("wait 0.5");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -9,12 +8,11 @@ namespace Game.Tests
 {
     // The model previewer (002_part) through the host's scene: jobs P1..P12 and the branches they rest on.
     [Collection("engine")]
-    public class PreviewerTests
+    public class PreviewerTests : GameFixture
     {
         static Session Start()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "previewer-" + Guid.NewGuid().ToString("N"));
-            Session session = Session.Start("previewer", dir, 1);
+            Session session = Session.Start("previewer", NewSaveDir(), 1);
             session.Frame();
             return session;
         }
@@ -57,24 +55,17 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
-        // The model selector starts from the model the scene already shows, not from nothing.
+        // The model selector starts from the model the scene already shows (not from nothing), then cycles both ways.
         [Fact]
-        public void ModelSelector_StartsFromTheModelOnShow()
+        public void P1_CycleModels_ShowsAliasAndCounts()
         {
             Session session = Start();
             session.Run("click Btn_Models");
             string look = session.Look();
             Assert.Contains("Box \"          1 / 2\" [Bk_WhtBar]", look);
             Assert.Contains("CURRENT MODEL\nWalker Bot\n\nSTATS\n24 Triangles\n16 Verticies", look.Replace("\r", ""));
-        }
-
-        [Fact]
-        public void P1_CycleModels_ShowsAliasAndCounts()
-        {
-            Session session = Start();
-            session.Run("click Btn_Models");
             session.Run("click Btn_Cycle_Next");
-            string look = session.Look().Replace("\r", "");
+            look = session.Look().Replace("\r", "");
             Assert.Contains("model 2 / 2: Crate \"Wooden Crate\", 12 triangles, 8 vertices", look);
             Assert.Contains("CURRENT MODEL\nWooden Crate\n\nSTATS\n12 Triangles\n8 Verticies", look);
             Assert.Equal(1, Model.childCount);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Host;
 using I2.Loc;
 using UnityEngine;
@@ -10,62 +9,8 @@ namespace Game.Tests
 {
     // G2 save slots, G3 delete a slot, G4 new profile, G5 hub, G15 settings.
     [Collection("engine")]
-    public class ProfileTests
+    public class ProfileTests : GameFixture
     {
-        static string NewSaveDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "profiles-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
-        // The game at the save-slot screen (past the splash), with the given profiles already saved.
-        static Session AtSlots(string dir, params Action[] profiles)
-        {
-            LocalizationManager.CurrentLanguage = "English";
-            Session session = Session.Start("game", dir, 1);
-            foreach (Action profile in profiles) profile();
-            GameScene.SlotPanel.GetComponent<starseekerSelectScript>().updateContents();
-            session.Run("wait 6");
-            Assert.Equal("SaveSlotPanel", Panel());
-            return session;
-        }
-
-        // A profile as the game saves it: createStarseekerButton's keys, moved on by play, with its planet unless score is -1.
-        static Action Profile(int slot, string name, int level, int stars, int score, int year = 2030)
-        {
-            return () =>
-            {
-                ES2.Save(name, "playerName" + slot);
-                ES2.Save(3, "playerColour" + slot);
-                ES2.Save(level, "playerLevel" + slot);
-                ES2.Save(stars, "playerStars" + slot);
-                ES2.Save(score, "playerScoreInLevel" + slot);
-                ES2.Save(year, "playerYear" + slot);
-                ES2.Save(0, "currentTrigger" + slot);
-                ES2.Save(0, "playerHand" + slot);
-                if (score < 0) return;
-                // The planet record planetSelect.SavePlanet writes on the warp.
-                ES2Writer planet = ES2Writer.Create(slot + "planetData" + level);
-                planet.Write("Veyra", "planetName");
-                planet.Write(12, "travelTime");
-                planet.Write(1f, "planetSize");
-                planet.Write(PlanetWeather.Clear, "planetWeather");
-                planet.Write(0f, "ringSize");
-                planet.Write(new Color(0.8f, 0.6f, 0.3f), "ringColor");
-                planet.Write(0.3f, "moonSize");
-                planet.Write(0, "ringCount");
-                planet.Write(1, "moonCount");
-                planet.Write(new Color(0.3f, 0.5f, 0.8f), "planetColor");
-                planet.Write(new Color(0.7f, 0.7f, 0.7f), "moonColor");
-                planet.Write(1, "rockType");
-                planet.Write(0, "ringType");
-                planet.Write(2, "rockSize");
-                planet.Save();
-                planet.Dispose();
-            };
-        }
-
         static string Panel() => GameScene.Puppeteer.CurrentPanel.name;
 
         static string TextOf(string name) => Session.Find(name).GetComponent<Text>().text;
@@ -75,7 +20,7 @@ namespace Game.Tests
         [Fact]
         public void G2_SaveSlots_ShowEachProfile_AndChoosingOneFollowsItsSlot()
         {
-            Session session = AtSlots(NewSaveDir(), Profile(1, "Ada Starrider", 2, 7, 100));
+            Session session = BootToSlots(() => SeedProfile(1, "Ada Starrider", level: 2, stars: 7, scoreInLevel: 100));
             string look = session.Look();
             Assert.Contains("Name (-40, 30, 0) \"Ada Starrider\"", look);
             Assert.Contains("Rank (40, -30, 0) \"2\"", look);
@@ -91,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void G2_EmptySlotGoesToNewProfile_ProfileWithoutPlanetToPlanetChoice()
         {
-            Session session = AtSlots(NewSaveDir(), Profile(2, "Quil Vell", 0, 0, -1));
+            Session session = BootToSlots(() => SeedProfile(2, "Quil Vell", level: 0, scoreInLevel: -1));
             session.Run("click Slot0");
             Assert.Equal(0, GameScene.Puppeteer.currentSaveData);
             Assert.Equal("NewProfilePanel", Panel());
@@ -103,14 +48,30 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
+        // Delete mode turns on and off with its own button; deleting an empty slot changes nothing else, deleting a
+        // profile's slot removes its name and empties its button.
         [Fact]
         public void G3_DeleteSlot_RemovesItsNameAndEmptiesItsButton()
         {
-            Session session = AtSlots(NewSaveDir(), Profile(1, "Ada Starrider", 2, 7, 100));
+            Session session = BootToSlots(() => SeedProfile(1, "Ada Starrider", level: 2, stars: 7, scoreInLevel: 100));
+            var look = GameScene.SlotDeleteMode.GetComponent<buttonScript>();
             Assert.Equal(10000, X("Delete1"));
             session.Run("click DeleteModeButton");
             Assert.True(GameScene.SlotDeleteMode.deleteMode);
+            Assert.Equal(GameScene.SlotDeleteMode.deleteColour, look.colour);
             Assert.Equal(250, X("Delete1"));
+            session.Run("click DeleteModeButton");
+            Assert.False(GameScene.SlotDeleteMode.deleteMode);
+            Assert.Equal(GameScene.SlotDeleteMode.normalColour, look.colour);
+            Assert.Equal(10000, X("Delete0"));
+
+            session.Run("click DeleteModeButton");
+            session.Run("click Delete0");
+            Assert.False(GameScene.SlotDeleteMode.deleteMode);
+            Assert.Equal("UI_NEWSTARSEEKER", GameScene.SlotButtons[0].textObject.GetComponent<Text>().text);
+            Assert.Equal("Ada Starrider", ES2.Load<string>("playerName1"));
+
+            session.Run("click DeleteModeButton");
             session.Run("click Delete1");
             Assert.False(ES2.Exists("playerName1"));
             Assert.True(ES2.Exists("playerLevel1"));
@@ -122,30 +83,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // Delete mode turns off again with its own button; deleting an empty slot changes nothing else.
-        [Fact]
-        public void G3_DeleteModeTogglesOff_AndDeletingAnEmptySlotIsHarmless()
-        {
-            Session session = AtSlots(NewSaveDir(), Profile(1, "Ada Starrider", 2, 7, 100));
-            var look = GameScene.SlotDeleteMode.GetComponent<buttonScript>();
-            session.Run("click DeleteModeButton");
-            Assert.Equal(GameScene.SlotDeleteMode.deleteColour, look.colour);
-            session.Run("click DeleteModeButton");
-            Assert.False(GameScene.SlotDeleteMode.deleteMode);
-            Assert.Equal(GameScene.SlotDeleteMode.normalColour, look.colour);
-            Assert.Equal(10000, X("Delete0"));
-            session.Run("click DeleteModeButton");
-            session.Run("click Delete0");
-            Assert.False(GameScene.SlotDeleteMode.deleteMode);
-            Assert.Equal("UI_NEWSTARSEEKER", GameScene.SlotButtons[0].textObject.GetComponent<Text>().text);
-            Assert.Equal("Ada Starrider", ES2.Load<string>("playerName1"));
-            Assert.Empty(Debug.Errors);
-        }
-
         [Fact]
         public void G4_NewProfile_GeneratedNameHandAndColourSaved()
         {
-            Session session = AtSlots(NewSaveDir());
+            Session session = BootToSlots();
             session.Run("click Slot0");
             string name = TextOf("NameText");
             Assert.False(string.IsNullOrWhiteSpace(name));
@@ -168,7 +109,7 @@ namespace Game.Tests
         [Fact]
         public void G4_OkAppearsOnlyAfterAColour()
         {
-            Session session = AtSlots(NewSaveDir());
+            Session session = BootToSlots();
             session.Run("click Slot0");
             Assert.Equal(10000, X("NewProfileOK"));
             Assert.Equal(100, GameScene.CreateProfileButton.colourValue);
@@ -185,7 +126,7 @@ namespace Game.Tests
         [Fact]
         public void G5_Hub_ShowsTheSlotsSave()
         {
-            Session session = AtSlots(NewSaveDir(), Profile(0, "Ada Starrider", 1, 9, 250, 2031));
+            Session session = BootToSlots(() => SeedProfile(0, "Ada Starrider", level: 1, stars: 9, scoreInLevel: 250, year: 2031, planet: "Veyra"));
             session.Run("click Slot0");
             session.Run("wait 0.5");
             DateTime now = DateTime.Now;
@@ -206,7 +147,7 @@ namespace Game.Tests
         public void G15_SoundToggle_FlipsKeyAndMixer_AndStaysAfterRestart()
         {
             string dir = NewSaveDir();
-            Session session = AtSlots(dir);
+            Session session = BootToSlots(dir: dir);
             session.Run("click SettingsButton");
             Assert.Contains("Music icon: tick", session.Look());
             session.Run("click MusicToggle");
@@ -216,7 +157,7 @@ namespace Game.Tests
             Assert.Equal(-80f, volume);
             Assert.Contains("muted: Music", session.Look());
 
-            session = AtSlots(dir);
+            session = BootToSlots(dir: dir);
             session.Run("click SettingsButton");
             Assert.Contains("Music icon: cross", session.Look());
             GameScene.SettingsMixer.GetFloat("MusicVolume", out volume);
@@ -232,7 +173,7 @@ namespace Game.Tests
         [Fact]
         public void G15_Language_StepsAndWraps_RelocalizesAndRefreshesTooltip()
         {
-            Session session = AtSlots(NewSaveDir());
+            Session session = BootToSlots();
             try
             {
                 session.Run("click SettingsButton");

@@ -9,39 +9,17 @@ namespace Game.Tests
 {
     // G12 (score, stars, traits, the route onward) and G13 (free play), through the host's game scene.
     [Collection("engine")]
-    public class ScoreTests
+    public class ScoreTests : GameFixture
     {
         // A fresh scene with a profile in slot 0 at that level, score in level and stars, with a planet for every level so far.
         static Session Start(int level, int scoreInLevel, int stars)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "score-" + Guid.NewGuid().ToString("N"));
-            Session s = Session.Start("game", dir, 1);
-            s.Out = new StringWriter();
-            ES2.Save("Ada Nova", "playerName0");
-            ES2.Save(2, "playerColour0");
-            ES2.Save(2024, "playerYear0");
-            ES2.Save(level, "playerLevel0");
-            ES2.Save(scoreInLevel, "playerScoreInLevel0");
-            ES2.Save(stars, "playerStars0");
-            ES2.Save(2, "currentTrigger0");
-            ES2.Save(0f, "0playDuration");
-            ES2.Save(0f, "0playDurationThisLevel");
-            ES2.Save(0, "0gamesPlayedSinceLevelUp");
-            for (int l = 0; l <= level; l++)
+            Session s = Boot(() =>
             {
-                ES2Writer w = ES2Writer.Create("0planetData" + l);
-                w.Write("Kepler " + l, "planetName");
-                w.Write(new Color(0.8f, 0.5f, 0.3f), "ringColor");
-                w.Write(new Color(0.3f, 0.5f, 0.8f), "planetColor");
-                w.Write(new Color(0.9f, 0.9f, 0.9f), "moonColor");
-                w.Write(2, "moonCount");
-                w.Write(1, "rockSize");
-                w.Write(1, "rockType");
-                w.Write(0, "ringType");
-                w.Write(PlanetWeather.Clear, "planetWeather");
-                w.Save();
-            }
-            s.Run("wait 1");
+                SeedProfile(level: level, scoreInLevel: scoreInLevel, stars: stars, trigger: 2);
+                for (int l = 0; l < level; l++) SeedPlanet(0, l);
+            });
+            s.Out = new StringWriter();
             return s;
         }
 

@@ -9,47 +9,11 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("engine")]
-    public class WorldTests
+    public class WorldTests : GameFixture
     {
-        static string NewSaveDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "world-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
-        // A started game on the save-slot screen; slot 0 holds a profile at level 1 whose planet has this weather and ring.
-        static Session AtSlots(PlanetWeather weather = PlanetWeather.Snow, int ring = 1, int rockSize = 2, string dir = null, int seed = 1)
-        {
-            Session session = Session.Start("game", dir ?? NewSaveDir(), seed);
-            session.Frame();
-            ES2.Save("Vega", "playerName0");
-            ES2.Save(1, "playerLevel0");
-            ES2.Save(0, "playerScoreInLevel0");
-            ES2.Save(2, "playerColour0");
-            ES2.Save(10, "playerStars0");
-            ES2.Save(0, "currentTrigger0");
-            ES2.Save(2300, "playerYear0");
-            ES2.Save(0, "playerHand0");
-            ES2.Save(0f, "0playDuration");
-            ES2.Save(0f, "0playDurationThisLevel");
-            ES2.Save(0, "0gamesPlayedSinceLevelUp");
-            ES2.Save(0, "playerCurrentPlanetSeed0");
-            ES2Writer planet = ES2Writer.Create("0planetData1");
-            planet.Write("Kepler", "planetName");
-            planet.Write(new Color(0.9f, 0.5f, 0.2f), "ringColor");
-            planet.Write(new Color(0.2f, 0.4f, 0.8f), "planetColor");
-            planet.Write(new Color(0.8f, 0.8f, 0.9f), "moonColor");
-            planet.Write(2, "moonCount");
-            planet.Write(rockSize, "rockSize");
-            planet.Write(1, "rockType");
-            planet.Write(ring, "ringType");
-            planet.Write(weather, "planetWeather");
-            planet.Save();
-            session.Run("wait 6");
-            foreach (selectPlayerButton slot in GameScene.SlotButtons) slot.UpdateText();
-            return session;
-        }
+        // A started game on the save-slot screen; slot 0 holds a level-1 profile whose planet has snow and a ring.
+        static Session AtSlots(int seed = 1) => BootToSlots(() => SeedProfile(stars: 10, weather: PlanetWeather.Snow, ringType: 1,
+            rockSize: 2, planetColour: new Color(0.2f, 0.4f, 0.8f)), seed);
 
         static string Audio(string look) => look.Substring(look.IndexOf("audio: ", StringComparison.Ordinal));
 
@@ -157,7 +121,7 @@ namespace Game.Tests
         [Fact]
         public void G17_Backdrops_MuseumCapsuleSavedPlanetMuseum_AmbienceStartsAndStops()
         {
-            Session session = AtSlots(PlanetWeather.Snow, ring: 1);
+            Session session = AtSlots();
             string look = session.Look();
             Assert.Contains("backdrop: museum (Museum(Clone))", look);
             Assert.Contains("Museum_Birds", Audio(look));

@@ -48,7 +48,7 @@ public class AudioController : MonoBehaviour
         go.transform.position = worldPosition;
         if (parentObj != null) go.transform.SetParent(parentObj, true);
         AudioObject ao = go.AddComponent<AudioObject>();
-        ao.Begin(ac, audioID, category, item, volume, delay, startTime);
+        ao.Begin(ac, audioID, category, item, delay, startTime);
         ac.playing.Add(ao);
         return ao;
     }

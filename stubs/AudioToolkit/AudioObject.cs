@@ -6,7 +6,6 @@ public class AudioObject : MonoBehaviour
     public string audioID;
     public AudioCategory category;
     public AudioItem audioItem;
-    public float volume = 1f;
     // Seconds played so far (unscaled, as sound plays through timeScale 0), counting from the start time.
     public float playTime;
 
@@ -14,13 +13,12 @@ public class AudioObject : MonoBehaviour
     float delayLeft;
     bool playing;
 
-    internal void Begin(AudioController owner, string id, AudioCategory cat, AudioItem item, float vol, float delay, float startTime)
+    internal void Begin(AudioController owner, string id, AudioCategory cat, AudioItem item, float delay, float startTime)
     {
         controller = owner;
         audioID = id;
         category = cat;
         audioItem = item;
-        volume = vol;
         delayLeft = delay;
         playTime = startTime;
         playing = true;

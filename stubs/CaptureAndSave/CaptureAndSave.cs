@@ -5,9 +5,6 @@ using UnityEngine;
 
 public class CaptureAndSave : MonoBehaviour
 {
-    // Full path of the last PNG written (null until the first save).
-    public string lastSavedPath;
-
     public void SaveTextureToGallery(Texture2D texture)
     {
         if (texture == null) { Debug.LogError("CaptureAndSave: no texture to save."); return; }
@@ -17,6 +14,5 @@ public class CaptureAndSave : MonoBehaviour
         string path = Path.Combine(dir, "Photo_" + stamp + ".png");
         for (int n = 1; File.Exists(path); n++) path = Path.Combine(dir, "Photo_" + stamp + "_" + n + ".png");
         File.WriteAllBytes(path, texture.EncodeToPNG());
-        lastSavedPath = path;
     }
 }

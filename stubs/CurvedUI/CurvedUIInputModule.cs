@@ -1,4 +1,4 @@
-// Stand-in for CurvedUI's CurvedUIInputModule (library not available here): the custom ray and its button state, shared statically.
+// Stand-in for CurvedUI's CurvedUIInputModule (library not available here): the custom ray's button state, shared statically.
 using UnityEngine;
 
 namespace CurvedUI
@@ -7,8 +7,5 @@ namespace CurvedUI
     {
         // Set by the game each frame: whether the custom ray's button is held.
         public static bool CustomRayButtonPressed { get; set; }
-
-        // The last ray a CurvedUISettings was given (the host reads it to aim pointer events).
-        public static Ray CustomControllerRay { get; set; }
     }
 }

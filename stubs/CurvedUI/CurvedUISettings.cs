@@ -7,11 +7,11 @@ namespace CurvedUI
     {
         Ray customControllerRay;
 
-        // The pointer ray the game hands over each frame; also kept as CurvedUIInputModule.CustomControllerRay.
+        // The pointer ray the game hands over each frame.
         public Ray CustomControllerRay
         {
             get { return customControllerRay; }
-            set { customControllerRay = value; CurvedUIInputModule.CustomControllerRay = value; }
+            set { customControllerRay = value; }
         }
 
         // Where the ray meets the canvas plane (through this transform, facing its forward), in this transform's

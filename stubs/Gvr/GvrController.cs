@@ -1,7 +1,7 @@
 // Stand-in for the Google VR SDK's GvrController (Daydream controller, a device not available here): static state the host sets each frame.
 using UnityEngine;
 
-public enum GvrConnectionState { Error, Disconnected, Scanning, Connecting, Connected }
+public enum GvrConnectionState { Error, Disconnected, Connected }
 
 public class GvrController : MonoBehaviour
 {

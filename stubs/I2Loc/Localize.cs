@@ -8,17 +8,13 @@ namespace I2.Loc
     public class Localize : MonoBehaviour
     {
         public string mTerm = string.Empty;
-        public string mTermSecondary = string.Empty;
 
         internal static readonly List<Localize> s_active = new List<Localize>();
-
-        public string Term { get { return mTerm; } set { SetTerm(value, null); } }
 
         // Sets the terms and writes the translation (the term itself) to the Text at once.
         public void SetTerm(string primary, string secondary)
         {
             if (!string.IsNullOrEmpty(primary)) mTerm = primary;
-            if (!string.IsNullOrEmpty(secondary)) mTermSecondary = secondary;
             OnLocalize();
         }
 

@@ -22,12 +22,7 @@ namespace UnityEngine
         public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
         public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -62,10 +57,6 @@ namespace UnityEngine
             }
             return Coroutines.Start(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_owner == this) Coroutines.Stop(routine); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-        public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         public static void print(object message) { Debug.Log(message); }
     }

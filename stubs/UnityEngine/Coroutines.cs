@@ -18,7 +18,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_routine;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
         internal int m_wait;             // what it waits for: Coroutines.Next, Seconds, EndOfFrame, Other
@@ -37,7 +36,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { m_owner = owner, m_routine = routine };
+            var co = new Coroutine { m_owner = owner };
             co.m_stack.Push(routine);
             s_running.Add(co);
             Advance(co);
@@ -129,12 +128,6 @@ namespace UnityEngine
         }
 
         internal static void Stop(Coroutine co) { if (!co.m_done) Finish(co, false); }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_running.ToArray())
-                if (!co.m_done && ReferenceEquals(co.m_owner, owner) && ReferenceEquals(co.m_routine, routine)) Stop(co);
-        }
 
         internal static void StopAll(MonoBehaviour owner)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
 
         public static void Log(object message) { Write("Log", message); }
-        public static void Log(object message, Object context) { Write("Log", message); }
         public static void LogWarning(object message) { Write("Warning", message); }
         public static void LogWarning(object message, Object context) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); Keep("Error: " + message); }

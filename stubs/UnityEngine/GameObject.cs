@@ -169,8 +169,6 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool found = false;

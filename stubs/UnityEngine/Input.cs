@@ -7,16 +7,14 @@ namespace UnityEngine
     public class Gyroscope
     {
         public Quaternion attitude { get; set; } = Quaternion.identity; // set by the host
-        public bool enabled { get; set; }
     }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysDown = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
-        static readonly HashSet<string> s_buttons = new HashSet<string>(), s_buttonsDown = new HashSet<string>(), s_buttonsUp = new HashSet<string>();
+        static readonly HashSet<string> s_buttons = new HashSet<string>(), s_buttonsDown = new HashSet<string>();
         static readonly List<KeyCode> s_releaseKeys = new List<KeyCode>();
         static readonly List<string> s_releaseButtons = new List<string>();
-        static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();      // held values (HostSetAxis)
         static readonly Dictionary<string, float> s_frameAxes = new Dictionary<string, float>(); // this frame only (mouse motion, wheel)
         static Vector3 s_mousePosition;
         static Gyroscope s_gyro = new Gyroscope();
@@ -31,16 +29,12 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
         public static bool GetButton(string buttonName) { return s_buttons.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_buttonsDown.Contains(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return s_buttonsUp.Contains(buttonName); }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static Vector3 mousePosition { get { return s_mousePosition; } }
@@ -48,7 +42,6 @@ namespace UnityEngine
         public static float GetAxis(string axisName)
         {
             float v = 0f;
-            if (s_axes.TryGetValue(axisName, out float held)) v += held;
             if (s_frameAxes.TryGetValue(axisName, out float f)) v += f;
             return v;
         }
@@ -73,7 +66,7 @@ namespace UnityEngine
         public static void HostSetButton(string buttonName, bool down)
         {
             if (down) { if (s_buttons.Add(buttonName)) s_buttonsDown.Add(buttonName); }
-            else if (s_buttons.Remove(buttonName)) s_buttonsUp.Add(buttonName);
+            else s_buttons.Remove(buttonName);
         }
 
         // 0 left, 1 right, 2 middle (also KeyCode.Mouse0..2).
@@ -87,14 +80,8 @@ namespace UnityEngine
             AddFrameAxis("Mouse Y", delta.y * MouseAxisPerPixel);
         }
 
-        // Puts the pointer at a screen position (pixels, origin bottom-left) without axis motion.
-        public static void HostSetMousePosition(Vector2 position) { s_mousePosition = new Vector3(position.x, position.y, 0f); }
-
         // steps wheel notches this frame: "Mouse ScrollWheel" = steps * ScrollPerStep.
         public static void HostScroll(float steps) { AddFrameAxis("Mouse ScrollWheel", steps * ScrollPerStep); }
-
-        // A held axis value ("Horizontal", "Vertical"...) until set again.
-        public static void HostSetAxis(string axisName, float value) { s_axes[axisName] = value; }
 
         static void AddFrameAxis(string axis, float v) { s_frameAxes.TryGetValue(axis, out float f); s_frameAxes[axis] = f + v; }
 
@@ -102,7 +89,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             s_keysDown.Clear(); s_keysUp.Clear();
-            s_buttonsDown.Clear(); s_buttonsUp.Clear();
+            s_buttonsDown.Clear();
             s_frameAxes.Clear();
             foreach (KeyCode k in s_releaseKeys) HostSetKey(k, false);
             foreach (string b in s_releaseButtons) HostSetButton(b, false);
@@ -112,9 +99,9 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_keys.Clear(); s_keysDown.Clear(); s_keysUp.Clear();
-            s_buttons.Clear(); s_buttonsDown.Clear(); s_buttonsUp.Clear();
+            s_buttons.Clear(); s_buttonsDown.Clear();
             s_releaseKeys.Clear(); s_releaseButtons.Clear();
-            s_axes.Clear(); s_frameAxes.Clear();
+            s_frameAxes.Clear();
             s_mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             s_gyro = new Gyroscope();
         }

@@ -30,8 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() { return m_id; }
-
         public override string ToString() { return m_destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
         public override int GetHashCode() { return m_id; }
@@ -71,12 +69,8 @@ namespace UnityEngine
         // ---- Instantiate ----
         public static Object Instantiate(Object original) { return Clone(original, null, false, Vector3.zero, Quaternion.identity, false); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, Vector3.zero, Quaternion.identity, false); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, false, Vector3.zero, Quaternion.identity, instantiateInWorldSpace); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
         static Object Clone(Object original, Transform parent, bool hasPose, Vector3 pos, Quaternion rot, bool worldStays)
         {

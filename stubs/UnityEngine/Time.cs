@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double s_time, s_unscaledTime, s_fixedTime, s_levelLoad;
+        internal static double s_time, s_fixedTime, s_levelLoad;
         static float s_deltaTime, s_unscaledDeltaTime, s_timeScale = 1f;
         static int s_frameCount;
         static bool s_inFixed;
@@ -14,8 +14,6 @@ namespace UnityEngine
         public static float time { get { return (float)(s_inFixed ? s_fixedTime : s_time); } }
         public static float deltaTime { get { return s_inFixed ? fixedDeltaTime : s_deltaTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-        public static float unscaledTime { get { return (float)s_unscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
         public static float timeSinceLevelLoad { get { return (float)((s_inFixed ? s_fixedTime : s_time) - s_levelLoad); } }
         public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -25,7 +23,6 @@ namespace UnityEngine
         {
             s_frameCount++;
             s_unscaledDeltaTime = dt;
-            s_unscaledTime += dt;
             s_deltaTime = dt * s_timeScale;
             s_time += s_deltaTime;
         }
@@ -46,7 +43,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_time = s_unscaledTime = s_fixedTime = s_levelLoad = 0;
+            s_time = s_fixedTime = s_levelLoad = 0;
             s_deltaTime = s_unscaledDeltaTime = 0f;
             s_timeScale = 1f;
             s_frameCount = 0;

@@ -19,7 +19,6 @@ namespace UnityEngine
 
         // ---- hierarchy ----
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-        public Transform root { get { Transform t = this; while ((object)t.m_parent != null) t = t.m_parent; return t; } }
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int index) { return m_children[index]; }
 
@@ -40,8 +39,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -114,7 +111,6 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
         // ---- motion ----
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
         {
             if (relativeTo == Space.World) position = position + translation;
@@ -142,7 +138,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -156,8 +151,6 @@ namespace UnityEngine
     {
         internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
         internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
 
         internal RectTransform() { }
 
@@ -168,8 +161,5 @@ namespace UnityEngine
         }
         public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
         public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
-        public Vector2 anchorMin { get { return m_anchorMin; } set { m_anchorMin = value; } }
-        public Vector2 anchorMax { get { return m_anchorMax; } set { m_anchorMax = value; } }
-        public Rect rect { get { return new Rect(-m_pivot.x * m_sizeDelta.x, -m_pivot.y * m_sizeDelta.y, m_sizeDelta.x, m_sizeDelta.y); } }
     }
 }

@@ -193,8 +193,7 @@ public class iTween : MonoBehaviour
     }
 }
 
+// The namespace the previewer's copy of the library was kept under (its `using` names it; the calls bind to iTween above).
 namespace ELVEVIO.ITween
 {
-    // The previewer's copy of the library, kept under this namespace; it is the same tween component.
-    public class iTween : global::iTween { }
 }

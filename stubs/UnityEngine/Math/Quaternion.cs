@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 1e-6f;
 		public float x, y, z, w;
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -70,13 +69,6 @@ namespace UnityEngine
 		}
 
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-		// Angle in degrees between two rotations.
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 1f - kEpsilon ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
 
 		public static Quaternion Normalize(Quaternion q)
 		{
@@ -164,13 +156,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
 		}
 
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 			a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -188,9 +173,6 @@ namespace UnityEngine
 				v.y + q.w * ty + (q.z * tx - q.x * tz),
 				v.z + q.w * tz + (q.x * ty - q.y * tx));
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - kEpsilon;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
 		public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
 		public override bool Equals(object o) => o is Quaternion q && Equals(q);

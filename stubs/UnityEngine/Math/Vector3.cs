@@ -15,11 +15,9 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
-		public static Vector3 down => new Vector3(0f, -1f, 0f);
 		public static Vector3 left => new Vector3(-1f, 0f, 0f);
 		public static Vector3 right => new Vector3(1f, 0f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
-		public static Vector3 back => new Vector3(0f, 0f, -1f);
 
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -27,7 +25,6 @@ namespace UnityEngine
 		{
 			get { float m = magnitude; return m > kEpsilon ? this / m : zero; }
 		}
-		public void Normalize() { this = normalized; }
 
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) =>
@@ -58,19 +55,6 @@ namespace UnityEngine
 			return (float)Math.Acos(c) * Mathf.Rad2Deg;
 		}
 
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sq = Dot(onNormal, onNormal);
-			if (sq < Mathf.Epsilon) return zero;
-			return onNormal * (Dot(vector, onNormal) / sq);
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
-			return vector;
-		}
-
 		// Rotates the direction of current towards target by at most maxRadiansDelta (a negative value turns away,
 		// up to the opposite direction) and moves its length towards target's length by at most maxMagnitudeDelta.
 		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
@@ -86,17 +70,6 @@ namespace UnityEngine
 			return dir * mag;
 		}
 
-		// Spherical interpolation: direction rotates by t of the angle, length is interpolated linearly.
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float am = a.magnitude, bm = b.magnitude;
-			if (am < kEpsilon || bm < kEpsilon) return Lerp(a, b, t);
-			Vector3 from = a / am, to = b / bm;
-			float angle = (float)Math.Acos(Mathf.Clamp(Dot(from, to), -1f, 1f));
-			return RotateDirection(from, to, angle * t) * (am + (bm - am) * t);
-		}
-
 		// Rotates unit vector from by radians in the plane that contains from and to.
 		static Vector3 RotateDirection(Vector3 from, Vector3 to, float radians)
 		{
@@ -108,31 +81,6 @@ namespace UnityEngine
 			axis = axis.normalized;
 			Vector3 perp = Cross(axis, from);
 			return (from * (float)Math.Cos(radians) + perp * (float)Math.Sin(radians)).normalized;
-		}
-
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-			=> SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-			=> SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			// Critically damped spring (closed-form approximation of exp(-omega*dt)).
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float k = omega * deltaTime;
-			float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-			Vector3 goal = target;
-			Vector3 change = ClampMagnitude(current - target, maxSpeed * smoothTime);
-			target = current - change;
-			Vector3 temp = (currentVelocity + change * omega) * deltaTime;
-			currentVelocity = (currentVelocity - temp * omega) * decay;
-			Vector3 result = target + (change + temp) * decay;
-			if (Dot(goal - current, result - goal) > 0f)
-			{
-				result = goal;
-				currentVelocity = zero;
-			}
-			return result;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Analytics (the service is not available here): every custom event is kept for the host.
+// Stand-in for UnityEngine.Analytics (the service is not available here): custom events are kept in order.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -7,18 +7,11 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public sealed class SentEvent
-        {
-            public string name;
-            public Dictionary<string, object> data;
-        }
-
-        // Every event sent, in order (the data copied at the time of sending).
-        public static readonly List<SentEvent> sentEvents = new List<SentEvent>();
+        public static readonly List<KeyValuePair<string, IDictionary<string, object>>> SentEvents = new List<KeyValuePair<string, IDictionary<string, object>>>();
 
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            sentEvents.Add(new SentEvent { name = customEventName, data = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData) });
+            SentEvents.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, new Dictionary<string, object>(eventData)));
             return AnalyticsResult.Ok;
         }
     }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     public class AnimationClip : Object
     {
@@ -67,8 +67,6 @@ namespace UnityEngine
 
         public int GetClipCount() { return List().Count; }
         public IEnumerator GetEnumerator() { return List().GetEnumerator(); }
-        public bool isPlaying { get { return List().Exists(s => s.enabled); } }
-        public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
         public bool Play() { return clip != null && Play(clip.name); }
 
@@ -90,7 +88,7 @@ namespace UnityEngine
 
         void Start() { if (playAutomatically) Play(); }
 
-        // Loop wraps the time, ClampForever holds at the end, PingPong runs on, Once/Default stop and rewind at the end.
+        // Loop wraps the time, ClampForever holds at the end, PingPong runs on, Default stops and rewinds at the end.
         void Update()
         {
             foreach (AnimationState s in List())

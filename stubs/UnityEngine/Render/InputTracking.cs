@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.VR.InputTracking (no headset here): Recenter calls are counted for the host.
+// Stand-in for UnityEngine.VR.InputTracking (no headset here): Recenter does nothing.
 namespace UnityEngine.VR
 {
     public static class InputTracking
     {
-        public static int recenterCount;
-        public static void Recenter() { recenterCount++; }
+        public static void Recenter() { }
     }
 }

@@ -46,10 +46,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { _floats[name] = value; }
         public float GetFloat(string name) { float f; return _floats.TryGetValue(name, out f) ? f : 0f; }
         public void SetTexture(string name, Texture value) { _textures[name] = value; }
-        public Texture GetTexture(string name) { Texture t; return _textures.TryGetValue(name, out t) ? t : null; }
         public void SetTextureOffset(string name, Vector2 value) { _offsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) { Vector2 v; return _offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
         public void SetTextureScale(string name, Vector2 value) { _scales[name] = value; }
-        public Vector2 GetTextureScale(string name) { Vector2 v; return _scales.TryGetValue(name, out v) ? v : Vector2.one; }
     }
 }

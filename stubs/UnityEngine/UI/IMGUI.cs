@@ -56,9 +56,6 @@ namespace UnityEngine
             s_ClickArmed = false;
         }
 
-        // True while a host click waits for its element.
-        public static bool HostClickPending { get { return s_Click != null; } }
-
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", text, style, skin.label, null); }
 
         public static void Box(Rect position, string text) { Box(position, text, skin.box); }
