@@ -199,6 +199,7 @@ namespace Host
         {
             AudioControllerObject = SceneKit.Obj("AudioController", null);
             Audio = AudioControllerObject.AddComponent<AudioController>();
+            AudioControllerObject.AddComponent<audioScript>();
             Audio.AudioCategories = new AudioCategory[0];
             foreach (string id in new[] { "opening", "gameplay0", "gameplay1", "gameplay2" }) AddSound("music", id, 0f, true);
             foreach (string side in new[] { "L", "R", "B", "F" })
@@ -321,6 +322,8 @@ namespace Host
                 select.defaultColour = new Color(0.5f, 0.5f, 0.5f, 1f);
                 SlotButtons[i] = select;
             }
+            var exit = SlotPanel.AddComponent<prototypeExit>();
+            StyledButton("ExitButton", SlotPanel.transform, "UI_BUTTON_EXIT", new Color(0.5f, 0.5f, 0.5f, 1f), exit.Exit).transform.localPosition = new Vector3(-450, 320, 0);
             var script = SlotPanel.GetComponent<starseekerSelectScript>();
             script.playerOneSlot = SlotButtons[0];
             script.playerTwoSlot = SlotButtons[1];

@@ -55,14 +55,16 @@ namespace Game.Tests
             Assert.Equal(5, ES2.Load<int>("lastUsedLeafShape"));
         }
 
-        // G21: Escape ends the program.
-        [Fact]
-        public void G21_Escape_Quits()
+        // G21: Escape ends the program, and so does the exit button on the save-slot screen.
+        [Theory]
+        [InlineData("key Escape")]
+        [InlineData("click ExitButton")]
+        public void G21_Quits(string command)
         {
             Session session = Session.Start("game", NewSaveDir(), 1);
             session.Frame();
-            Assert.True(session.Run("wait 0.5"));
-            Assert.False(session.Run("key Escape"));
+            Assert.True(session.Run("wait 6"));
+            Assert.False(session.Run(command));
             Assert.True(session.Ended);
         }
     }
