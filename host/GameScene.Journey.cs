@@ -144,6 +144,7 @@ namespace Host
                 var trigger = scrollerObject.GetComponent<EventTrigger>();
                 Wire(trigger, EventTriggerType.BeginDrag, scroller.BeginDrag);
                 Wire(trigger, EventTriggerType.EndDrag, scroller.EndDrag);
+                scrollerObject.GetComponent<ScrollRect>().onValueChanged.AddListener(scroller.ScrollPlanets);
 
                 // EndWarp: this panel moves on to the cutscene panel and starts a landing cutscene.
                 toCutscene = PlanetPanel.GetComponent<movePanel>();

@@ -63,8 +63,8 @@ namespace Host
                 switch (words[0])
                 {
                     case "wait": Wait(Num(words[1])); break;
-                    case "click": Click(words[1]); break;
-                    case "point": Hover(Find(words[1])); break;
+                    case "click": Click(Rest(line, words[1])); break;
+                    case "point": Hover(Find(Rest(line, words[1]))); break;
                     case "drag": Drag(words[1], words[2]); break;
                     case "key": Key(words[1]); break;
                     case "controller": GvrController.State = words[1] == "off" ? GvrConnectionState.Disconnected : GvrConnectionState.Connected; Frame(); break;
@@ -87,6 +87,9 @@ namespace Host
         }
 
         static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+        /// <summary>The line from its second word on: a NAME may hold spaces ("Buy Now $4.00").</summary>
+        static string Rest(string line, string second) => line.Substring(line.IndexOf(second, line.IndexOf(' '))).Trim();
 
         class HostError : Exception
         {
@@ -135,24 +138,27 @@ namespace Host
             if (hovered != null && hovered != target) EventTrigger.HostSend(hovered, EventTriggerType.PointerExit, new PointerEventData(null));
             if (hovered != target) EventTrigger.HostSend(target, EventTriggerType.PointerEnter, new PointerEventData(null));
             hovered = target;
-            Frame();
-            Frame();
+            Wait(10 * FrameTime);     // the cursor eases onto the new aim
         }
 
         void Drag(string fromName, string toName)
         {
             GameObject from = Find(fromName), to = Find(toName);
+            const int steps = 5;
             var data = new PointerEventData(null);
+            data.delta = (Vector2)from.transform.InverseTransformPoint(to.transform.position) / steps;
             Point(from);
             Frame();
             EventTrigger.HostSend(from, EventTriggerType.PointerDown, data);
+            EventTrigger.HostSend(from, EventTriggerType.BeginDrag, data);
             Frame();
             Point(to);
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < steps; i++)
             {
                 EventTrigger.HostSend(from, EventTriggerType.Drag, data);
                 Frame();
             }
+            EventTrigger.HostSend(from, EventTriggerType.EndDrag, data);
             EventTrigger.HostSend(from, EventTriggerType.PointerUp, data);
             Frame();
         }

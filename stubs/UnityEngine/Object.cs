@@ -67,12 +67,12 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) { return Clone(original, null, false, Vector3.zero, Quaternion.identity, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation, false); }
+        public static Object Instantiate(Object original) { return Clone(original, false, Vector3.zero, Quaternion.identity); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 
-        static Object Clone(Object original, Transform parent, bool hasPose, Vector3 pos, Quaternion rot, bool worldStays)
+        static Object Clone(Object original, bool hasPose, Vector3 pos, Quaternion rot)
         {
             if ((object)original == null || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original as Component)?.m_gameObject;
@@ -128,18 +128,16 @@ namespace UnityEngine
             foreach (GameObject n in newObjects) EngineLoop.Register(n);
             foreach (Component k in newComps) EngineLoop.Register(k);
 
-            // No pose given: the copy keeps the original's world pose, or its local pose under a new parent
-            // (instantiateInWorldSpace false).
+            // No pose given: the copy keeps the original's world pose (and scale).
             Transform rt = root.m_transform, st0 = srcRoot.m_transform;
-            bool keepWorld = !hasPose && (parent == null || worldStays);
-            if (keepWorld) { pos = st0.position; rot = st0.rotation; }
-            if (parent != null) rt.SetParentRaw(parent);
-            if (hasPose || keepWorld) { rt.position = pos; rt.rotation = rot; }
-            if (keepWorld)
+            if (!hasPose)
             {
-                Vector3 ws = st0.lossyScale, ps = parent != null ? parent.lossyScale : Vector3.one;
-                rt.m_localScale = new Vector3(ps.x == 0f ? 0f : ws.x / ps.x, ps.y == 0f ? 0f : ws.y / ps.y, ps.z == 0f ? 0f : ws.z / ps.z);
+                pos = st0.position;
+                rot = st0.rotation;
+                rt.m_localScale = st0.lossyScale;
             }
+            rt.position = pos;
+            rt.rotation = rot;
 
             EngineLoop.RefreshTree(root);
             return (object)map[original] as Object;

@@ -17,6 +17,9 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
+        // How far the pointer moved since the last event, in the canvas's units.
+        public Vector2 delta;
+
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
@@ -61,7 +64,7 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers { get { return m_Delegates; } set { m_Delegates = value; } }
 
         // Host hook: delivers one pointer event to target, as the event system would: each EventTrigger entry
-        // of that type on its active and enabled components. A handler's exception is logged and the rest
+        // of that type on its active and enabled components, and a drag to its ScrollRect. A handler's exception is logged and the rest
         // still run. Returns whether any handler ran.
         public static bool HostSend(GameObject target, EventTriggerType type, PointerEventData data)
         {
@@ -72,6 +75,11 @@ namespace UnityEngine.EventSystems
             {
                 if (!c) continue;
                 if (c is Behaviour b && !b.isActiveAndEnabled) continue;
+                if (c is UI.ScrollRect scroll && type == EventTriggerType.Drag)
+                {
+                    scroll.OnDrag(data);
+                    handled = true;
+                }
                 if (c is EventTrigger trigger)
                 {
                     foreach (Entry e in trigger.m_Delegates.ToArray())

@@ -1,4 +1,4 @@
-// Stand-in for uGUI's Selectable, Button and ScrollRect (engine not available here): interactable state, onClick listeners, a host hook that presses the button.
+// Stand-in for uGUI's Selectable, Button and ScrollRect (engine not available here): interactable state, onClick listeners, a host hook that presses the button, horizontal scrolling by drag.
 using System;
 using UnityEngine.Events;
 
@@ -51,8 +51,21 @@ namespace UnityEngine.UI
 
     public class ScrollRect : Behaviour
     {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
         float m_HorizontalNormalizedPosition;
 
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+
         public float horizontalNormalizedPosition { get { return m_HorizontalNormalizedPosition; } set { m_HorizontalNormalizedPosition = value; } }
+
+        // A drag moves the content with the pointer: across the view's width is the whole scroll range.
+        public void OnDrag(EventSystems.PointerEventData data)
+        {
+            float width = ((RectTransform)transform).sizeDelta.x;
+            m_HorizontalNormalizedPosition -= data.delta.x / (width > 0f ? width : 1f);
+            onValueChanged.Invoke(new Vector2(m_HorizontalNormalizedPosition, 0f));
+        }
     }
 }
