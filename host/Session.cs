@@ -228,6 +228,7 @@ namespace Host
                 if (image != null && image.fillAmount < 1f) sb.Append(string.Format(CultureInfo.InvariantCulture, " fill {0:0.##}", image.fillAmount));
                 var button = child.GetComponent<UnityEngine.UI.Button>();
                 if (button != null && !button.interactable) sb.Append(" (not interactable)");
+                if (!GameScene.OnCanvas(child.gameObject)) sb.Append(" (off screen)");
                 sb.AppendLine();
                 Describe(sb, child, indent + "  ");
             }
