@@ -37,6 +37,15 @@ namespace Host
                 return move;
             }
 
+            // A cutscene button's trigger (its panels are linked in AfterBuild).
+            public static triggerCutscene Cutscene(GameObject go, string type)
+            {
+                var trigger = go.AddComponent<triggerCutscene>();
+                trigger.cutsceneType = type;
+                trigger.puppeteerObject = PuppeteerObject;
+                return trigger;
+            }
+
             public static GameObject Label(string name, Transform parent, float x, float y)
             {
                 Text text = SceneKit.Label(name, parent);
@@ -91,7 +100,7 @@ namespace Host
             SlotDeleteMode.saveButtons = saveButtons;
         }
 
-        // G4: generated name, hand, colour; OK (off screen until a colour is picked) writes the profile and goes to planet choice.
+        // G4: generated name, hand, colour; OK (off screen until a colour is picked) writes the profile, plays the opening cutscene, then planet choice.
         static partial void BuildNewProfile()
         {
             UIpanel panel = Panel("NewProfilePanel", typeof(newStarseeker), typeof(newStarseekerScreen));
@@ -108,8 +117,14 @@ namespace Host
             CreateProfileButton.textObject = name.gameObject;
             CreateProfileButton.puppeteerObject = PuppeteerObject;
             CreateProfileButton.playerButtons = Array.ConvertAll(SlotButtons, s => s.gameObject);
+            // OK plays the opening cutscene (launch from Earth; it marks the tutorial as begun), then planet choice.
             movePanel okMove = ProfileKit.Mover(ok.gameObject, NewProfilePanel, null);
-            AfterBuild.Add(() => okMove.nextPanel = PlanetPanel);
+            triggerCutscene opening = ProfileKit.Cutscene(ok.gameObject, "openingCutscene");
+            AfterBuild.Add(() =>
+            {
+                okMove.nextPanel = opening.cutscenePanelObject = CutscenePanel;
+                opening.afterCutscenePanel = PlanetPanel;
+            });
 
             var gen = NewProfilePanel.GetComponent<newStarseeker>();
             gen.okButton = ok.gameObject;
@@ -161,10 +176,12 @@ namespace Host
             screen.colours = colours;
             screen.okButton = ok.gameObject;
 
-            // OK: save, clear the screen for next time, move on; Back: clear and return to the slots.
+            // OK: save, clear the screen for next time, start the cutscene and show its panel (as scoreScreen presses a
+            // cutscene button: the cutscene's flags are set before its panel comes in); Back: clear and return to the slots.
             Button okButton = ok.GetComponent<Button>();
             okButton.onClick.AddListener(CreateProfileButton.SaveValues);
             okButton.onClick.AddListener(screen.clearNewStarseekerScreen);
+            okButton.onClick.AddListener(opening.Press);
             okButton.onClick.AddListener(okMove.Press);
             buttonScript back = ProfileKit.Place(StyledButton("NewProfileBack", t, "UI_BUTTON_BACK", ProfileKit.Grey, screen.clearNewStarseekerScreen), 427, -300);
             back.GetComponent<Button>().onClick.AddListener(ProfileKit.Mover(back.gameObject, NewProfilePanel, SlotPanel).Press);
@@ -205,14 +222,20 @@ namespace Host
             hub.completionBar = bar.gameObject;
             hub.completionText = ProfileKit.Label("CompletionText", t, 0, -90);
 
+            // Launch: the exit cutscene (out of the capsule onto the surface), then the warning; isHubPlayButton sends a
+            // level-0 profile to tutorialPanel, the same warning, whose board starts the tutorial.
             buttonScript launch = ProfileKit.Place(StyledButton("HubLaunch", t, "UI_BUTTON_LAUNCH", new Color(0.3f, 0.75f, 0.35f, 1f)), 200, -280, 300);
-            movePanel toWarning = ProfileKit.Mover(launch.gameObject, HubPanel, null);
-            launch.GetComponent<Button>().onClick.AddListener(toWarning.Press);
+            movePanel toCutscene = ProfileKit.Mover(launch.gameObject, HubPanel, null);
+            triggerCutscene exit = ProfileKit.Cutscene(launch.gameObject, "exit");
+            exit.isHubPlayButton = true;
+            launch.GetComponent<Button>().onClick.AddListener(exit.Press);
+            launch.GetComponent<Button>().onClick.AddListener(toCutscene.Press);
             buttonScript museum = ProfileKit.Place(StyledButton("HubMuseum", t, "UI_BUTTON_MUSEUM", ProfileKit.Grey), -200, -280, 300);
             museum.GetComponent<Button>().onClick.AddListener(ProfileKit.Mover(museum.gameObject, HubPanel, SlotPanel).Press);
             AfterBuild.Add(() =>
             {
-                toWarning.nextPanel = WarningPanel;
+                toCutscene.nextPanel = exit.cutscenePanelObject = CutscenePanel;
+                exit.afterCutscenePanel = exit.tutorialPanel = WarningPanel;
                 hub.gameplayPanel = GameplayPanel;
                 hub.triggerWarningPanel = WarningPanel;
             });

@@ -23,7 +23,7 @@ namespace Host
         static class ScoreArea
         {
             static readonly Color Gold = new Color(1f, 0.8f, 0.25f), Teal = new Color(0.25f, 0.75f, 0.9f), Grey = new Color(0.6f, 0.6f, 0.65f);
-            static triggerCutscene scoreContinueCutscene, remainLeaveCutscene;
+            static triggerCutscene scoreContinueCutscene, remainLeaveCutscene, completeCutscene;
             static movePanel remainLeaveMove, remainAgainMove, completeMove;
             static movePanel freeAgainMove, freeDoneMove, freePlayMove, freeBackMove;
             static starPanelScript star;
@@ -171,8 +171,14 @@ namespace Host
                 sphere.maxSize = 0.4f;
                 sphere.nonAlignedStarDensity = 200;
                 sphere.starColours = new Color[] { Color.white, new Color(1f, 0.9f, 0.7f), new Color(0.7f, 0.8f, 1f), Gold };
+                // Launch: the take-off cutscene (controls to press in the capsule), then planet choice.
                 buttonScript launch = TermButton("ContinueButton", t, "UI_LAUNCH_0", Teal, -250);
-                completeMove = Move(launch.gameObject, PlanetCompletePanel);
+                completeMove = Move(launch.gameObject, PlanetCompletePanel, false);
+                completeCutscene = launch.gameObject.AddComponent<triggerCutscene>();
+                completeCutscene.puppeteerObject = PuppeteerObject;
+                completeCutscene.cutsceneType = "takeoff";
+                launch.GetComponent<Button>().onClick.AddListener(completeCutscene.Press);
+                launch.GetComponent<Button>().onClick.AddListener(completeMove.Press);
                 PlanetCompletePanel.GetComponent<planetCompletePanelScript>().continueButton = launch.gameObject;
             }
 
@@ -317,11 +323,12 @@ namespace Host
                 Score.starPanel = StarPanel;
                 Score.planetCompletePanel = PlanetCompletePanel;
                 Score.voHandlerScript = VoHandler;
-                scoreContinueCutscene.cutscenePanelObject = remainLeaveCutscene.cutscenePanelObject = CutscenePanel;
+                scoreContinueCutscene.cutscenePanelObject = remainLeaveCutscene.cutscenePanelObject = completeCutscene.cutscenePanelObject = CutscenePanel;
                 remainLeaveCutscene.afterCutscenePanel = HubPanel;
                 remainLeaveMove.nextPanel = CutscenePanel;
                 remainAgainMove.nextPanel = WarningPanel;
-                completeMove.nextPanel = PlanetPanel;
+                completeMove.nextPanel = CutscenePanel;
+                completeCutscene.afterCutscenePanel = PlanetPanel;
                 star.planetPanel = PlanetPanel;
                 star.hubPanel = HubPanel;
                 star.surfaceRemainPanel = SurfaceRemainPanel;

@@ -17,13 +17,13 @@ namespace Game.Tests
         static ballScript Ball => B.ball.GetComponent<ballScript>();
 
         // Boots on a profile in slot 0 at that level and score with its planet saved, picks the slot, launches from the hub
-        // to the trigger warning.
+        // (through the exit cutscene) to the trigger warning.
         static Session Warning(int trigger, int level = 1, int scoreInLevel = 40)
         {
             Session s = BootToSlots(() => SeedProfile(level: level, scoreInLevel: scoreInLevel, stars: 5, trigger: trigger, ringType: 1, rockType: 0, moons: 1), 3);
             s.Run("click Slot0");
             s.Run("wait 1");
-            s.Run("click HubLaunch");
+            LaunchFromHub(s);
             s.Run("wait 1");
             return s;
         }

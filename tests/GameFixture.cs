@@ -44,6 +44,14 @@ namespace Game.Tests
             return s;
         }
 
+        // The hub's launch: the exit cutscene out of the capsule onto the planet (4 s), then the trigger warning.
+        protected static void LaunchFromHub(Session s)
+        {
+            s.Run("click HubLaunch");
+            s.Run("wait 4.3");
+            Assert.Same(GameScene.WarningPanel, GameScene.Puppeteer.CurrentPanel.gameObject);
+        }
+
         // A profile in the slot with the keys createStarseekerButton.SaveValues writes (moved on by play) and, unless
         // scoreInLevel is -1 (no planet chosen yet), its level's planet as planetSelect's Warp saves it.
         protected static void SeedProfile(int slot = 0, string name = "Vega", int level = 1, int scoreInLevel = 0, int stars = 0,

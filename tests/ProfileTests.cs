@@ -101,6 +101,18 @@ namespace Game.Tests
             Assert.Equal(-1, ES2.Load<int>("playerScoreInLevel0"));
             Assert.Equal(DateTime.Now.Year, ES2.Load<int>("playerYear0"));
             Assert.Equal(name, GameScene.SlotButtons[0].textObject.GetComponent<Text>().text);
+
+            // OK plays the opening cutscene (launch from Earth): the tutorial begins, and pausing is off during it.
+            session.Run("wait 0.5");
+            string look = session.Look();
+            Assert.Contains("panel: pan_Cutscene", look);
+            Assert.Contains("cutscene: CS_Opening(Clone) (playing)", look);
+            Assert.True(GameScene.Puppeteer.inTutorial);
+            Assert.False(GameScene.Pause.CanPause);
+            session.Run("key app");
+            Assert.False(GameScene.Pause.IsPaused);
+            Assert.DoesNotContain("paused:", session.Look());
+            session.Run("wait 12");
             Assert.Same(GameScene.PlanetPanel, GameScene.Puppeteer.CurrentPanel.gameObject);
             Assert.Empty(Debug.Errors);
         }
@@ -140,6 +152,16 @@ namespace Game.Tests
             Assert.Contains("CompletionBar (0, -90, 0) fill 0.67", look);   // 250 of level 1's 375
             Assert.Contains("CompletionText (0, -90, 0) \"66 %\"", look);
             Assert.Contains("backdrop: capsule", look);
+
+            // Launch: the exit cutscene onto the saved planet plays before the warning.
+            session.Run("click HubLaunch");
+            session.Run("wait 0.5");
+            look = session.Look();
+            Assert.Contains("panel: pan_Cutscene", look);
+            Assert.Contains("cutscene: CS_Exit(Clone) (playing)", look);
+            Assert.Contains("backdrop: surface", look);
+            session.Run("wait 3.8");
+            Assert.Equal("WarningPanel", Panel());
             Assert.Empty(Debug.Errors);
         }
 

@@ -106,6 +106,18 @@ namespace Game.Tests
             Assert.Contains("Label (0, 0, 0) \"UI_LAUNCH_", look);
             Assert.Matches("constellations: [1-9][0-9]* stars", look);
             Assert.False(GameScene.Puppeteer.intendsToStayOnSurface);
+
+            // Launch: the take-off cutscene waits in the capsule for its control, then runs and hands over to planet choice.
+            Click(s, "ContinueButton");
+            look = s.Look();
+            Assert.Contains("panel: pan_Cutscene", look);
+            Assert.Contains("cutscene: CS_TakeOff(Clone) (waiting for a control)", look);
+            s.Run("point " + GameScene.CapsuleControls[GameScene.Cutscenes.cutsceneObject.GetComponent<cutsceneScript>().interactionsAvailable[0]]);
+            s.Run("wait 0.3");
+            Click(s, "Interaction");
+            for (int i = 0; i < 30 && GameScene.Puppeteer.CurrentPanel.gameObject != GameScene.PlanetPanel; i++) s.Run("wait 1");
+            Assert.Contains("panel: PlanetPanel", s.Look());
+            Assert.Empty(Debug.Errors);
         }
 
         [Fact]

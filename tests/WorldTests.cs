@@ -92,7 +92,7 @@ namespace Game.Tests
             session.Run("wait 0.5");
             Assert.Contains("hands: empty hands, facing 0, HUD hidden", session.Look());
 
-            session.Run("click HubLaunch");
+            LaunchFromHub(session);
             session.Run("wait 0.5");
             Assert.Contains("hands: hose in the right hand", session.Look());
             GvrController.Orientation = Quaternion.Euler(0, 40, 0);
@@ -135,7 +135,7 @@ namespace Game.Tests
             Assert.Equal(2, skybox.state);
             Assert.Equal(new Color(0.2f, 0.4f, 0.8f), skybox.skyMaterial.GetColor("_Color"));
 
-            session.Run("click HubLaunch");
+            LaunchFromHub(session);
             session.Run("wait 1");
             look = session.Look();
             Assert.Contains("backdrop: surface (PlanetRing(Clone))", look);
