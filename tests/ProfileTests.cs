@@ -114,6 +114,11 @@ namespace Game.Tests
             Assert.DoesNotContain("paused:", session.Look());
             session.Run("wait 12");
             Assert.Same(GameScene.PlanetPanel, GameScene.Puppeteer.CurrentPanel.gameObject);
+            // The landing after the warp is an ordinary cutscene: the opening's flags are not carried into it.
+            session.Run("click WarpButton");
+            session.Run("wait 13");
+            Assert.Contains("cutscene: CS_Landing(Clone)", session.Look());
+            Assert.True(GameScene.Pause.CanPause);
             Assert.Empty(Debug.Errors);
         }
 

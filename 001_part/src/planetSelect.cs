@@ -118,10 +118,11 @@ public class planetSelect : MonoBehaviour
 		AudioController.Stop("ShipInterior_WarpDrive_Loop_L");
 		AudioController.Stop("ShipInterior_WarpDrive_Loop_R");
 		AudioController.Stop("ShipInterior_WarpDrive_Loop_Btm");
-		// Resets the canvas before the panel and cutscene components react.
+		// Resets the canvas before the panel and cutscene components react. The cutscene is set up
+		// first, so the cutscene panel reads this landing's flags, not the previous cutscene's.
 		endPlanetSelect();
-		((movePanel)gameObject.GetComponent(typeof(movePanel))).Press();
 		((triggerCutscene)gameObject.GetComponent(typeof(triggerCutscene))).Press();
+		((movePanel)gameObject.GetComponent(typeof(movePanel))).Press();
 	}
 	public virtual void Warp()
 	{
