@@ -231,13 +231,6 @@ namespace Host
             animator.stateLengths[state] = length;
         }
 
-        static void Wire(EventTrigger trigger, EventTriggerType type, UnityAction call)
-        {
-            var entry = new EventTrigger.Entry { eventID = type };
-            entry.callback.AddVoidPersistentListener(call);
-            trigger.triggers.Add(entry);
-        }
-
         static T Placed<T>(T component, float x, float y) where T : Component
         {
             component.transform.localPosition = new Vector3(x, y, 0);

@@ -195,13 +195,6 @@ namespace Host
                 ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
             }
 
-            static void Wire(EventTrigger trigger, EventTriggerType type, UnityEngine.Events.UnityAction call)
-            {
-                var entry = new EventTrigger.Entry { eventID = type };
-                entry.callback.AddVoidPersistentListener(call);
-                trigger.triggers.Add(entry);
-            }
-
             // ---- G7: the cutscene panel, its prefabs, the dialogue panel ----
 
             public static void BuildCutscenes()

@@ -434,16 +434,9 @@ namespace Host
                 palette.cursorScriptLink = Cursor;
                 button.onClick.AddListener(palette.ClickSound);
                 var hover = go.AddComponent<EventTrigger>();
-                hover.triggers.Add(Entry(EventTriggerType.PointerEnter, palette.OnHover));
-                hover.triggers.Add(Entry(EventTriggerType.PointerExit, palette.OnUnHover));
+                Wire(hover, EventTriggerType.PointerEnter, palette.OnHover);
+                Wire(hover, EventTriggerType.PointerExit, palette.OnUnHover);
                 return palette;
-            }
-
-            static EventTrigger.Entry Entry(EventTriggerType type, UnityEngine.Events.UnityAction call)
-            {
-                var entry = new EventTrigger.Entry { eventID = type };
-                entry.callback.AddVoidPersistentListener(call);
-                return entry;
             }
 
             static Transform Row(string name, Transform panel, string term, float y, out GameObject selector)

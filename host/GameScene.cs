@@ -9,6 +9,7 @@ using CurvedUI;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -170,6 +171,14 @@ namespace Host
             button.onClick.AddListener(script.ClickSound);
             foreach (UnityAction action in onClick) button.onClick.AddListener(action);
             return script;
+        }
+
+        /// <summary>An EventTrigger entry calling a no-argument handler; a copy of the object calls its own copy's handler.</summary>
+        public static void Wire(EventTrigger trigger, EventTriggerType type, UnityAction call)
+        {
+            var entry = new EventTrigger.Entry { eventID = type };
+            entry.callback.AddVoidPersistentListener(call);
+            trigger.triggers.Add(entry);
         }
 
         /// <summary>Configures one sound of the audio toolkit in a category ("music", "vo", "ambience", "sfx").</summary>
