@@ -106,6 +106,9 @@ namespace Host
             b.audioControllerScript = Audio;
             b.musicHandlerScript = MusicHandler;
             b.tutorialStrings = new string[7];
+            // Serialized arrays load empty, never null, before a board fills them.
+            b.gridPoints = new GameObject[0];
+            b.targetPoints = new GameObject[0];
 
             // HUD on the panel: time bar (transparent target and solid fill), its pulse, stage number and bar.
             Image timeBack = Picture("TimeBar", t, new Vector3(0, 330, 0));

@@ -445,7 +445,14 @@ namespace Game.Tests
         [Fact]
         public void G14_AppButtonPausesAndResumes_MuseumButtonReturns()
         {
-            Session s = Board(0);
+            Session s = Warning(0);                              // before any board has been played
+            s.Run("key app");
+            s.Run("click MuseumButton");
+            s.Run("wait 0.5");
+            Assert.Contains("panel: SaveSlotPanel", s.Look());
+            Assert.Empty(Debug.Errors);
+
+            s = Board(0);
             Put(new Vector3(1000, 1000, 0), Vector3.zero);
             GameScene.Pause.CanReturnMuseum = false;             // as in the opening cutscene's tutorial
             s.Run("key app");

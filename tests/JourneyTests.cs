@@ -70,6 +70,9 @@ namespace Game.Tests
             Assert.Contains("panel: PlanetPanel", look);
             Assert.Equal(8, GameScene.PlanetSelect.planets.length);
             Assert.Equal(8, look.Split('\n').First(l => l.StartsWith("planets: ")).Split(',').Length);
+            s.Run("drag PlanetScroller TravelTime");             // the scroller stops at its end: still on a planet
+            Assert.InRange(GameScene.PlanetSelect.currentPlanet, 0, 7);
+            Assert.Empty(Debug.Errors);
             s.Run("point Planet(Clone)#6");
             s.Run("wait 0.3");
             Assert.Equal(6, GameScene.PlanetSelect.currentPlanet);

@@ -205,6 +205,7 @@ namespace Game.Tests
             string look = session.Look();
             Assert.Contains("Intro_CricketAmb_L", Audio(look));
             Assert.DoesNotContain("Planet_Amb", Audio(look));
+            Assert.DoesNotContain("Wind", Audio(look));          // the wind removed in the same call never starts
             Assert.Contains("; 0 rocks (0 in view), 0 small props (0 in view), 0 moons", Line(look, "surface:"));
             Assert.Empty(Gen.floor.GetComponents<environmentalSoundTrigger>());
             Assert.Equal(-25f, Gen.floor.GetComponent<surfaceScript>().skyboxObject.transform.localPosition.y);
@@ -315,6 +316,10 @@ namespace Game.Tests
             Assert.Equal(0f, Time.timeScale);
             session.Run("key e");
             Assert.Equal(1f, Time.timeScale);
+            session.Run("point Slot2");                          // the stopped time's NaN aim was refused, not kept
+            Assert.Contains("cursor: " + At("Slot2") + " on the canvas", session.Look());
+            Assert.All(Debug.Errors, e => Assert.Contains("is not valid", e));
+            Debug.Errors.Clear();
             session.Run("key q");
             Assert.DoesNotContain("camera:", session.Look());
             Assert.True(post.enabled);

@@ -79,6 +79,7 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             if (Loading) BeginScene();
+            ProcessDestroys();   // destroyed between frames (by the host's input): gone before this frame starts anything
             Time.BeginFrame(dt);
             foreach (Component c in s_scripts.ToArray())
                 if (Runnable(c) && !c.m_started) { c.m_started = true; Call(c, c.hooks.Start); }

@@ -69,22 +69,30 @@ namespace UnityEngine
         }
 
         // ---- local pose ----
-        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
-        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
+        public Vector3 localPosition { get { return m_localPosition; } set { if (Valid(value.x + value.y + value.z, "localPosition")) m_localPosition = value; } }
+        public Quaternion localRotation { get { return m_localRotation; } set { if (Valid(value.x + value.y + value.z + value.w, "localRotation")) m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+        // As the engine does, a NaN or infinite position or rotation is refused with an error; the old value stays.
+        bool Valid(float sum, string what)
+        {
+            if (!float.IsNaN(sum) && !float.IsInfinity(sum)) return true;
+            Debug.LogError("transform." + what + " assign attempt for '" + name + "' is not valid.");
+            return false;
+        }
 
         // ---- world pose ----
         public Vector3 position
         {
             get { return (object)m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
-            set { m_localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+            set { localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
             get { return (object)m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
-            set { m_localRotation = (object)m_parent == null ? value : Quaternion.Normalize(Quaternion.Inverse(m_parent.rotation) * value); }
+            set { localRotation = (object)m_parent == null ? value : Quaternion.Normalize(Quaternion.Inverse(m_parent.rotation) * value); }
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }

@@ -60,11 +60,12 @@ namespace UnityEngine.UI
 
         public float horizontalNormalizedPosition { get { return m_HorizontalNormalizedPosition; } set { m_HorizontalNormalizedPosition = value; } }
 
-        // A drag moves the content with the pointer: across the view's width is the whole scroll range.
+        // A drag moves the content with the pointer: across the view's width is the whole scroll range, and the
+        // content stays within its bounds (0..1).
         public void OnDrag(EventSystems.PointerEventData data)
         {
             float width = ((RectTransform)transform).sizeDelta.x;
-            m_HorizontalNormalizedPosition -= data.delta.x / (width > 0f ? width : 1f);
+            m_HorizontalNormalizedPosition = Mathf.Clamp01(m_HorizontalNormalizedPosition - data.delta.x / (width > 0f ? width : 1f));
             onValueChanged.Invoke(new Vector2(m_HorizontalNormalizedPosition, 0f));
         }
     }
