@@ -293,6 +293,7 @@ namespace Host
                     warpIn.Spinner2 = MeshPart("Spinner2", ship.transform, new Vector3(0.3f, 0, 0));
                     Sound(cs, "Cutscene_Asteroids", new Vector3(0, 2, 10), false);
                 });
+                takeOff.GetComponent<cutsceneScript>().nextCutscene = space;   // the ship in space, then the planet choice
                 GameObject enter = Cutscene("CS_Enter", 1, 5f, "discovery", cs =>
                 {
                     cs.leakVO = true;

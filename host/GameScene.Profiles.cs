@@ -245,8 +245,8 @@ namespace Host
         static partial void BuildSettings()
         {
             SettingsMixer = new AudioMixer { name = "MainMixer" };
-            UIpanel panel = Panel("SettingsPanel");
-            SettingsPanel = panel.gameObject;
+            // The toggles are built before the panel's UIpanel: each applies its saved setting at boot, before the panel hides.
+            SettingsPanel = SceneKit.Ui("SettingsPanel", Canvas, typeof(CanvasGroup));
             Transform t = SettingsPanel.transform;
             Term("Title", t, "UI_TITLE_SETTINGS").transform.localPosition = new Vector3(0, 330, 0);
             Sprite tick = NewSprite("Tick"), cross = NewSprite("Cross");
@@ -266,6 +266,7 @@ namespace Host
                 button.GetComponent<Button>().onClick.AddListener(toggle.Press);
                 toggles[i] = toggle;
             }
+            Panel(SettingsPanel);
 
             // The language name shows the term UI_LANG_<language>; the arrows step through the list.
             Text language = SceneKit.Label("Language", t);

@@ -239,14 +239,14 @@ namespace Host
                 Transform genes = Row("Triggers", t, "UI_FREEPLAY_TRIGGER", 420, out FreePlay.geneSelector);
                 for (int i = 0; i < TriggerTypes; i++)
                 {
-                    paletteButton gene = PaletteButton(i.ToString(), genes, new Vector2(35 + i * 85, -145));
+                    paletteButton gene = PaletteButton(i.ToString(), genes, new Vector2(35 + i * 85, -145), false);
                     gene.SetImage(NewSprite("Trigger" + i));
                     gene.GetComponent<Button>().onClick.AddListener(() => FreePlay.PressGene(gene.gameObject));
                 }
                 Transform stages = Row("Stages", t, "UI_FREEPLAY_STAGE", 300, out FreePlay.stageSelector);
                 for (int s = 1; s <= FreePlayStages; s++)
                 {
-                    paletteButton stage = PaletteButton(s.ToString(), stages, new Vector2(35 + (s - 1) * 85, -145));
+                    paletteButton stage = PaletteButton(s.ToString(), stages, new Vector2(35 + (s - 1) * 85, -145), false);
                     SceneKit.Label("Label", stage.transform, s.ToString());
                     stage.GetComponent<Button>().onClick.AddListener(() => FreePlay.PressStage(stage.gameObject));
                 }
@@ -421,8 +421,9 @@ namespace Host
                 return button.gameObject;
             }
 
-            // A palette-style button: its Image is the paletteButton's surface, a click plays its sound; hover shows the mod's tooltip.
-            static paletteButton PaletteButton(string name, Transform parent, Vector2 position)
+            // A palette-style button: its Image is the paletteButton's surface, a click plays its sound; hover shows the mod's
+            // tooltip (mod buttons only: the trigger and stage buttons name no mod).
+            static paletteButton PaletteButton(string name, Transform parent, Vector2 position, bool modTooltip = true)
             {
                 GameObject go = SceneKit.Ui(name, parent, typeof(Image));
                 ((RectTransform)go.transform).anchoredPosition = position;
@@ -433,6 +434,7 @@ namespace Host
                 palette.audioControllerScript = Audio;
                 palette.cursorScriptLink = Cursor;
                 button.onClick.AddListener(palette.ClickSound);
+                if (!modTooltip) return palette;
                 var hover = go.AddComponent<EventTrigger>();
                 Wire(hover, EventTriggerType.PointerEnter, palette.OnHover);
                 Wire(hover, EventTriggerType.PointerExit, palette.OnUnHover);

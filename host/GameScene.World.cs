@@ -18,7 +18,7 @@ namespace Host
         public static cameraTakePhoto PhotoScript;
         public static CaptureAndSave PhotoCapture;
         public static GameObject CameraButton;                         // on the hub: opens the camera screen
-        public static GameObject TrailerCameraObject;                  // inactive until a trailer is recorded
+        public static GameObject TrailerCameraObject;                  // inactive unless a trailer is recorded (--trailer)
         static GameObject[] s_cursorParts;
         static HashSet<string> s_rockNames, s_smallPropNames;
 
@@ -316,14 +316,14 @@ namespace Host
         {
             CameraObject.AddComponent<vectorCamera>();
             CameraObject.AddComponent<screengrab>().canvasObject = Canvas.gameObject;
-            // Switched on in the editor to record a trailer: drifts forward and shows the title after six seconds.
+            // Switched on to record a trailer (start option --trailer): drifts forward and shows the title after six seconds.
             TrailerCameraObject = SceneKit.Obj("TrailerCamera", null, typeof(Camera), typeof(trailerCamera));
             TrailerCameraObject.transform.position = new Vector3(0, 2, -6);
             GameObject title = SceneKit.Obj("TrailerTitle", TrailerCameraObject.transform, typeof(Animator));
             title.transform.localPosition = new Vector3(0, 0, 3);
             title.SetActive(false);
             TrailerCameraObject.GetComponent<trailerCamera>().animObject = title;
-            TrailerCameraObject.SetActive(false);
+            TrailerCameraObject.SetActive(Session.Option("--trailer"));
         }
 
         // ---- look ----
@@ -382,6 +382,12 @@ namespace Host
                 sb.Append(string.Format(inv, " at ({0:0.##}, {1:0.##}, {2:0.##})", at.x, at.y, at.z));
                 if (go.GetComponent<Camera>().cullingMask == orbit.hudOnly) sb.Append(", HUD only");
                 sb.AppendLine();
+            }
+            if (TrailerCameraObject.activeInHierarchy)
+            {
+                Vector3 at = TrailerCameraObject.transform.position;
+                sb.AppendLine(string.Format(inv, "trailer camera: at ({0:0.##}, {1:0.##}, {2:0.##}), title {3}", at.x, at.y, at.z,
+                    TrailerCameraObject.GetComponent<trailerCamera>().animObject.activeSelf ? "on" : "off"));
             }
             if (Canvas.localPosition.y > 100f) sb.AppendLine("canvas: lifted out of view");
             if (!Canvas.GetComponent<UnityEngine.Canvas>().enabled) sb.AppendLine("canvas: hidden");

@@ -131,7 +131,12 @@ namespace Host
         /// <summary>A UI panel under the canvas (RectTransform, CanvasGroup, UIpanel wired to the puppeteer and audio), added to Panels.</summary>
         public static UIpanel Panel(string name, params Type[] components)
         {
-            GameObject go = SceneKit.Ui(name, Canvas, typeof(CanvasGroup));
+            return Panel(SceneKit.Ui(name, Canvas, typeof(CanvasGroup)), components);
+        }
+
+        // The panel's scripts on an object built before them, so its children's scripts start before the panel hides itself.
+        public static UIpanel Panel(GameObject go, params Type[] components)
+        {
             ((RectTransform)go.transform).sizeDelta = new Vector2(1200, 800);
             var panel = go.AddComponent<UIpanel>();
             panel.puppeteerObject = PuppeteerObject;
@@ -363,6 +368,22 @@ namespace Host
             Pause.TimescaleOnReturn = 1f;
         }
 
+        // The buttons that show no words of their own: pointing at one shows its entry in cursorScript.additionalTooltips.
+        static readonly string[] TooltipButtons = { "LanguagePrevious", "LanguageNext", "Colour0", "Colour1", "Colour2", "Colour3", "Colour4", "Colour5" };
+
+        static void WireTooltips()
+        {
+            foreach (GameObject go in EngineLoop.AllObjects)
+            {
+                int i = Array.IndexOf(TooltipButtons, go.name);
+                buttonScript button = go.GetComponent<buttonScript>();
+                if (i < 0 || button == null) continue;
+                var hover = go.AddComponent<EventTrigger>();
+                Wire(hover, EventTriggerType.PointerEnter, () => button.TooltipShow(i));
+                Wire(hover, EventTriggerType.PointerExit, button.TooltipHide);
+            }
+        }
+
         static void BuildCursor()
         {
             CursorDot = (RectTransform)SceneKit.Ui("Cursor", Canvas, typeof(Image)).transform;
@@ -384,8 +405,8 @@ namespace Host
             Cursor.tooltipContainer = TooltipContainer;
             Cursor.tooltipText = tipTerm;
             Cursor.tooltipTextBox = tip;
-            Cursor.additionalTooltips = new string[12];
-            for (int i = 0; i < Cursor.additionalTooltips.Length; i++) Cursor.additionalTooltips[i] = "UI_TOOLTIP_" + i;
+            Cursor.additionalTooltips = Array.ConvertAll(TooltipButtons, b => "UI_TOOLTIP_" + b.ToUpperInvariant());
+            AfterBuild.Add(WireTooltips);
             Cursor.PauseScreen = Pause;
             Pause.CursorScript = Cursor;
             foreach (selectPlayerButton slot in SlotButtons) slot.GetComponent<buttonScript>().cursorScriptRef = Cursor;

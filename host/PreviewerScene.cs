@@ -71,7 +71,7 @@ namespace Host
             controller.CamYClamp = 45;
             controller.CameraMoveSpeed = 0.01f;
             controller.MaxCamPan = 1f;
-            controller.UseJoystickRot = false;
+            controller.UseJoystickRot = Session.Option("--joystick");   // the joystick orbit (start option --joystick)
 
             // The GUI: the screenshot button first, so its press hides the rest of that frame's drawing.
             GameObject gui = Obj("GUI", null, typeof(ELVEVIOPanelGroup));

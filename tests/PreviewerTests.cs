@@ -10,9 +10,9 @@ namespace Game.Tests
     [Collection("engine")]
     public class PreviewerTests : GameFixture
     {
-        static Session Start()
+        static Session Start(params string[] options)
         {
-            Session session = Session.Start("previewer", NewSaveDir(), 1);
+            Session session = Session.Start("previewer", NewSaveDir(), 1, options);
             session.Frame();
             return session;
         }
@@ -190,12 +190,12 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
-        // With UseJoystickRot set, a left drag works as a virtual joystick: the model turns while the mouse is held.
+        // Started with --joystick (UseJoystickRot), a left drag works as a virtual joystick: the model turns while the mouse is held.
         [Fact]
-        public void P5_JoystickOrbit_WhenUseJoystickRotIsSet()
+        public void P5_JoystickOrbit_WithTheJoystickOption()
         {
-            Session session = Started();
-            PreviewerScene.Controller.UseJoystickRot = true;
+            Session session = Start("--joystick");
+            session.Run("wait 2");
             session.Run("mouse 0 100 0");
             // Ratios 0.2, 0.4 ... 1.0 of 1.5 degrees.
             Assert.Equal(360f - 4.5f, Model.eulerAngles.y, 1);

@@ -184,11 +184,12 @@ namespace Game.Tests
             Assert.Equal(-80f, volume);
             Assert.Contains("muted: Music", session.Look());
 
-            session = BootToSlots(dir: dir);
-            session.Run("click SettingsButton");
-            Assert.Contains("Music icon: cross", session.Look());
+            session = BootToSlots(dir: dir);                     // the saved mute is applied at boot
+            Assert.Contains("muted: Music", session.Look());
             GameScene.SettingsMixer.GetFloat("MusicVolume", out volume);
             Assert.Equal(-80f, volume);
+            session.Run("click SettingsButton");
+            Assert.Contains("Music icon: cross", session.Look());
             session.Run("click MusicToggle");
             Assert.True(ES2.Load<bool>("MusicVolume"));
             GameScene.SettingsMixer.GetFloat("MusicVolume", out volume);
@@ -205,13 +206,13 @@ namespace Game.Tests
             {
                 session.Run("click SettingsButton");
                 Assert.Equal("UI_LANG_English", TextOf("Language"));
-                Session.Find("LanguageNext").GetComponent<buttonScript>().TooltipShow(2);   // the pointer over the arrow
+                session.Run("point LanguageNext");
                 session.Run("wait 0.2");
-                Assert.Contains("tooltip: UI_TOOLTIP_2", session.Look());
+                Assert.Contains("tooltip: UI_TOOLTIP_LANGUAGENEXT", session.Look());
                 session.Run("click LanguageNext");
                 Assert.Equal("French", LocalizationManager.CurrentLanguage);
                 Assert.Equal("UI_LANG_French", TextOf("Language"));
-                Assert.Contains("tooltip: UI_TOOLTIP_2", session.Look());
+                Assert.Contains("tooltip: UI_TOOLTIP_LANGUAGENEXT", session.Look());
                 session.Run("click LanguagePrevious");
                 session.Run("click LanguagePrevious");
                 Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);

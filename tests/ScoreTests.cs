@@ -107,7 +107,7 @@ namespace Game.Tests
             Assert.Matches("constellations: [1-9][0-9]* stars", look);
             Assert.False(GameScene.Puppeteer.intendsToStayOnSurface);
 
-            // Launch: the take-off cutscene waits in the capsule for its control, then runs and hands over to planet choice.
+            // Launch: the take-off cutscene waits in the capsule for its control, then runs; the ship in space, then planet choice.
             Click(s, "ContinueButton");
             look = s.Look();
             Assert.Contains("panel: pan_Cutscene", look);
@@ -115,6 +115,10 @@ namespace Game.Tests
             s.Run("point " + GameScene.CapsuleControls[GameScene.Cutscenes.cutsceneObject.GetComponent<cutsceneScript>().interactionsAvailable[0]]);
             s.Run("wait 0.3");
             Click(s, "Interaction");
+            for (int i = 0; i < 30 && !s.Look().Contains("CS_SpaceEstablish"); i++) s.Run("wait 1");
+            s.Run("wait 3");                                                             // the ship in space
+            Assert.Contains("cutscene: CS_SpaceEstablish(Clone) (playing)", look = s.Look());
+            Assert.Contains("Ship in view", look);
             for (int i = 0; i < 30 && GameScene.Puppeteer.CurrentPanel.gameObject != GameScene.PlanetPanel; i++) s.Run("wait 1");
             Assert.Contains("panel: PlanetPanel", s.Look());
             Assert.Empty(Debug.Errors);

@@ -59,8 +59,8 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G16: hovering a palette button (free play) shows its mod's tooltip; leaving it hides it. The host's `point`
-        // only turns the controller, so the pointer enter/exit the event system would send are sent here.
+        // G16: hovering a palette button (free play) shows its mod's tooltip; leaving it hides it; a trigger button,
+        // which names no mod, shows none.
         [Fact]
         public void G16_Tooltip_ShowsWhileHoveringPaletteButton()
         {
@@ -79,6 +79,9 @@ namespace Game.Tests
             session.Run("wait 0.3");
             Assert.DoesNotContain("tooltip:", session.Look());
             Assert.Equal(0f, ((RectTransform)GameScene.TooltipContainer.transform).sizeDelta.y);
+            session.Run("point 0#0");
+            session.Run("wait 0.3");
+            Assert.DoesNotContain("tooltip:", session.Look());
             Assert.Empty(Debug.Errors);
         }
 
@@ -337,11 +340,13 @@ namespace Game.Tests
             Assert.Equal(2f, GameScene.Canvas.localPosition.y);
 
             Assert.Same(GameScene.CameraObject, Vectrosity.VectorLine.camera3D);
-            GameScene.TrailerCameraObject.SetActive(true);
-            session.Run("wait 6.5");
-            Assert.True(GameScene.TrailerCameraObject.transform.Find("TrailerTitle").gameObject.activeSelf);
-            Assert.InRange(GameScene.TrailerCameraObject.transform.position.z, -4.75f, -4.65f);
             Assert.Empty(Debug.Errors);
+
+            session = Session.Start("game", NewSaveDir(), 1, "--trailer");   // the trailer camera drifts, the title after 6 s
+            session.Run("wait 1");
+            Assert.Contains("trailer camera: at (0, 2, -5.8), title off", session.Look());
+            session.Run("wait 5.5");
+            Assert.Contains("trailer camera: at (0, 2, -4.7), title on", session.Look());
         }
     }
 }
