@@ -258,7 +258,7 @@ namespace Host
                 FreePlay.flowerColourButtons = Palette("FlowerColourPalette", t, "UI_FREEPLAY_FLOWERCOLOUR", -230, out FreePlay.flowerColourSelector, b => FreePlay.PressFlowerColour(b));
                 FreePlay.flowerShapeButtons = Palette("FlowerShapePalette", t, "UI_FREEPLAY_FLOWERSHAPE", -320, out FreePlay.flowerShapeSelector, b => FreePlay.PressFlowerShape(b));
 
-                // A mod on sale for stars (its Press does nothing yet).
+                // A mod on sale for stars: its label shows the cost, then the stars left; the palettes then show the bought mod.
                 GameObject buy = SceneKit.Btn("BuyButton", t).gameObject;
                 buy.transform.localPosition = new Vector3(-20, -400, 0);
                 var forStars = buy.AddComponent<buyForStars>();
@@ -266,6 +266,7 @@ namespace Host
                 forStars.mod = Mods[LeafColourMods[1]];
                 forStars.textObject = At(SceneKit.Label("Cost", buy.transform, forStars.mod.GetComponent<modItem>().starCost.ToString()), 0, 0).gameObject;
                 buy.GetComponent<Button>().onClick.AddListener(forStars.Press);
+                buy.GetComponent<Button>().onClick.AddListener(FreePlay.SetUpScreen);
 
                 BuildFruitMachine(t);
 

@@ -168,12 +168,17 @@ namespace Game.Tests
         [Fact]
         public void G13_FreePlay_PalettesSaveChoices_StageAndTriggerReachBoardAndPlant_FruitMachineStops()
         {
-            Session s = Start(3, 100, 9);
-            ES2.Save(true, "mod" + GameScene.LeafColourMods[1] + "unlocked");         // bought earlier
+            Session s = Start(3, 100, 20);
             s.Run("wait 5");
             Click(s, "Slot0");
             Click(s, "FreePlayButton");
+            Assert.False(GameScene.FreePlay.leafColourButtons[1].GetComponent<Button>().interactable);
+            Click(s, "BuyButton");                                                       // leaf colour 1 for 14 stars
+            Assert.Equal(6, ES2.Load<int>("playerStars0"));
+            Assert.True(ES2.Load<bool>("mod" + GameScene.LeafColourMods[1] + "unlocked"));
             string look = s.Look();
+            Assert.Contains("Cost (0, 0, 0) \"6\"", look);
+            Assert.True(GameScene.FreePlay.leafColourButtons[1].GetComponent<Button>().interactable);
             Assert.Contains("panel: FreePlayPanel", look);
             Assert.Contains("HighScore (420, 370, 0) \"0\"", look);
             // Buttons named 0..3 per palette; in order: triggers 0-9, stages 1-5, then stem, leaf colour, leaf shape, flower colour, flower shape.
@@ -220,6 +225,10 @@ namespace Game.Tests
             Assert.Contains("is not an active, interactable button", Click(s, "1#3"));
             Assert.Equal(GameScene.LeafColourMods[0], ES2.Load<int>("lastUsedLeafColour"));
             Assert.Same(Mod(GameScene.LeafColourMods[0]), GameScene.FreePlay.leafColour);
+            Click(s, "BuyButton");                                                       // 9 stars, the mod costs 14: nothing bought
+            Assert.Equal(9, ES2.Load<int>("playerStars0"));
+            Assert.False(ES2.Exists("mod" + GameScene.LeafColourMods[1] + "unlocked"));
+            Assert.False(locked.GetComponent<Button>().interactable);
         }
     }
 }

@@ -15,9 +15,21 @@ public class buyForStars : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Does nothing yet; the serialized references are unused here.
+	/// Buys mod for its star cost from the current slot's stars, as scoreScreen.PressGeneBuy does: the
+	/// unlock flag is keyed by the mod's index in puppeteer.modObjects and textObject shows the stars
+	/// left. With fewer stars than the cost nothing is bought.
 	/// </summary>
 	public void Press () {
-		
+		puppeteer puppeteerScript = (puppeteer)puppeteerObject.GetComponent(typeof(puppeteer));
+		string starsKey = "playerStars" + puppeteerScript.currentSaveData;
+		int starCost = ((modItem)mod.GetComponent(typeof(modItem))).starCost;
+		if (ES2.Load<int>(starsKey) < starCost)
+			return;
+		ES2.Save<int>(ES2.Load<int>(starsKey) - starCost, starsKey);
+		for (int i = 0; i < puppeteerScript.modObjects.Length; i++) {
+			if (puppeteerScript.modObjects[i] == mod)
+				ES2.Save<bool>(true, "mod" + i + "unlocked");
+		}
+		((UnityEngine.UI.Text)textObject.GetComponent(typeof(UnityEngine.UI.Text))).text = "" + ES2.Load<int>(starsKey);
 	}
 }
