@@ -21,11 +21,11 @@ namespace Host
             IsGame = isGame;
         }
 
-        /// <summary>Builds a scene on a fresh engine, saves going to saveDir, Random seeded when seed is given.</summary>
         // The start's options (--trailer for the game, --joystick for the previewer), read when the scene is built.
         public static string[] Options = new string[0];
         public static bool Option(string name) => Array.IndexOf(Options, name) >= 0;
 
+        /// <summary>Builds a scene on a fresh engine, saves going to saveDir, Random seeded when seed is given.</summary>
         public static Session Start(string scene, string saveDir, int? seed, params string[] options)
         {
             Options = options;

@@ -23,13 +23,14 @@ public class buyForStars : MonoBehaviour {
 		puppeteer puppeteerScript = (puppeteer)puppeteerObject.GetComponent(typeof(puppeteer));
 		string starsKey = "playerStars" + puppeteerScript.currentSaveData;
 		int starCost = ((modItem)mod.GetComponent(typeof(modItem))).starCost;
-		if (ES2.Load<int>(starsKey) < starCost)
+		int starsLeft = ES2.Load<int>(starsKey) - starCost;
+		if (starsLeft < 0)
 			return;
-		ES2.Save<int>(ES2.Load<int>(starsKey) - starCost, starsKey);
+		ES2.Save<int>(starsLeft, starsKey);
 		for (int i = 0; i < puppeteerScript.modObjects.Length; i++) {
 			if (puppeteerScript.modObjects[i] == mod)
 				ES2.Save<bool>(true, "mod" + i + "unlocked");
 		}
-		((UnityEngine.UI.Text)textObject.GetComponent(typeof(UnityEngine.UI.Text))).text = "" + ES2.Load<int>(starsKey);
+		((UnityEngine.UI.Text)textObject.GetComponent(typeof(UnityEngine.UI.Text))).text = "" + starsLeft;
 	}
 }
