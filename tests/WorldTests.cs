@@ -284,12 +284,13 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G19: the S key writes a screenshot (and hides the canvas while the shot is taken).
+        // G19: the S key writes a screenshot (and hides the canvas while the shot is taken, then shows it again).
         [Fact]
         public void G19_Screengrab_SKeyWritesScreenshot()
         {
             Session session = AtSlots();
-            session.Run("key s");
+            Input.HostPress("s");
+            session.Frame();
             string call = Assert.Single(Application.HostCalls, c => c.StartsWith("CaptureScreenshot: Screenshot", StringComparison.Ordinal));
             string file = Path.GetFullPath(call.Substring("CaptureScreenshot: ".Length));
             try
@@ -297,6 +298,8 @@ namespace Game.Tests
                 Assert.True(File.Exists(file));
                 Assert.EndsWith(".png", file);
                 Assert.Contains("canvas: hidden", session.Look());
+                session.Frame();                                 // S is released
+                Assert.DoesNotContain("canvas: hidden", session.Look());
             }
             finally { File.Delete(file); }
         }

@@ -105,8 +105,8 @@ public class cameraOrbit : MonoBehaviour
                     SwitchToCinematicMode();
                 }
             }
-            if (Input.GetKeyDown("w")) {
-                // Throws if no cinematic camera has been made yet with q; a also needs one.
+            // w and a act on the cinematic camera, so they do nothing until q has made one.
+            if (Input.GetKeyDown("w") && cinematicCamera != null) {
                 if (cinematicCamera.transform.parent == this.transform) {
                     cinematicCamera.transform.parent = null;
                 } else {
@@ -122,7 +122,7 @@ public class cameraOrbit : MonoBehaviour
                     Time.timeScale = 0f;
                 }
             }
-            if (Input.GetKeyDown("a")) {
+            if (Input.GetKeyDown("a") && cinematicCamera != null) {
                 Camera cinematicCamScript = (Camera)cinematicCamera.GetComponent("Camera");
                 cullToggle = !cullToggle;
                 if (cullToggle) {

@@ -27,6 +27,7 @@ public class musicHandlerV2 : MonoBehaviour
 			if(Time.time > timeOfMusicStop)
 			{
 				killCurrentMusic();
+				timeOfMusicStop = -1;
 			}
 		}
 	}

@@ -52,6 +52,7 @@ public class planetScript : MonoBehaviour {
 			GameObject temp = rings[i] as GameObject;
 			Destroy(temp);
 		}
+		if (weatherObject != null) Destroy(weatherObject);
 		rings = new UnityScript.Lang.Array();
 		moons = new UnityScript.Lang.Array();
 		int value = 1;

@@ -10,7 +10,7 @@ public class planetScroller : MonoBehaviour {
 	public float moveScale = 10;
 
 	private bool beingDragged;
-	private float dragOffset;
+	private float dragOffset = 1000;
 	private ScrollRect ScrollScript;
 
 	public GameObject planetSelectObject;

@@ -212,8 +212,8 @@ public class planetSelect : MonoBehaviour
 			GameObject newPlanet = (GameObject)Instantiate(planetPrefab, new Vector3(0, 2.1f, 1), Quaternion.identity);
 			((planetScript)newPlanet.GetComponent(typeof(planetScript))).planetPanelObject = this.gameObject;
 			newPlanet.transform.parent = pivot.transform;
-			// The rotation accumulates, so planet l sits at the sum of the earlier turns, not at
-			// 36*(l-1).
+			// The planet is parented after the earlier turns, so only this turn moves it: planet l
+			// sits at 36*(l-1) degrees, the slot ChangePlanet faces.
 			pivot.transform.Rotate(new Vector3(0, 36 * (l - 1), 0));
 			newPlanet.transform.parent = null;
 			((planetScript)newPlanet.GetComponent(typeof(planetScript))).GeneratePlanet();

@@ -302,7 +302,7 @@ public class plantScript : UnityEngine.MonoBehaviour
                 if (!(currentBranch_1.points3.Count >= currentLength_1))
                 {
                     // The branches share the stem's lastPointTime, so they add points on the same
-                    // beat. That timer is only updated in the stem block, after this loop.
+                    // beat. That timer is updated after this loop, by the stem block while it grows.
                     if (growthDuration >= lastPointTime + resolution)
                     {
                         currentDir_1 = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(-branchDrift, branchDrift), UnityEngine.Random.Range(-branchDrift, branchDrift), UnityEngine.Random.Range(-branchDrift, branchDrift)) * currentDir_1;
@@ -396,6 +396,10 @@ public class plantScript : UnityEngine.MonoBehaviour
                     branchesLength.Push(UnityEngine.Random.Range(minBranchLength, maxBranchLength));
                 }
                 stem.Draw3D();
+            }
+            else if (growthDuration >= lastPointTime + resolution)
+            {
+                lastPointTime = growthDuration;
             }
         }
         else

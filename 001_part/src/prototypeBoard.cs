@@ -614,7 +614,7 @@ public class prototypeBoard : MonoBehaviour
 			// list here.
 			for (int i = 0; i < reflectorLines.length; i++)
 			{
-				if (reflectorLines[i] == null)
+				if (reflectorLines[i] as GameObject == null)
 					reflectorLines.RemoveAt(i);
 			}
 			if (shouldEnd)

@@ -40,8 +40,7 @@ public class reflector : UnityEngine.MonoBehaviour
         }
     }
     /// <summary>
-    /// Knocking before Start has run leaves imageObject unset, and the alpha line after the check
-    /// would then fail.
+    /// Knocking before Start has run leaves imageObject unset, so only knocked is set then.
     /// </summary>
     public virtual void AnimateKnocked()
     {
@@ -49,9 +48,8 @@ public class reflector : UnityEngine.MonoBehaviour
         if (this.imageObject)
         {
             imageObject.color = UnityEngine.Color.white;
+            imageObject.color = new UnityEngine.Color(imageObject.color.r, imageObject.color.g, imageObject.color.b, 0.6f);
         }
-
-        imageObject.color = new UnityEngine.Color(imageObject.color.r, imageObject.color.g, imageObject.color.b, 0.6f);
     }
     public virtual void Main()
     {

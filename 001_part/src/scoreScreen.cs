@@ -475,7 +475,8 @@ public class scoreScreen : MonoBehaviour
 			if (this.shouldLevelUp)
 			{
 				ES2.Save<int>(ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo)) + 1, global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo));
-				// The new level starts from -1, not 0.
+				// -1 marks the new level as having no planet yet (the slot then opens the planet choice,
+				// whose warp saves 0), as a new profile starts.
 				ES2.Save<int>(-1, global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo));
 				var valuesLevelUp = new Dictionary<string, object>();
 

@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityScript.Lang;
 /// <summary>
-/// Pressing S saves a PNG screenshot named after Time.time, scaled by superSize.
+/// Pressing S saves a PNG screenshot named after Time.time, scaled by superSize; the canvas is
+/// hidden from the shot until S is released.
 /// </summary>
 [Serializable]
 public class screengrab : MonoBehaviour
@@ -28,6 +29,10 @@ public class screengrab : MonoBehaviour
 		{
 			((Behaviour)this.canvasObject.GetComponent<Canvas>()).enabled = false;
 			Application.CaptureScreenshot(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Screenshot", Time.time), ".png"), this.superSize);
+		}
+		if (Input.GetKeyUp("s"))
+		{
+			((Behaviour)this.canvasObject.GetComponent<Canvas>()).enabled = true;
 		}
 	}
 

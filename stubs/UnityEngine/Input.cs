@@ -30,6 +30,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
         public static bool GetButton(string buttonName) { return s_buttons.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_buttonsDown.Contains(buttonName); }
