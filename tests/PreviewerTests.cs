@@ -93,6 +93,19 @@ namespace Game.Tests
             session.Run("click Btn_Cycle_Previous");
             session.Run("click Btn_Cycle_Previous");
             Assert.Contains("CURRENT ANIMATION\nWave", session.Look().Replace("\r", ""));
+
+            // Two children of one name: the clips are still set up, and each child gets its own pose back.
+            GameObject twins = SceneKit.Prefab("Twins", typeof(Animation));
+            SceneKit.Obj("Leg", twins.transform).transform.localPosition = new Vector3(-0.2f, 0f, 0f);
+            SceneKit.Obj("Leg", twins.transform).transform.localPosition = new Vector3(0.2f, 0f, 0f);
+            foreach (string clip in new[] { "Step", "Hop" }) twins.GetComponent<Animation>().AddClip(new AnimationClip(clip, 1f), clip);
+            PreviewerScene.Previewer.Models.Add(twins);
+            PreviewerScene.Previewer.ModelAliases.Add("Twins");
+            PreviewerScene.Previewer.PreviewModelAtIndex(2);
+            Assert.Contains("animation 1 / 2: Step", session.Look());
+            foreach (Transform leg in Model.GetChild(0)) leg.localPosition = Vector3.zero;
+            session.Run("click Btn_Cycle_Next");
+            Assert.Equal(new[] { -0.2f, 0.2f }, Model.GetChild(0).Cast<Transform>().Select(leg => leg.localPosition.x));
         }
 
         // A model without an Animation: "No Animations", nothing to step, and Space and the pause button do nothing.

@@ -53,11 +53,11 @@ public class ELVEVIOModelPreviewer : UnityEngine.MonoBehaviour
 		_previewedInstance.transform.localRotation = Models[index].transform.localRotation;
 		
 		_tPose = new System.Collections.Hashtable();
-		// Only direct children are recorded. Keys are names, so two children with the same name
-		// make Hashtable.Add throw.
+		// Only direct children are recorded, keyed by their transform, so two children with the same
+		// name each keep their own pose.
 		foreach (UnityEngine.Transform t in _previewedInstance.transform)
 		{
-			_tPose.Add(t.name, new UnityEngine.Vector3[] { t.localPosition, t.localEulerAngles });
+			_tPose.Add(t, new UnityEngine.Vector3[] { t.localPosition, t.localEulerAngles });
 		}
 		
 		UnityEngine.Animation anims = GetAnimationComp();
@@ -114,9 +114,9 @@ public class ELVEVIOModelPreviewer : UnityEngine.MonoBehaviour
 		{
 			foreach (UnityEngine.Transform t in _previewedInstance.transform)
 			{
-				if (_tPose.ContainsKey(t.name))
+				if (_tPose.ContainsKey(t))
 				{
-					UnityEngine.Vector3[] antiPose = (_tPose[t.name] as UnityEngine.Vector3[]);
+					UnityEngine.Vector3[] antiPose = (_tPose[t] as UnityEngine.Vector3[]);
 					t.localPosition = antiPose[0];
 					t.localEulerAngles = antiPose[1];
 				}

@@ -42,9 +42,9 @@ public class ELVEVIOModelSelector : ELVEVIORangePanel
 			UnityEngine.MeshFilter[] filts = newModel.GetComponentsInChildren<UnityEngine.MeshFilter>();
 			foreach (UnityEngine.MeshFilter m in filts)
 			{
-				// MeshFilter.mesh gives back an instanced copy, so a skinned mesh sharing that
-				// asset is not caught by the Contains check below.
-				theMeshes.Add(m.mesh);
+				// The shared mesh is read, so no copy is made and a skinned mesh sharing that asset
+				// is caught by the Contains check below.
+				theMeshes.Add(m.sharedMesh);
 			}
 			
 			UnityEngine.SkinnedMeshRenderer[] skinnedm = newModel.GetComponentsInChildren<UnityEngine.SkinnedMeshRenderer>();

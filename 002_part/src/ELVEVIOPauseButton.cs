@@ -20,6 +20,11 @@ public class ELVEVIOPauseButton : ELVEVIOAnchorToggle
 		IsPressed = false;
 	}
 	
+	void OnDestroy()
+	{
+		Previewer.NewModelDisplayedEvent -= NewModelEvent;
+	}
+	
 	/// <summary>
 	/// The button follows the clip's speed every frame; any speed other than 0 or 1 leaves the
 	/// state as it is.

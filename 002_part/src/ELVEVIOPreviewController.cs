@@ -806,6 +806,7 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		// The PNG is handed to the hosting page as base64 text through a JavaScript call, with a
 		// name built from the model alias and current animation.
 		string data = Convert.ToBase64String(texture.EncodeToPNG());
+		Destroy(texture);
 		string fileName = "";
 
 		int curModel= Previewer.GetPreviewedIndex();

@@ -9,6 +9,8 @@ public class ELVEVIOShaderSelector : ELVEVIORangePanel
 
 	protected override void Start()
 	{
+		// Four shaders, indexes 0 to 3; set before base.Start so the range panel starts with it.
+		MaxIndex = 3;
 		base.Start();
 		
 		// Sanity Checks
