@@ -174,9 +174,7 @@ namespace Host
                 // Launch: the take-off cutscene (controls to press in the capsule), then planet choice.
                 buttonScript launch = TermButton("ContinueButton", t, "UI_LAUNCH_0", Teal, -250);
                 completeMove = Move(launch.gameObject, PlanetCompletePanel, false);
-                completeCutscene = launch.gameObject.AddComponent<triggerCutscene>();
-                completeCutscene.puppeteerObject = PuppeteerObject;
-                completeCutscene.cutsceneType = "takeoff";
+                completeCutscene = ProfileKit.Cutscene(launch.gameObject, "takeoff");
                 launch.GetComponent<Button>().onClick.AddListener(completeCutscene.Press);
                 launch.GetComponent<Button>().onClick.AddListener(completeMove.Press);
                 PlanetCompletePanel.GetComponent<planetCompletePanelScript>().continueButton = launch.gameObject;
@@ -208,9 +206,7 @@ namespace Host
                 buttonScript leave = StyledButton("LeaveButton", t, "UI_BUTTON_LEAVESURFACE", Teal);
                 leave.transform.localPosition = new Vector3(180, -200, 0);
                 remainLeaveMove = Move(leave.gameObject, SurfaceRemainPanel, false);
-                remainLeaveCutscene = leave.gameObject.AddComponent<triggerCutscene>();
-                remainLeaveCutscene.puppeteerObject = PuppeteerObject;
-                remainLeaveCutscene.cutsceneType = "enter";
+                remainLeaveCutscene = ProfileKit.Cutscene(leave.gameObject, "enter");
                 leave.GetComponent<Button>().onClick.AddListener(remainLeaveCutscene.Press);
                 leave.GetComponent<Button>().onClick.AddListener(remainLeaveMove.Press);
             }
