@@ -43,7 +43,7 @@ namespace Host
             static triggerCutscene landingTrigger;
             static movePanel toCutscene, planetBack, dialogueSkip;
 
-            // ---- G6: planet choice and warp ----
+            // ---- planet choice and warp ----
 
             public static void BuildPlanets()
             {
@@ -195,7 +195,7 @@ namespace Host
                 ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
             }
 
-            // ---- G7: the cutscene panel, its prefabs, the dialogue panel ----
+            // ---- the cutscene panel, its prefabs, the dialogue panel ----
 
             public static void BuildCutscenes()
             {
@@ -386,7 +386,7 @@ namespace Host
                 dialogue.skipButton = skip.gameObject;
             }
 
-            // ---- G18: voice lines and the ambient music mix ----
+            // ---- voice lines and the ambient music mix ----
 
             public static void BuildMusicAndVoice()
             {

@@ -54,7 +54,7 @@ namespace Host
             }
         }
 
-        // G2, G3: each slot picks its save and moves on; a delete-mode button slides a delete button beside each slot.
+        // Each slot picks its save and moves on; a delete-mode button slides a delete button beside each slot.
         static partial void BuildSlots()
         {
             foreach (selectPlayerButton slot in SlotButtons)
@@ -100,7 +100,7 @@ namespace Host
             SlotDeleteMode.saveButtons = saveButtons;
         }
 
-        // G4: generated name, hand, colour; OK (off screen until a colour is picked) writes the profile, plays the opening cutscene, then planet choice.
+        // Generated name, hand, colour; OK (off screen until a colour is picked) writes the profile, plays the opening cutscene, then planet choice.
         static partial void BuildNewProfile()
         {
             UIpanel panel = Panel("NewProfilePanel", typeof(newStarseeker), typeof(newStarseekerScreen));
@@ -196,7 +196,7 @@ namespace Host
             });
         }
 
-        // G5: the ship's command room (capsule backdrop): date, name, rank, stars, planet and completion from the save.
+        // The ship's command room (capsule backdrop): date, name, rank, stars, planet and completion from the save.
         static partial void BuildHub()
         {
             UIpanel panel = Panel("HubPanel", typeof(hubPanel));
@@ -241,7 +241,7 @@ namespace Host
             });
         }
 
-        // G15: game-wide settings (their keys belong to no slot), reached from the save-slot screen in the museum.
+        // Game-wide settings (their keys belong to no slot), reached from the save-slot screen in the museum.
         static partial void BuildSettings()
         {
             SettingsMixer = new AudioMixer { name = "MainMixer" };

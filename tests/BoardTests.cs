@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The board (G8 into a board, G9 playing it, G10 tutorial, G11 plant, G14 pause) through the host's scene on a
+    // The board (into a board, playing it, tutorial, plant, pause) through the host's scene on a
     // seeded profile, and the rules the board rests on.
     [Collection("engine")]
     public class BoardTests : GameFixture
@@ -57,10 +57,10 @@ namespace Game.Tests
 
         static bool Interactable(int index) => Session.Find("gridPoint(Clone)#" + index).GetComponent<Button>().interactable;
 
-        // G8: the warning names the slot's trigger with its score bonus; play builds a 5 x 5 board, spawns the ball, its
+        // The warning names the slot's trigger with its score bonus; play builds a 5 x 5 board, spawns the ball, its
         // target and the trigger tiles, and opens the board after it has flown in.
         [Fact]
-        public void G8_Warning_ShowsSlotTrigger_ThenPlayBuildsBoardAndSpawnsBallAndTarget()
+        public void Warning_ShowsSlotTrigger_ThenPlayBuildsBoardAndSpawnsBallAndTarget()
         {
             Session s = Warning(3);
             string look = s.Look();
@@ -90,9 +90,9 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G8, no trigger: only the title and intro change, the details are hidden and the board has no tiles.
+        // No trigger: only the title and intro change, the details are hidden and the board has no tiles.
         [Fact]
-        public void G8_NoTrigger_WarningSaysNone_AndBoardHasNoTiles()
+        public void NoTrigger_WarningSaysNone_AndBoardHasNoTiles()
         {
             Session s = Warning(0);
             string look = s.Look();
@@ -107,10 +107,10 @@ namespace Game.Tests
             Assert.Equal(1, Count("ball(Clone)"));
         }
 
-        // G9: a drag across the ball's path draws a reflector; the ball bounces off it (knocking it away, with points,
+        // A drag across the ball's path draws a reflector; the ball bounces off it (knocking it away, with points,
         // sound and a growth spurt), the timer drains, and the round ends when the ball leaves the board.
         [Fact]
-        public void G9_DragDrawsReflector_BallBounces_RoundEndsOffBoard()
+        public void DragDrawsReflector_BallBounces_RoundEndsOffBoard()
         {
             Session s = Board(0);
             Vector3 p = Ball.transform.localPosition, f = Ball.force;
@@ -145,7 +145,7 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G9: a drag that ends within half a cell of where it started, or on a segment that already has a reflector (in
+        // A drag that ends within half a cell of where it started, or on a segment that already has a reflector (in
         // either direction), places nothing.
         [Fact]
         public void Reflector_RefusedWhenTooShortOrSegmentTaken()
@@ -162,7 +162,7 @@ namespace Game.Tests
             Assert.Equal(1, Count("reflector(Clone)"));
         }
 
-        // G9: a vertical wall sends the ball back along x, a horizontal one along y, a diagonal turns it by 90 degrees.
+        // A vertical wall sends the ball back along x, a horizontal one along y, a diagonal turns it by 90 degrees.
         [Fact]
         public void Bounce_DirectionFollowsTheWall()
         {
@@ -190,7 +190,7 @@ namespace Game.Tests
             }
         }
 
-        // G9: each trigger tile acts when the ball enters its cell; the score bonus of the trigger type multiplies points.
+        // Each trigger tile acts when the ball enters its cell; the score bonus of the trigger type multiplies points.
         [Theory]
         [InlineData(1)]
         [InlineData(2)]
@@ -260,7 +260,7 @@ namespace Game.Tests
             s.Frame();
         }
 
-        // G9 (and the slip mended in BallScript): after a freeze the ball is back at its own speed, also from stage 10
+        // After a freeze the ball is back at its own speed, also from stage 10
         // where the ramp time is zero or less.
         [Theory]
         [InlineData(1)]
@@ -282,7 +282,7 @@ namespace Game.Tests
             Assert.InRange(Ball.transform.localPosition.x, -250f, 250f);
         }
 
-        // G9: the ball reaching its target scores the goal, splashes, adds half the time cap, advances the stage bar and
+        // The ball reaching its target scores the goal, splashes, adds half the time cap, advances the stage bar and
         // spawns a new ball and target.
         [Fact]
         public void Goal_ScoresAddsTimeAndRespawns()
@@ -306,7 +306,7 @@ namespace Game.Tests
             Assert.Equal(1, Count("ballTarget(Clone)"));
         }
 
-        // G9: every stage multiplies the ball's speed and divides the time cap by the stage multiplier (1.2); points grow
+        // Every stage multiplies the ball's speed and divides the time cap by the stage multiplier (1.2); points grow
         // with 1.2 to the stage and the trigger's bonus, truncated.
         [Fact]
         public void StageAndScoreMultipliers()
@@ -328,7 +328,7 @@ namespace Game.Tests
             Assert.Equal("" + B.score, GameScene.ScoreText.text);
         }
 
-        // G9: the timer pulses below 30% and the round ends when it runs out.
+        // The timer pulses below 30% and the round ends when it runs out.
         [Fact]
         public void Timer_PanicsLow_AndRoundEndsWhenItRunsOut()
         {
@@ -346,10 +346,10 @@ namespace Game.Tests
             Assert.Contains("panel: " + GameScene.ScorePanel.name, s.Look());
         }
 
-        // G10: a new profile's first board runs the guided steps: text, slowed time, only the guided points, the guide
+        // A new profile's first board runs the guided steps: text, slowed time, only the guided points, the guide
         // line; each step's goal moves on to the next.
         [Fact]
-        public void G10_Tutorial_GuidesTheFirstSteps()
+        public void Tutorial_GuidesTheFirstSteps()
         {
             Session s = Board(0, level: 0, scoreInLevel: 0);
             string look = s.Look();
@@ -385,7 +385,7 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G10: a step whose ball leaves the board is replayed with the fail text, its guide and its ball again.
+        // A step whose ball leaves the board is replayed with the fail text, its guide and its ball again.
         [Fact]
         public void Tutorial_FailedStepIsReplayed()
         {
@@ -406,10 +406,10 @@ namespace Game.Tests
             Assert.True(B.inGameplay);
         }
 
-        // G11: the plant grows after bounces and goals, first leaves then flowers, with outer plants around it; KillPlant
+        // The plant grows after bounces and goals, first leaves then flowers, with outer plants around it; KillPlant
         // clears it and starts a new stem.
         [Fact]
-        public void G11_PlantGrowsLeavesAndFlowers_KillPlantClearsIt()
+        public void PlantGrowsLeavesAndFlowers_KillPlantClearsIt()
         {
             Session s = Board(0);
             plantScript plant = GameScene.Plant;
@@ -440,10 +440,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G14: the App button pauses (time almost stopped, the board dimmed, the timer held, the museum button only when
+        // The App button pauses (time almost stopped, the board dimmed, the timer held, the museum button only when
         // allowed) and resumes; no pause while drawing; the museum button ends the board and returns to the museum.
         [Fact]
-        public void G14_AppButtonPausesAndResumes_MuseumButtonReturns()
+        public void AppButtonPausesAndResumes_MuseumButtonReturns()
         {
             Session s = Warning(0);                              // before any board has been played
             s.Run("key app");

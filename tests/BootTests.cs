@@ -10,10 +10,10 @@ namespace Game.Tests
     {
         static float Fade() => GameScene.CameraObject.GetComponent<fadeToBlackEffect>().intensity;
 
-        // G1 (and issue 2): splash, fade-in, museum ambience and opening music, auto-advance to the save slots;
+        // Splash, fade-in, museum ambience and opening music, auto-advance to the save slots;
         // the first-run keys are written by puppeteer.Awake and a second run keeps what is already saved.
         [Fact]
-        public void G1_Boot_ShowsSplashFadesInAdvancesToSlots_AndKeepsSavedDefaults()
+        public void Boot_ShowsSplashFadesInAdvancesToSlots_AndKeepsSavedDefaults()
         {
             string dir = NewSaveDir();
             Session session = Session.Start("game", dir, 1);
@@ -55,11 +55,11 @@ namespace Game.Tests
             Assert.Equal(5, ES2.Load<int>("lastUsedLeafShape"));
         }
 
-        // G21: Escape ends the program, and so does the exit button on the save-slot screen.
+        // Escape ends the program, and so does the exit button on the save-slot screen.
         [Theory]
         [InlineData("key Escape")]
         [InlineData("click ExitButton")]
-        public void G21_Quits(string command)
+        public void Quits(string command)
         {
             Session session = Session.Start("game", NewSaveDir(), 1);
             session.Frame();

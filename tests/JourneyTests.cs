@@ -61,9 +61,9 @@ namespace Game.Tests
 
         static string Hand0State() => GameScene.Puppeteer.handHandler.GetComponent<handHandleScript>().hands[0].GetComponent<Animator>().currentState;
 
-        // G6: eight planets for the slot's level, turning from one to another, the warp saving the planet, then the landing.
+        // Eight planets for the slot's level, turning from one to another, the warp saving the planet, then the landing.
         [Fact]
-        public void G6_PlanetChoice_PointToChoose_WarpSavesThePlanetAndGoesToTheLanding()
+        public void PlanetChoice_PointToChoose_WarpSavesThePlanetAndGoesToTheLanding()
         {
             Session s = AtPlanetChoice();
             string look = s.Look();
@@ -112,10 +112,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G7: point at the control still needed, press it (its animation and sound), then the cutscene's voice, sound and
+        // Point at the control still needed, press it (its animation and sound), then the cutscene's voice, sound and
         // sky, the touchdown outside (the lander lowered three units), and the next panel.
         [Fact]
-        public void G7_Landing_PressTheNeededControl_ThenTheCutsceneRunsAndHandsOver()
+        public void Landing_PressTheNeededControl_ThenTheCutsceneRunsAndHandsOver()
         {
             Session s = AtLanding();
             int needed = Current.interactionsAvailable[0];
@@ -161,9 +161,9 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G7: a wrong control offers no press (the off-screen press cannot be clicked); the arrows point the shorter way round the six controls to the needed one.
+        // A wrong control offers no press (the off-screen press cannot be clicked); the arrows point the shorter way round the six controls to the needed one.
         [Fact]
-        public void G7_PointingAtOtherControls_OffersNoPress_AndTheArrowsShowTheShorterWay()
+        public void PointingAtOtherControls_OffersNoPress_AndTheArrowsShowTheShorterWay()
         {
             Session s = AtLanding();
             int needed = Current.interactionsAvailable[0];
@@ -189,9 +189,9 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G7: a cutscene with no controls starts at once (voice, sound, the hands' gesture on cue) and ends on the next panel.
+        // A cutscene with no controls starts at once (voice, sound, the hands' gesture on cue) and ends on the next panel.
         [Fact]
-        public void G7_CutsceneWithoutControls_StartsAtOnce()
+        public void CutsceneWithoutControls_StartsAtOnce()
         {
             Session s = StartWithProfile();
             PressCutsceneButton("establishSpace", GameScene.SlotPanel);
@@ -229,9 +229,9 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G18: voice lines come in turn; one asked for while another plays is skipped and its turn kept.
+        // Voice lines come in turn; one asked for while another plays is skipped and its turn kept.
         [Fact]
-        public void G18_VoiceLineAskedForWhileAnotherPlays_IsSkipped()
+        public void VoiceLineAskedForWhileAnotherPlays_IsSkipped()
         {
             Session s = Boot();
             int land = ES2.Load<int>("nextLandString"), takeOff = ES2.Load<int>("nextTakeOffString");
@@ -258,10 +258,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G18: music by name (started, timed out, refused while another plays, stopped), and the ambient mix fading as the
+        // Music by name (started, timed out, refused while another plays, stopped), and the ambient mix fading as the
         // backdrop changes (capsule loop up in the capsule, faded out over ten seconds back in the museum).
         [Fact]
-        public void G18_Music_StartsStopsByName_AndTheAmbientMixFollowsTheBackdrop()
+        public void Music_StartsStopsByName_AndTheAmbientMixFollowsTheBackdrop()
         {
             Session s = StartWithProfile();
             string look = s.Look();
@@ -298,10 +298,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G7: the typed dialogue (nothing in the game calls StartCutscene): lines type out, a press shows the whole line,
+        // The typed dialogue (nothing in the game calls StartCutscene): lines type out, a press shows the whole line,
         // the next press the next line, and after the last the skip button's panel.
         [Fact]
-        public void G7_Dialogue_TypesLines_PressCompletesThenAdvances_ThenLeaves()
+        public void Dialogue_TypesLines_PressCompletesThenAdvances_ThenLeaves()
         {
             Session s = StartWithProfile();
             GameScene.Puppeteer.CurrentPanel.transitionOut();

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // G2 save slots, G3 delete a slot, G4 new profile, G5 hub, G15 settings.
+    // Save slots, delete a slot, new profile, hub, settings.
     [Collection("engine")]
     public class ProfileTests : GameFixture
     {
@@ -18,7 +18,7 @@ namespace Game.Tests
         static float X(string name) => Session.Find(name).transform.localPosition.x;
 
         [Fact]
-        public void G2_SaveSlots_ShowEachProfile_AndChoosingOneFollowsItsSlot()
+        public void SaveSlots_ShowEachProfile_AndChoosingOneFollowsItsSlot()
         {
             Session session = BootToSlots(() => SeedProfile(1, "Ada Starrider", level: 2, stars: 7, scoreInLevel: 100));
             string look = session.Look();
@@ -34,7 +34,7 @@ namespace Game.Tests
 
         // An empty slot leads to a new profile, a profile without a planet (score -1) to planet choice.
         [Fact]
-        public void G2_EmptySlotGoesToNewProfile_ProfileWithoutPlanetToPlanetChoice()
+        public void EmptySlotGoesToNewProfile_ProfileWithoutPlanetToPlanetChoice()
         {
             Session session = BootToSlots(() => SeedProfile(2, "Quil Vell", level: 0, scoreInLevel: -1));
             session.Run("click Slot0");
@@ -51,7 +51,7 @@ namespace Game.Tests
         // Delete mode turns on and off with its own button; deleting an empty slot changes nothing else, deleting a
         // profile's slot removes its name and empties its button.
         [Fact]
-        public void G3_DeleteSlot_RemovesItsNameAndEmptiesItsButton()
+        public void DeleteSlot_RemovesItsNameAndEmptiesItsButton()
         {
             Session session = BootToSlots(() => SeedProfile(1, "Ada Starrider", level: 2, stars: 7, scoreInLevel: 100));
             var look = GameScene.SlotDeleteMode.GetComponent<buttonScript>();
@@ -84,7 +84,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G4_NewProfile_GeneratedNameHandAndColourSaved()
+        public void NewProfile_GeneratedNameHandAndColourSaved()
         {
             Session session = BootToSlots();
             session.Run("click Slot0");
@@ -124,7 +124,7 @@ namespace Game.Tests
 
         // OK stays off screen (x 10000) until a colour is picked, and goes off again when the screen is left.
         [Fact]
-        public void G4_OkAppearsOnlyAfterAColour()
+        public void OkAppearsOnlyAfterAColour()
         {
             Session session = BootToSlots();
             session.Run("click Slot0");
@@ -141,7 +141,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_Hub_ShowsTheSlotsSave()
+        public void Hub_ShowsTheSlotsSave()
         {
             Session session = BootToSlots(() => SeedProfile(0, "Ada Starrider", level: 1, stars: 9, scoreInLevel: 250, year: 2031, planet: "Veyra"));
             session.Run("click Slot0");
@@ -171,7 +171,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G15_SoundToggle_FlipsKeyAndMixer_AndStaysAfterRestart()
+        public void SoundToggle_FlipsKeyAndMixer_AndStaysAfterRestart()
         {
             string dir = NewSaveDir();
             Session session = BootToSlots(dir: dir);
@@ -199,7 +199,7 @@ namespace Game.Tests
 
         // The language steps both ways and wraps; texts are relocalized and a shown tooltip is redrawn.
         [Fact]
-        public void G15_Language_StepsAndWraps_RelocalizesAndRefreshesTooltip()
+        public void Language_StepsAndWraps_RelocalizesAndRefreshesTooltip()
         {
             Session session = BootToSlots();
             try

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // G12 (score, stars, traits, the route onward) and G13 (free play), through the host's game scene.
+    // Score, stars, traits, the route onward, and free play, through the host's game scene.
     [Collection("engine")]
     public class ScoreTests : GameFixture
     {
@@ -45,7 +45,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G12_RoundBanksScoreAwardsStarsKeepsHighScore_BuysTrait_StaysOnSurface()
+        public void RoundBanksScoreAwardsStarsKeepsHighScore_BuysTrait_StaysOnSurface()
         {
             Session s = Start(3, 100, 9);
             GameScene.Plant.flowerColourObject = Mod(GameScene.FlowerColourMods[1]);   // on sale for 8 stars
@@ -166,7 +166,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G13_FreePlay_PalettesSaveChoices_StageAndTriggerReachBoardAndPlant_FruitMachineStops()
+        public void FreePlay_PalettesSaveChoices_StageAndTriggerReachBoardAndPlant_FruitMachineStops()
         {
             Session s = Start(3, 100, 20);
             s.Run("wait 5");

@@ -29,9 +29,9 @@ namespace Game.Tests
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0}, {1:0})", p.x, p.y);
         }
 
-        // G16: the cursor ray follows the controller, or the head without one; the warning shows while it is off.
+        // The cursor ray follows the controller, or the head without one; the warning shows while it is off.
         [Fact]
-        public void G16_Controller_RayFollowsControllerOrHead_WarningWhileDisconnected()
+        public void Controller_RayFollowsControllerOrHead_WarningWhileDisconnected()
         {
             Session session = AtSlots();
             session.Run("point Slot2");
@@ -59,10 +59,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G16: hovering a palette button (free play) shows its mod's tooltip; leaving it hides it; a trigger button,
+        // Hovering a palette button (free play) shows its mod's tooltip; leaving it hides it; a trigger button,
         // which names no mod, shows none.
         [Fact]
-        public void G16_Tooltip_ShowsWhileHoveringPaletteButton()
+        public void Tooltip_ShowsWhileHoveringPaletteButton()
         {
             Session session = AtSlots();
             session.Run("click Slot0");
@@ -85,10 +85,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G16: the hands come with the capsule, hold the hose on a surface, turn with the controller (either hand),
+        // The hands come with the capsule, hold the hose on a surface, turn with the controller (either hand),
         // and the HUD shows for a round.
         [Fact]
-        public void G16_Hands_FollowControllerHoldHoseAndShowHud()
+        public void Hands_FollowControllerHoldHoseAndShowHud()
         {
             Session session = AtSlots();
             session.Run("click Slot0");
@@ -119,10 +119,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G17: museum, then the capsule (hub), then the saved planet (the launch's warning, then a round), then back to
+        // Museum, then the capsule (hub), then the saved planet (the launch's warning, then a round), then back to
         // the museum from the pause menu: each backdrop's ambience starts, and stops when it is left.
         [Fact]
-        public void G17_Backdrops_MuseumCapsuleSavedPlanetMuseum_AmbienceStartsAndStops()
+        public void Backdrops_MuseumCapsuleSavedPlanetMuseum_AmbienceStartsAndStops()
         {
             Session session = AtSlots();
             string look = session.Look();
@@ -162,10 +162,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G17: each weather on a surface, and the props it brings; leaving stops the planet's ambience (its set
+        // Each weather on a surface, and the props it brings; leaving stops the planet's ambience (its set
         // follows the ring type).
         [Fact]
-        public void G17_EachWeather_BuildsItsObjects_AndLeavingStopsTheAmbience()
+        public void EachWeather_BuildsItsObjects_AndLeavingStopsTheAmbience()
         {
             Session session = AtSlots();
             Color sky = new Color(0.3f, 0.5f, 0.7f), ground = new Color(0.5f, 0.4f, 0.3f);
@@ -196,10 +196,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G17: the Earth surface (cutscenes): crickets instead of planet ambience, no props or wind, the sky lowered;
+        // The Earth surface (cutscenes): crickets instead of planet ambience, no props or wind, the sky lowered;
         // the capsule after it stops the crickets. The capsule shows this month's seasonal prop when today is in range.
         [Fact]
-        public void G17_EarthAndCapsule_Branches()
+        public void EarthAndCapsule_Branches()
         {
             Session session = AtSlots();
             Color green = new Color(0.3f, 0.6f, 0.3f);
@@ -229,10 +229,10 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G17 (issue 8): a free-play surface is random, and draws its rock size as an index into the scale ranges, so
+        // A free-play surface is random, and draws its rock size as an index into the scale ranges, so
         // ranges of any size work.
         [Fact]
-        public void G17_RandomFreePlaySurface_RockSizeIndexesTheScaleRanges()
+        public void RandomFreePlaySurface_RockSizeIndexesTheScaleRanges()
         {
             for (int seed = 1; seed <= 4; seed++)
             {
@@ -248,10 +248,10 @@ namespace Game.Tests
             }
         }
 
-        // G19: the hub's camera button opens the camera screen; the click takes the photo (the test button does not
+        // The hub's camera button opens the camera screen; the click takes the photo (the test button does not
         // while the controller is on), a PNG is saved and the hub returns. Without a controller "test" takes it.
         [Fact]
-        public void G19_Photo_SavedThroughCaptureAndSave_ThenBackToHub()
+        public void Photo_SavedThroughCaptureAndSave_ThenBackToHub()
         {
             Session session = AtSlots();
             string photos = Path.Combine(Application.persistentDataPath, "Photos");
@@ -284,9 +284,9 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // G19: the S key writes a screenshot (and hides the canvas while the shot is taken, then shows it again).
+        // The S key writes a screenshot (and hides the canvas while the shot is taken, then shows it again).
         [Fact]
-        public void G19_Screengrab_SKeyWritesScreenshot()
+        public void Screengrab_SKeyWritesScreenshot()
         {
             Session session = AtSlots();
             Input.HostPress("s");
@@ -304,10 +304,10 @@ namespace Game.Tests
             finally { File.Delete(file); }
         }
 
-        // G20: cameraOrbit's keys: q swaps to a cinematic camera following the rig (and back), w frees it, a shows the
+        // CameraOrbit's keys: q swaps to a cinematic camera following the rig (and back), w frees it, a shows the
         // HUD only, e stops and restarts time, s sets the forward-moving mode (which lifts the canvas away).
         [Fact]
-        public void G20_CameraRig_KeysAct()
+        public void CameraRig_KeysAct()
         {
             Session session = AtSlots();
             var post = GameScene.PostRender.GetComponent<Camera>();
