@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The model previewer (002_part) through the host's scene: jobs P1..P12 and the branches they rest on.
+    // The model previewer (002_part) through the host's scene: its features and the branches they rest on.
     [Collection("engine")]
     public class PreviewerTests : GameFixture
     {
@@ -57,7 +57,7 @@ namespace Game.Tests
 
         // The model selector starts from the model the scene already shows (not from nothing), then cycles both ways.
         [Fact]
-        public void P1_CycleModels_ShowsAliasAndCounts()
+        public void CycleModels_ShowsAliasAndCounts()
         {
             Session session = Start();
             session.Run("click Btn_Models");
@@ -77,7 +77,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P2_Animations_PlayAndStepThroughClips()
+        public void Animations_PlayAndStepThroughClips()
         {
             Session session = Start();
             session.Run("click Btn_Animations");
@@ -126,7 +126,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P3_PauseAndResume_ByButtonAndSpace()
+        public void PauseAndResume_ByButtonAndSpace()
         {
             Session session = Start();
             AnimationState idle = PreviewerScene.Previewer.GetAllAvailableLegacyAnimations()[0];
@@ -155,7 +155,7 @@ namespace Game.Tests
 
         // Each preset view is reached by a tween: part-way after the click, there after CameraAdjustTime.
         [Fact]
-        public void P4_PresetViews_TweenTheCamera()
+        public void PresetViews_TweenTheCamera()
         {
             Session session = Started("click Btn_Camera");
             float e = Mathf.Sqrt(0.3f * 0.3f + 0.7f * 0.7f + 0.2f * 0.2f); // the Walker Bot's extents
@@ -183,7 +183,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P5_OrbitZoomAndPan_InTheFreeView()
+        public void OrbitZoomAndPan_InTheFreeView()
         {
             Session session = Started("mouse 0 100 0");
             // Five frames of drag, each turning the model 2.5 degrees about the camera's up.
@@ -205,7 +205,7 @@ namespace Game.Tests
 
         // Started with --joystick (UseJoystickRot), a left drag works as a virtual joystick: the model turns while the mouse is held.
         [Fact]
-        public void P5_JoystickOrbit_WithTheJoystickOption()
+        public void JoystickOrbit_WithTheJoystickOption()
         {
             Session session = Start("--joystick");
             session.Run("wait 2");
@@ -237,7 +237,7 @@ namespace Game.Tests
             Assert.Equal(before, Model.rotation);
         }
 
-        // ELVEVIOPreviewController.cs:315: zooming in stops short of the focus point and never crosses it.
+        // Zooming in stops short of the focus point and never crosses it.
         [Fact]
         public void Zoom_StopsShortOfTheFocus()
         {
@@ -249,7 +249,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P6_Focus_ReframesTheModel_ByKeyAndButton()
+        public void Focus_ReframesTheModel_ByKeyAndButton()
         {
             Session session = Started("mouse 0 100 50", "wheel 2", "mouse 2 50 0");
             Vector3 home = new Vector3(0f, 0.7f, 1.3f * Mathf.Sqrt(0.62f) / 0.73f);
@@ -266,7 +266,7 @@ namespace Game.Tests
 
         // The press hides the panels and draws the watermark for the captured frame; next frame the PNG goes to the page.
         [Fact]
-        public void P7_Screenshot_HandsAPngToThePage()
+        public void Screenshot_HandsAPngToThePage()
         {
             Session session = Started();
             GUI.HostClick("Btn_Screenshot");
@@ -288,7 +288,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P8_MaterialFilter_HidesAndShowsAMaterial()
+        public void MaterialFilter_HidesAndShowsAMaterial()
         {
             Session session = Start();
             session.Run("click Btn_Materials");
@@ -306,7 +306,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P9_ShaderSelector_ShowsTheSelection()
+        public void ShaderSelector_ShowsTheSelection()
         {
             Session session = Start();
             session.Run("click Btn_Shaders");
@@ -320,7 +320,7 @@ namespace Game.Tests
 
         // The tool panels' group keeps one open at a time; the help group lets both of its panels stay open.
         [Fact]
-        public void P10_Panels_OpenAndCloseOneAtATimeWhereTheGroupSaysSo()
+        public void Panels_OpenAndCloseOneAtATimeWhereTheGroupSaysSo()
         {
             Session session = Start();
             session.Run("click Btn_Models");
@@ -340,7 +340,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P11_FullScreen_OnOffAndEscape()
+        public void FullScreen_OnOffAndEscape()
         {
             Session session = Start();
             session.Run("click Btn_FullScreen");
@@ -353,7 +353,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P12_StoreLinks_OpenTheirUrls()
+        public void StoreLinks_OpenTheirUrls()
         {
             Session session = Start();
             session.Run("click Btn_StoreThumb");

@@ -46,7 +46,7 @@ public class ELVEVIOModelPreviewer : UnityEngine.MonoBehaviour
 		_previewedPrefab = Models[index];
 		if (Models[index] == null) UnityEngine.Debug.LogError("ELVEVIOModelPreviewer: Trying to switch to a model that is null or missing from the project. Check the inspector to see what models are linked up", gameObject);
 		
-		_previewedInstance = UnityEngine.Object.Instantiate(Models[index], UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
+		_previewedInstance = UnityEngine.Object.Instantiate(Models[index], UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
 		_previewedInstance.transform.parent = gameObject.transform;
 		_previewedInstance.transform.localPosition = UnityEngine.Vector3.zero;
 		// Position is reset under this object, while the prefab's own rotation is kept.
@@ -116,9 +116,9 @@ public class ELVEVIOModelPreviewer : UnityEngine.MonoBehaviour
 			{
 				if (_tPose.ContainsKey(t))
 				{
-					UnityEngine.Vector3[] antiPose = (_tPose[t] as UnityEngine.Vector3[]);
-					t.localPosition = antiPose[0];
-					t.localEulerAngles = antiPose[1];
+					UnityEngine.Vector3[] savedPose = (_tPose[t] as UnityEngine.Vector3[]);
+					t.localPosition = savedPose[0];
+					t.localEulerAngles = savedPose[1];
 				}
 			}
 		}
@@ -244,8 +244,7 @@ public class ELVEVIOModelPreviewer : UnityEngine.MonoBehaviour
 		{
 			if (_previewedInstance != null)
 			{
-				UnityEngine.Animation newAnimationComp = _previewedInstance.GetComponentInChildren<UnityEngine.Animation>();
-				_animationComp = newAnimationComp;
+				_animationComp = _previewedInstance.GetComponentInChildren<UnityEngine.Animation>();
 			}
 			else
 			{

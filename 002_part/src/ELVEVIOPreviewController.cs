@@ -129,10 +129,8 @@ public class ELVEVIOPreviewController : MonoBehaviour
 			// With this set, the light scale the first model computes in
 			// HandleNewModelDisplayedEvent comes out to 1, so the lights keep their inspector
 			// ranges for it.
-			float extents = bounds.extents.magnitude;
-			
 			// Set light const based on model
-			_lightConst = extents;
+			_lightConst = bounds.extents.magnitude;
 			
 			// Then, call event
 			HandleNewModelDisplayedEvent();
@@ -146,7 +144,7 @@ public class ELVEVIOPreviewController : MonoBehaviour
 	/// True for Default and ThirdPerson, the views where the user may orbit, zoom and pan; false
 	/// for the four preset orthographic views.
 	/// </summary>
-	private bool ViewIsIsometric()
+	private bool ViewIsFree()
 	{
 		if(CurView != ELVEVIOViews.IsoLeft && CurView != ELVEVIOViews.IsoRight
 		   && CurView != ELVEVIOViews.ObliqueFront && CurView != ELVEVIOViews.ObliqueRear)
@@ -161,7 +159,7 @@ public class ELVEVIOPreviewController : MonoBehaviour
 	
 	private void Update()
 	{
-		if(ViewIsIsometric())
+		if(ViewIsFree())
 		{
 			HandleCameraRotationControls();
 
@@ -268,7 +266,7 @@ public class ELVEVIOPreviewController : MonoBehaviour
 			{
 				_zoomJoystick.FingerMove(Input.mousePosition, 1);
 
-				if(_cameraControlsEnabled && ViewIsIsometric())
+				if(_cameraControlsEnabled && ViewIsFree())
 				{
 					Vector2 resultVec = Vector2.zero;
 					float resultMag = 0.0f;
@@ -290,7 +288,7 @@ public class ELVEVIOPreviewController : MonoBehaviour
 			_zoomJoystick.FingerEnd(1);
 		}
 
-		if(_cameraControlsEnabled && ViewIsIsometric())
+		if(_cameraControlsEnabled && ViewIsFree())
 		{
 			Vector3 camMove = new Vector3(0.0f, 0.0f, 1.0f);
 			
@@ -391,7 +389,7 @@ public class ELVEVIOPreviewController : MonoBehaviour
 	// Rotates camera and model around focus point
 	private void RotateCameraAroundFocus(Vector3 rotation)
 	{
-		if(ViewIsIsometric())
+		if(ViewIsFree())
 		{
 			// The model, not the camera, is orbited about the focus; the camera then re-aims at
 			// the focus below.
@@ -571,10 +569,9 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		View.transform.position = _modelOriginalPos;
 		View.transform.LookAt(_modelOriginalPos);
 		Vector3 camPoint = _modelOriginalPos;
-		float zDiff = _cameraDistConst * (_modelExtents / _extentsDistConst);
 		// Camera distance scales with model size: 1.3 * (extents / 0.73), about 1.78 times the
 		// extents.
-		camPoint.z = zDiff;
+		camPoint.z = _cameraDistConst * (_modelExtents / _extentsDistConst);
 		View.transform.position = camPoint;
 
 		camPoint = View.transform.position;
@@ -594,33 +591,33 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		CurView = ELVEVIOViews.Default;
 
 		// Now that we have our data, perform the iTween
-		Hashtable hTable = new Hashtable();
-		hTable.Add("position",		camPoint);
-		hTable.Add("time",			CameraAdjustTime);
-		hTable.Add("easetype",		iTween.EaseType.easeInOutSine);
-		hTable.Add("oncomplete",	"CameraMoveComplete");
-		hTable.Add("oncompletetarget", gameObject);
-		iTween.MoveTo(View.gameObject, hTable);
+		Hashtable cameraMoveArgs = new Hashtable();
+		cameraMoveArgs.Add("position",		camPoint);
+		cameraMoveArgs.Add("time",			CameraAdjustTime);
+		cameraMoveArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		cameraMoveArgs.Add("oncomplete",	"CameraMoveComplete");
+		cameraMoveArgs.Add("oncompletetarget", gameObject);
+		iTween.MoveTo(View.gameObject, cameraMoveArgs);
 
-		Hashtable hTableRot = new Hashtable();
+		Hashtable cameraRotateArgs = new Hashtable();
 		// The small z offset sits on the final rotation of both the camera and model tweens.
-		hTableRot.Add("rotation",	finalRotation.eulerAngles + new Vector3(0.0f, 0.0f, 0.1f/*yes yes, I know*/));
-		hTableRot.Add("time",		CameraAdjustTime);
-		hTableRot.Add("easetype",	iTween.EaseType.easeInOutSine);
-		iTween.RotateTo(View.gameObject, hTableRot);
+		cameraRotateArgs.Add("rotation",	finalRotation.eulerAngles + new Vector3(0.0f, 0.0f, 0.1f/*yes yes, I know*/));
+		cameraRotateArgs.Add("time",		CameraAdjustTime);
+		cameraRotateArgs.Add("easetype",	iTween.EaseType.easeInOutSine);
+		iTween.RotateTo(View.gameObject, cameraRotateArgs);
 
-		Hashtable hTable3 = new Hashtable();
-		hTable3.Add("rotation",	 Vector3.zero + new Vector3(0.0f, 0.0f, 0.1f/*yes yes, I know*/));
-		hTable3.Add("time",			CameraAdjustTime);
-		hTable3.Add("easetype",		iTween.EaseType.easeInOutSine);
-		iTween.RotateTo(Previewer.gameObject, hTable3);
+		Hashtable modelRotateArgs = new Hashtable();
+		modelRotateArgs.Add("rotation",	 Vector3.zero + new Vector3(0.0f, 0.0f, 0.1f/*yes yes, I know*/));
+		modelRotateArgs.Add("time",			CameraAdjustTime);
+		modelRotateArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		iTween.RotateTo(Previewer.gameObject, modelRotateArgs);
 		
-		Hashtable hTable2 = new Hashtable();
-		hTable2.Add("position",		Vector3.zero);
+		Hashtable modelMoveArgs = new Hashtable();
+		modelMoveArgs.Add("position",		Vector3.zero);
 		// The model's move lasts 0.1 s longer than the camera tween that signals completion.
-		hTable2.Add("time",			CameraAdjustTime + 0.1f);
-		hTable2.Add("easetype",		iTween.EaseType.easeInOutSine);
-		iTween.MoveTo(Previewer.gameObject, hTable2);
+		modelMoveArgs.Add("time",			CameraAdjustTime + 0.1f);
+		modelMoveArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		iTween.MoveTo(Previewer.gameObject, modelMoveArgs);
 	}
 	
 	public void	MoveToThirdPerson()
@@ -640,31 +637,31 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		CurView = ELVEVIOViews.ThirdPerson;
 
 		// Now that we have our data, perform the iTween
-		Hashtable hTable = new Hashtable();
-		hTable.Add("position",		camPoint);
-		hTable.Add("time",			CameraAdjustTime);
-		hTable.Add("easetype",		iTween.EaseType.easeInOutSine);
-		hTable.Add("oncomplete",	"CameraMoveComplete");
-		hTable.Add("oncompletetarget", gameObject);
-		iTween.MoveTo(View.gameObject, hTable);
+		Hashtable cameraMoveArgs = new Hashtable();
+		cameraMoveArgs.Add("position",		camPoint);
+		cameraMoveArgs.Add("time",			CameraAdjustTime);
+		cameraMoveArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		cameraMoveArgs.Add("oncomplete",	"CameraMoveComplete");
+		cameraMoveArgs.Add("oncompletetarget", gameObject);
+		iTween.MoveTo(View.gameObject, cameraMoveArgs);
 
-		Hashtable hTableRot = new Hashtable();
-		hTableRot.Add("rotation",	new Vector3(0.0f, 180.0f, 0.0f));
-		hTableRot.Add("time",		CameraAdjustTime);
-		hTableRot.Add("easetype",	iTween.EaseType.easeInOutSine);
-		iTween.RotateTo(View.gameObject, hTableRot);
+		Hashtable cameraRotateArgs = new Hashtable();
+		cameraRotateArgs.Add("rotation",	new Vector3(0.0f, 180.0f, 0.0f));
+		cameraRotateArgs.Add("time",		CameraAdjustTime);
+		cameraRotateArgs.Add("easetype",	iTween.EaseType.easeInOutSine);
+		iTween.RotateTo(View.gameObject, cameraRotateArgs);
 		
-		Hashtable hTableRot2 = new Hashtable();
-		hTableRot2.Add("rotation",	new Vector3(0.0f, 180.0f, 0.0f));
-		hTableRot2.Add("time",		CameraAdjustTime);
-		hTableRot2.Add("easetype",	iTween.EaseType.easeInOutSine);
-		iTween.RotateTo(Previewer.gameObject, hTableRot2);
+		Hashtable modelRotateArgs = new Hashtable();
+		modelRotateArgs.Add("rotation",	new Vector3(0.0f, 180.0f, 0.0f));
+		modelRotateArgs.Add("time",		CameraAdjustTime);
+		modelRotateArgs.Add("easetype",	iTween.EaseType.easeInOutSine);
+		iTween.RotateTo(Previewer.gameObject, modelRotateArgs);
 		
-		Hashtable hTable2 = new Hashtable();
-		hTable2.Add("position",		Vector3.zero);
-		hTable2.Add("time",			CameraAdjustTime);
-		hTable2.Add("easetype",		iTween.EaseType.easeInOutSine);
-		iTween.MoveTo(Previewer.gameObject, hTable2);
+		Hashtable modelMoveArgs = new Hashtable();
+		modelMoveArgs.Add("position",		Vector3.zero);
+		modelMoveArgs.Add("time",			CameraAdjustTime);
+		modelMoveArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		iTween.MoveTo(Previewer.gameObject, modelMoveArgs);
 	}
 	
 	public void MoveToIsometric(bool left)
@@ -690,31 +687,31 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		Quaternion finalRotation = Quaternion.LookRotation(_focusPoint - camPoint, Vector3.up);
 
 		// Now that we have our data, perform the iTween
-		Hashtable hTable = new Hashtable();
-		hTable.Add("position",		camPoint);
-		hTable.Add("time",			CameraAdjustTime);
-		hTable.Add("easetype",		iTween.EaseType.easeInOutSine);
-		hTable.Add("oncomplete",	"CameraMoveComplete");
-		hTable.Add("oncompletetarget", gameObject);
-		iTween.MoveTo(View.gameObject, hTable);
+		Hashtable cameraMoveArgs = new Hashtable();
+		cameraMoveArgs.Add("position",		camPoint);
+		cameraMoveArgs.Add("time",			CameraAdjustTime);
+		cameraMoveArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		cameraMoveArgs.Add("oncomplete",	"CameraMoveComplete");
+		cameraMoveArgs.Add("oncompletetarget", gameObject);
+		iTween.MoveTo(View.gameObject, cameraMoveArgs);
 
-		Hashtable hTableRot = new Hashtable();
-		hTableRot.Add("rotation",	finalRotation.eulerAngles);
-		hTableRot.Add("time",		CameraAdjustTime);
-		hTableRot.Add("easetype",	iTween.EaseType.easeInOutSine);
-		iTween.RotateTo(View.gameObject, hTableRot);
+		Hashtable cameraRotateArgs = new Hashtable();
+		cameraRotateArgs.Add("rotation",	finalRotation.eulerAngles);
+		cameraRotateArgs.Add("time",		CameraAdjustTime);
+		cameraRotateArgs.Add("easetype",	iTween.EaseType.easeInOutSine);
+		iTween.RotateTo(View.gameObject, cameraRotateArgs);
 		
-		Hashtable hTableRot2 = new Hashtable();
-		hTableRot2.Add("rotation",	Vector3.zero);
-		hTableRot2.Add("time",		CameraAdjustTime);
-		hTableRot2.Add("easetype",	iTween.EaseType.easeInOutSine);
-		iTween.RotateTo(Previewer.gameObject, hTableRot2);
+		Hashtable modelRotateArgs = new Hashtable();
+		modelRotateArgs.Add("rotation",	Vector3.zero);
+		modelRotateArgs.Add("time",		CameraAdjustTime);
+		modelRotateArgs.Add("easetype",	iTween.EaseType.easeInOutSine);
+		iTween.RotateTo(Previewer.gameObject, modelRotateArgs);
 		
-		Hashtable hTable2 = new Hashtable();
-		hTable2.Add("position",		Vector3.zero);
-		hTable2.Add("time",			CameraAdjustTime);
-		hTable2.Add("easetype",		iTween.EaseType.easeInOutSine);
-		iTween.MoveTo(Previewer.gameObject, hTable2);
+		Hashtable modelMoveArgs = new Hashtable();
+		modelMoveArgs.Add("position",		Vector3.zero);
+		modelMoveArgs.Add("time",			CameraAdjustTime);
+		modelMoveArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		iTween.MoveTo(Previewer.gameObject, modelMoveArgs);
 
 		// Make orthographic
 		View.orthographic = true;
@@ -746,33 +743,33 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		Quaternion finalRotation = Quaternion.LookRotation(_focusPoint - camPoint, Vector3.up);
 
 		// Now that we have our data, perform the iTween
-		Hashtable hTable = new Hashtable();
-		hTable.Add("position",		camPoint);
-		hTable.Add("time",			CameraAdjustTime);
-		hTable.Add("easetype",		iTween.EaseType.easeInOutSine);
-		hTable.Add("oncomplete",	"CameraMoveComplete");
-		hTable.Add("oncompletetarget", gameObject);
-		iTween.MoveTo(View.gameObject, hTable);
+		Hashtable cameraMoveArgs = new Hashtable();
+		cameraMoveArgs.Add("position",		camPoint);
+		cameraMoveArgs.Add("time",			CameraAdjustTime);
+		cameraMoveArgs.Add("easetype",		iTween.EaseType.easeInOutSine);
+		cameraMoveArgs.Add("oncomplete",	"CameraMoveComplete");
+		cameraMoveArgs.Add("oncompletetarget", gameObject);
+		iTween.MoveTo(View.gameObject, cameraMoveArgs);
 		
-		Hashtable hTableRot = new Hashtable();
-		hTableRot.Add("rotation",	finalRotation.eulerAngles);
-		hTableRot.Add("time",		CameraAdjustTime);
-		hTableRot.Add("easetype",	iTween.EaseType.easeInOutSine);
-		iTween.RotateTo(View.gameObject, hTableRot);
+		Hashtable cameraRotateArgs = new Hashtable();
+		cameraRotateArgs.Add("rotation",	finalRotation.eulerAngles);
+		cameraRotateArgs.Add("time",		CameraAdjustTime);
+		cameraRotateArgs.Add("easetype",	iTween.EaseType.easeInOutSine);
+		iTween.RotateTo(View.gameObject, cameraRotateArgs);
 		
-		Hashtable hTableRot2 = new Hashtable();
-		hTableRot2.Add("rotation",	Vector3.zero);
-		hTableRot2.Add("time",		CameraAdjustTime);
-		hTableRot2.Add("easetype",	iTween.EaseType.easeInOutSine);
-		hTableRot2.Add("name",		"rotation");
-		iTween.RotateTo(Previewer.gameObject, hTableRot2);
+		Hashtable modelRotateArgs = new Hashtable();
+		modelRotateArgs.Add("rotation",	Vector3.zero);
+		modelRotateArgs.Add("time",		CameraAdjustTime);
+		modelRotateArgs.Add("easetype",	iTween.EaseType.easeInOutSine);
+		modelRotateArgs.Add("name",		"rotation");
+		iTween.RotateTo(Previewer.gameObject, modelRotateArgs);
 		
-		Hashtable hTable2 = new Hashtable();
-		hTable2.Add("position",	 Vector3.zero);
-		hTable2.Add("time",		 CameraAdjustTime);
-		hTable2.Add("easetype",	 iTween.EaseType.easeInOutSine);
-		hTable2.Add("name",		"position");
-		iTween.MoveTo(Previewer.gameObject, hTable2);
+		Hashtable modelMoveArgs = new Hashtable();
+		modelMoveArgs.Add("position",	 Vector3.zero);
+		modelMoveArgs.Add("time",		 CameraAdjustTime);
+		modelMoveArgs.Add("easetype",	 iTween.EaseType.easeInOutSine);
+		modelMoveArgs.Add("name",		"position");
+		iTween.MoveTo(Previewer.gameObject, modelMoveArgs);
 		
 		// Make orthographic
 		View.orthographic = true;
@@ -812,8 +809,7 @@ public class ELVEVIOPreviewController : MonoBehaviour
 		int curModel= Previewer.GetPreviewedIndex();
 		if(curModel != -1)
 		{
-			string displayName = Previewer.ModelAliases[curModel];
-			fileName = displayName;
+			fileName = Previewer.ModelAliases[curModel];
 			
 			int curState = Previewer.GetPreviewedAnimIndex();
 			if(curState != -1)

@@ -19,15 +19,15 @@ public abstract class ELVEVIOSwitchBox : ELVEVIOSlidingPanel {
 		//draw the active toggles of the slideout box		
 		for (int index = 0; index < Options.Count; index++) {
 			
-			bool nextActiveState = SelIndexes.Contains(index);
+			bool wasSelected = SelIndexes.Contains(index);
 						
 			// Rows are stacked Spacing pixels apart starting below the title strip, e.g. index 2
 			// with Spacing 15 sits 30 pixels lower than index 0.
-			bool selectedNow = GUI.Toggle(new Rect(DrawOffset.x + ToggleSize.x, DrawOffset.y  + Spacing * index + ToggleSize.y, PanelSize.x, Spacing), nextActiveState, Options[index]);
+			bool selectedNow = GUI.Toggle(new Rect(DrawOffset.x + ToggleSize.x, DrawOffset.y  + Spacing * index + ToggleSize.y, PanelSize.x, Spacing), wasSelected, Options[index]);
 			
 			//if we've made the user switch a toggle mode, do behavior
-			if (selectedNow != nextActiveState) {
-				if (nextActiveState == false) { //START SELECTING
+			if (selectedNow != wasSelected) {
+				if (wasSelected == false) { //START SELECTING
 					SelIndexes.Add(index);
 					// Indexes are shifted by one so index 0 can still be signed: turning on option
 					// 0 reports 1, turning it off reports -1.

@@ -50,22 +50,22 @@ public class ELVEVIOViewSelector : ELVEVIORangePanel {
 
 		//go to a new camera location now
 		switch (CurIndex) {
-		case 0:
+		case (int)ELVEVIOViews.Default:
 			ModelPreviewer.MoveCameraToFree();
 			break;
-		case 1:
+		case (int)ELVEVIOViews.ThirdPerson:
 			ModelPreviewer.MoveToThirdPerson();
 			break;
-		case 2:
+		case (int)ELVEVIOViews.IsoLeft:
 			ModelPreviewer.MoveToIsometric(true);
 			break;
-		case 3:
+		case (int)ELVEVIOViews.ObliqueFront:
 			ModelPreviewer.MoveToOblique(true);
 			break;
-		case 4:
+		case (int)ELVEVIOViews.IsoRight:
 			ModelPreviewer.MoveToIsometric(false);
 			break;
-		case 5:
+		case (int)ELVEVIOViews.ObliqueRear:
 			ModelPreviewer.MoveToOblique(false);
 			break;
 		}

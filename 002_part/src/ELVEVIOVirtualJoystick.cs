@@ -48,7 +48,7 @@ public class ELVEVIOVirtualJoystick {
 	}
 
 	public float GetRatio() {
-		return Vector2.Distance(FingerPos, Origin) / (float)Radius;
+		return Vector2.Distance(FingerPos, Origin) / Radius;
 	}
 
 	public void GetOutput(out Vector2 dir, out float ratio) {
