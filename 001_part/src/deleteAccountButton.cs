@@ -29,16 +29,16 @@ public void Start () {
       (GetComponent(typeof(buttonScript)) as buttonScript).UpdateContents();
 
       for (int i = 0; i < deleteButtons.Length; i++) {
-        RectTransform rectTransform = deleteButtons[i].GetComponent(typeof(RectTransform)) as RectTransform;
+        RectTransform deleteButtonRect = deleteButtons[i].GetComponent(typeof(RectTransform)) as RectTransform;
         // An x of 10000 pushes the delete buttons off screen.
-        rectTransform.anchoredPosition = new Vector2(10000,rectTransform.anchoredPosition.y );
+        deleteButtonRect.anchoredPosition = new Vector2(10000,deleteButtonRect.anchoredPosition.y );
       }
 
       for (int j = 0; j < saveButtons.Length; j++) {
-        RectTransform rectTransform2 = saveButtons[j].GetComponent(typeof(RectTransform)) as RectTransform;
-        rectTransform2.anchoredPosition = new Vector2(0, rectTransform2.anchoredPosition.y);
+        RectTransform saveButtonRect = saveButtons[j].GetComponent(typeof(RectTransform)) as RectTransform;
+        saveButtonRect.anchoredPosition = new Vector2(0, saveButtonRect.anchoredPosition.y);
         // Save buttons return to full width at their normal place.
-        rectTransform2.sizeDelta = new Vector2(442, rectTransform2.sizeDelta.y);
+        saveButtonRect.sizeDelta = new Vector2(442, saveButtonRect.sizeDelta.y);
       }
     } else {
       deleteMode = true;
@@ -46,16 +46,16 @@ public void Start () {
       (GetComponent(typeof(buttonScript)) as buttonScript).UpdateContents();
 
       for (int k = 0; k < deleteButtons.Length; k++) {
-          RectTransform rectTransform3 = deleteButtons[k].GetComponent(typeof(RectTransform)) as RectTransform;
+          RectTransform deleteButtonRect = deleteButtons[k].GetComponent(typeof(RectTransform)) as RectTransform;
           // Delete buttons slide into view at x 250 while save buttons shrink from 442 to 362 wide
           // and shift left to make room.
-          rectTransform3.anchoredPosition = new Vector2(250,rectTransform3.anchoredPosition.y );
+          deleteButtonRect.anchoredPosition = new Vector2(250,deleteButtonRect.anchoredPosition.y );
       }
 
       for (int l = 0; l < saveButtons.Length; l++) {
-        RectTransform rectTransform4 = saveButtons[l].GetComponent(typeof(RectTransform)) as RectTransform;
-        rectTransform4.anchoredPosition = new Vector2(-51.2f, rectTransform4.anchoredPosition.y);
-        rectTransform4.sizeDelta = new Vector2(362, rectTransform4.sizeDelta.y);
+        RectTransform saveButtonRect = saveButtons[l].GetComponent(typeof(RectTransform)) as RectTransform;
+        saveButtonRect.anchoredPosition = new Vector2(-51.2f, saveButtonRect.anchoredPosition.y);
+        saveButtonRect.sizeDelta = new Vector2(362, saveButtonRect.sizeDelta.y);
       }
     }
  }

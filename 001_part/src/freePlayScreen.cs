@@ -62,8 +62,8 @@ public class freePlayScreen : MonoBehaviour {
 		leafShapes=new List<GameObject>();
 		flowerColours=new List<GameObject>();
 		flowerShapes=new List<GameObject>();
-		((RectTransform)geneSelector.GetComponent(typeof(RectTransform))).anchoredPosition=new Vector2((float)(35+triggerType*85),(float)(-145));
-		((RectTransform)stageSelector.GetComponent(typeof(RectTransform))).anchoredPosition=new Vector2((float)(35+(startingStage-1)*85),(float)(-145));
+		((RectTransform)geneSelector.GetComponent(typeof(RectTransform))).anchoredPosition=new Vector2(35+triggerType*85,-145);
+		((RectTransform)stageSelector.GetComponent(typeof(RectTransform))).anchoredPosition=new Vector2(35+(startingStage-1)*85,-145);
 		// Each mod is sorted into every palette whose flag it sets, in modObjects order; a
 		// palette's Nth matching mod fills its Nth button, so each button array must be at least
 		// as long as the number of mods carrying that flag or indexing throws.
@@ -191,8 +191,7 @@ public class freePlayScreen : MonoBehaviour {
 	/// SetUpScreen uses, for example index 2 gives x = 205.
 	/// </summary>
 	public virtual void PressGene(GameObject button) {
-		int name=Int32.Parse(button.name);
-		triggerType=name;
+		triggerType=Int32.Parse(button.name);
 		((RectTransform)geneSelector.GetComponent(typeof(RectTransform))).anchoredPosition=((RectTransform)button.GetComponent(typeof(RectTransform))).anchoredPosition;
 	}
 	/// <summary>
@@ -201,54 +200,53 @@ public class freePlayScreen : MonoBehaviour {
 	/// matches what SetUpScreen compares against.
 	/// </summary>
 	public virtual void PressStem(GameObject button) {
-		int name=Int32.Parse(button.name);
-		stemColour=((GameObject)stemColours[name]);
+		int paletteIndex=Int32.Parse(button.name);
+		stemColour=stemColours[paletteIndex];
 		((RectTransform)stemSelector.GetComponent(typeof(RectTransform))).anchoredPosition=((RectTransform)button.GetComponent(typeof(RectTransform))).anchoredPosition;
-		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==stemColours[name]) {ES2.Save<int>(mod,"lastUsedStemColour");}}
+		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==stemColours[paletteIndex]) {ES2.Save<int>(mod,"lastUsedStemColour");}}
 	}
 	/// <summary>
 	/// Same naming and save rule as PressStem, for leaf colour.
 	/// </summary>
 	public virtual void PressLeafColour(GameObject button) {
-		int name=Int32.Parse(button.name);
-		leafColour=((GameObject)leafColours[name]);
+		int paletteIndex=Int32.Parse(button.name);
+		leafColour=leafColours[paletteIndex];
 		((RectTransform)leafColourSelector.GetComponent(typeof(RectTransform))).anchoredPosition=((RectTransform)button.GetComponent(typeof(RectTransform))).anchoredPosition;
-		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==leafColours[name]) {ES2.Save<int>(mod,"lastUsedLeafColour");}}
+		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==leafColours[paletteIndex]) {ES2.Save<int>(mod,"lastUsedLeafColour");}}
 	}
 	/// <summary>
 	/// Same naming and save rule as PressStem, for leaf shape.
 	/// </summary>
 	public virtual void PressLeafShape(GameObject button) {
-		int name=Int32.Parse(button.name);
-		leafShape=((GameObject)leafShapes[name]);
+		int paletteIndex=Int32.Parse(button.name);
+		leafShape=leafShapes[paletteIndex];
 		((RectTransform)leafShapeSelector.GetComponent(typeof(RectTransform))).anchoredPosition=((RectTransform)button.GetComponent(typeof(RectTransform))).anchoredPosition;
-		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==leafShapes[name]) {ES2.Save<int>(mod,"lastUsedLeafShape");}}
+		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==leafShapes[paletteIndex]) {ES2.Save<int>(mod,"lastUsedLeafShape");}}
 	}
 	/// <summary>
 	/// Same naming and save rule as PressStem, for flower shape.
 	/// </summary>
 	public virtual void PressFlowerShape(GameObject button) {
-		int name=Int32.Parse(button.name);
-		flowerShape=((GameObject)flowerShapes[name]);
+		int paletteIndex=Int32.Parse(button.name);
+		flowerShape=flowerShapes[paletteIndex];
 		((RectTransform)flowerShapeSelector.GetComponent(typeof(RectTransform))).anchoredPosition=((RectTransform)button.GetComponent(typeof(RectTransform))).anchoredPosition;
-		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==flowerShapes[name]) {ES2.Save<int>(mod,"lastUsedFlowerShape");}}
+		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==flowerShapes[paletteIndex]) {ES2.Save<int>(mod,"lastUsedFlowerShape");}}
 	}
 	/// <summary>
 	/// Same naming and save rule as PressStem, for flower colour.
 	/// </summary>
 	public virtual void PressFlowerColour(GameObject button) {
-		int name=Int32.Parse(button.name);
-		flowerColour=((GameObject)flowerColours[name]);
+		int paletteIndex=Int32.Parse(button.name);
+		flowerColour=flowerColours[paletteIndex];
 		((RectTransform)flowerColourSelector.GetComponent(typeof(RectTransform))).anchoredPosition=((RectTransform)button.GetComponent(typeof(RectTransform))).anchoredPosition;
-		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==flowerColours[name]) {ES2.Save<int>(mod,"lastUsedFlowerColour");}}
+		for (int mod = 0;mod < ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects.Length;mod++) {if (((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).modObjects[mod]==flowerColours[paletteIndex]) {ES2.Save<int>(mod,"lastUsedFlowerColour");}}
 	}
 	/// <summary>
 	/// Stages are 1-based here; SetUpScreen subtracts one before placing the selector, so stage 1
 	/// sits at x = 35. The stage is not saved.
 	/// </summary>
 	public virtual void PressStage(GameObject button) {
-		int name=Int32.Parse(button.name);
-		startingStage=name;
+		startingStage=Int32.Parse(button.name);
 		((RectTransform)stageSelector.GetComponent(typeof(RectTransform))).anchoredPosition=((RectTransform)button.GetComponent(typeof(RectTransform))).anchoredPosition;
 	}
 }

@@ -6,8 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class frozenParticles : MonoBehaviour {
 	public virtual void Start() {
-		ParticleSystem ps=GetComponent<ParticleSystem>();
-		ps.Pause();
+		GetComponent<ParticleSystem>().Pause();
 	}
 	public virtual void Update() {
 	}

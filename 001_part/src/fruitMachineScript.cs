@@ -52,56 +52,48 @@ public class fruitMachineScript : MonoBehaviour {
 	public virtual void SetUpFruitMachine() {
 		((RectTransform)stopSpinButton.GetComponent(typeof(RectTransform))).anchoredPosition=new Vector2(0,((RectTransform)stopSpinButton.GetComponent(typeof(RectTransform))).anchoredPosition.y);
 		for (int i = 0;i < triggerTexts.Length;i++) {
-			GameObject iFoundCount;
-			iFoundCount=rankCounts[i];
-			GameObject iFoundRank;
-			iFoundRank=rankIcons[i];
-			GameObject iFoundText;
-			iFoundText=triggerTexts[i];
+			GameObject rankCountObject;
+			rankCountObject=rankCounts[i];
+			GameObject rankIconObject;
+			rankIconObject=rankIcons[i];
+			GameObject triggerTextObject;
+			triggerTextObject=triggerTexts[i];
 			// Rank requirements must rise with the index, because activeTriggerCount keeps the
 			// highest unlocked index and the spin only picks from 0 up to it. With requirement 5
 			// at index 3 and level 6, indices 0 to 3 are in play.
 			if (rankRequirements[i]<=ES2.Load<int>("playerLevel"+((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).currentSaveData)) {
-				((Text)iFoundCount.GetComponent(typeof(Text))).text=(string.Empty);
-				int changeingAlpha;
-				changeingAlpha=0;
-				Color titleStatImageColour;
-					titleStatImageColour=((Image)iFoundRank.GetComponent(typeof(Image))).color;
-					var tempColour=titleStatImageColour;
-					tempColour.a=changeingAlpha;
-					titleStatImageColour=tempColour;
-					((Image)iFoundRank.GetComponent(typeof(Image))).color=titleStatImageColour;
-				int intialAlpha;
-				intialAlpha=1;
-				Color nameColour;
-					nameColour=((Text)iFoundText.GetComponent(typeof(Text))).color;
-					var tempColour2=nameColour;
-					tempColour2.a=intialAlpha;
-					nameColour=tempColour2;
-					((Text)iFoundText.GetComponent(typeof(Text))).color=nameColour;
+				((Text)rankCountObject.GetComponent(typeof(Text))).text=(string.Empty);
+				int rankIconAlpha;
+				rankIconAlpha=0;
+				Color rankIconColour;
+					rankIconColour=((Image)rankIconObject.GetComponent(typeof(Image))).color;
+					rankIconColour.a=rankIconAlpha;
+					((Image)rankIconObject.GetComponent(typeof(Image))).color=rankIconColour;
+				int triggerTextAlpha;
+				triggerTextAlpha=1;
+				Color triggerTextColour;
+					triggerTextColour=((Text)triggerTextObject.GetComponent(typeof(Text))).color;
+					triggerTextColour.a=triggerTextAlpha;
+					((Text)triggerTextObject.GetComponent(typeof(Text))).color=triggerTextColour;
 				// Stays at its previous value if no event is unlocked, so index 0 can still be
 				// picked.
 				activeTriggerCount=i;
 			}else
 			{
-				((Text)iFoundCount.GetComponent(typeof(Text))).text=(rankRequirements[i]+string.Empty);
+				((Text)rankCountObject.GetComponent(typeof(Text))).text=(rankRequirements[i]+string.Empty);
 				// Locked rows show their required level and draw at half alpha.
-				float changeingAlpha;
-				changeingAlpha=0.5f;
-				Color titleStatImageColour;
-					titleStatImageColour=((Image)iFoundRank.GetComponent(typeof(Image))).color;
-					var tempColour=titleStatImageColour;
-					tempColour.a=changeingAlpha;
-					titleStatImageColour=tempColour;
-					((Image)iFoundRank.GetComponent(typeof(Image))).color=titleStatImageColour;
-				float intialAlpha;
-				intialAlpha=0.5f;
-				Color nameColour;
-					nameColour=((Text)iFoundText.GetComponent(typeof(Text))).color;
-					var tempColour2=nameColour;
-					tempColour2.a=intialAlpha;
-					nameColour=tempColour2;
-					((Text)iFoundText.GetComponent(typeof(Text))).color=nameColour;
+				float rankIconAlpha;
+				rankIconAlpha=0.5f;
+				Color rankIconColour;
+					rankIconColour=((Image)rankIconObject.GetComponent(typeof(Image))).color;
+					rankIconColour.a=rankIconAlpha;
+					((Image)rankIconObject.GetComponent(typeof(Image))).color=rankIconColour;
+				float triggerTextAlpha;
+				triggerTextAlpha=0.5f;
+				Color triggerTextColour;
+					triggerTextColour=((Text)triggerTextObject.GetComponent(typeof(Text))).color;
+					triggerTextColour.a=triggerTextAlpha;
+					((Text)triggerTextObject.GetComponent(typeof(Text))).color=triggerTextColour;
 			}
 		}
 		((RectTransform)selectedBar.GetComponent(typeof(RectTransform))).anchoredPosition=new Vector2(0,((RectTransform)triggerTexts[0].GetComponent(typeof(RectTransform))).anchoredPosition.y);
@@ -122,29 +114,25 @@ public class fruitMachineScript : MonoBehaviour {
 			if (currentTrigger==i) {
 				continue;
 			}
-			GameObject iFoundCount;
-			iFoundCount=rankCounts[i];
-			GameObject iFoundRank;
-			iFoundRank=rankIcons[i];
-			GameObject iFoundText;
-			iFoundText=triggerTexts[i];
-			((Text)iFoundCount.GetComponent(typeof(Text))).text=(string.Empty);
-			int changeingAlpha;
-			changeingAlpha=0;
-			Color titleStatImageColour;
-				titleStatImageColour=((Image)iFoundRank.GetComponent(typeof(Image))).color;
-				var tempColour=titleStatImageColour;
-				tempColour.a=changeingAlpha;
-				titleStatImageColour=tempColour;
-				((Image)iFoundRank.GetComponent(typeof(Image))).color=titleStatImageColour;
-			int intialAlpha;
-			intialAlpha=0;
-			Color nameColour;
-				nameColour=((Text)iFoundText.GetComponent(typeof(Text))).color;
-				var tempColour2=nameColour;
-				tempColour2.a=intialAlpha;
-				nameColour=tempColour2;
-				((Text)iFoundText.GetComponent(typeof(Text))).color=nameColour;
+			GameObject rankCountObject;
+			rankCountObject=rankCounts[i];
+			GameObject rankIconObject;
+			rankIconObject=rankIcons[i];
+			GameObject triggerTextObject;
+			triggerTextObject=triggerTexts[i];
+			((Text)rankCountObject.GetComponent(typeof(Text))).text=(string.Empty);
+			int rankIconAlpha;
+			rankIconAlpha=0;
+			Color rankIconColour;
+				rankIconColour=((Image)rankIconObject.GetComponent(typeof(Image))).color;
+				rankIconColour.a=rankIconAlpha;
+				((Image)rankIconObject.GetComponent(typeof(Image))).color=rankIconColour;
+			int triggerTextAlpha;
+			triggerTextAlpha=0;
+			Color triggerTextColour;
+				triggerTextColour=((Text)triggerTextObject.GetComponent(typeof(Text))).color;
+				triggerTextColour.a=triggerTextAlpha;
+				((Text)triggerTextObject.GetComponent(typeof(Text))).color=triggerTextColour;
 		}
 		// Moves the stop button far off to the side after the spin, and SetUpFruitMachine moves it
 		// back to x = 0 for the next spin.

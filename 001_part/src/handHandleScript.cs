@@ -37,8 +37,8 @@ public class handHandleScript : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		GameObject a = GameObject.Find ("AudioController"); 
-		audioControllerScript = (AudioController)a.GetComponent (typeof(AudioController)); 
+		GameObject audioControllerObject = GameObject.Find ("AudioController"); 
+		audioControllerScript = (AudioController)audioControllerObject.GetComponent (typeof(AudioController)); 
 		cutsceneObject = GameObject.Find ("pan_Cutscene"); 
 		((cutsceneHandler)cutsceneObject.GetComponent (typeof(cutsceneHandler))).handHandlerObject = this.gameObject; 
 
@@ -102,22 +102,18 @@ public class handHandleScript : MonoBehaviour {
 		for (var i = 0; i < hands.Length; i++) {
 			if (i == primaryHand) {
 				if (i == 0) {
-					int newPivotX = 1;
 					Vector2 newPivot = ((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).pivot;
-					newPivot.x = newPivotX;
+					newPivot.x = 1;
 					((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).pivot = newPivot;
-					int newPositionX = -84;
 					Vector2 newPosition = ((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).anchoredPosition;
-					newPosition.x = newPositionX;
+					newPosition.x = -84;
 					((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).anchoredPosition = newPosition;
 				} else {
-					int newPivotX = 0;
 					Vector2 newPivot = ((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).pivot;
-					newPivot.x = newPivotX;
+					newPivot.x = 0;
 					((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).pivot = newPivot;
-					int newPositionX = 55;
 					Vector2 newPosition = ((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).anchoredPosition;
-					newPosition.x = newPositionX;
+					newPosition.x = 55;
 					((RectTransform)((handHUDscript)handHUDcanvas.GetComponent (typeof(handHUDscript))).scoreContainer.GetComponent (typeof(RectTransform))).anchoredPosition = newPosition;
 				}
 			}
@@ -372,18 +368,18 @@ public class handHandleScript : MonoBehaviour {
 					// -9 on the shoulder, -54 on the elbow and -6 on the hand. Lower values turn
 					// only the shoulder.
 					if (xRot > 270) {
-						float xRot2 = (360-xRot)*-1; 
-						shoulders [i].transform.Rotate (new Vector3 (xRot2 * 0.15f, 0, 0)); 
-						elbows [i].transform.Rotate (new Vector3 (xRot2 * 0.9f, 0, 0)); 
-						hands [i].transform.Rotate (new Vector3 (xRot2 * 0.1f, 0, 0)); 
+						float signedXRot = (360-xRot)*-1; 
+						shoulders [i].transform.Rotate (new Vector3 (signedXRot * 0.15f, 0, 0)); 
+						elbows [i].transform.Rotate (new Vector3 (signedXRot * 0.9f, 0, 0)); 
+						hands [i].transform.Rotate (new Vector3 (signedXRot * 0.1f, 0, 0)); 
 					} else shoulders[i].transform.Rotate(new Vector3(xRot, 0, 0)); 
 					hands [i].transform.Rotate (new Vector3 (0, 0, zRot)); 
 				} else if (playingGesture) {
 					if (xRot > 270) {
-						float xRot2 = (360-xRot)*-1; 
-						shoulders [i].transform.Rotate (new Vector3 (xRot2 * 0.15f, 0, 0)); 
-						elbows [i].transform.Rotate (new Vector3 (xRot2 * 0.9f, 0, 0)); 
-						hands [i].transform.Rotate (new Vector3 (xRot2 * 0.1f, 0, 0)); 
+						float signedXRot = (360-xRot)*-1; 
+						shoulders [i].transform.Rotate (new Vector3 (signedXRot * 0.15f, 0, 0)); 
+						elbows [i].transform.Rotate (new Vector3 (signedXRot * 0.9f, 0, 0)); 
+						hands [i].transform.Rotate (new Vector3 (signedXRot * 0.1f, 0, 0)); 
 					} else shoulders[i].transform.Rotate(new Vector3(xRot, 0, 0)); 
 					// Roll is negated compared with the non-primary pose.
 					hands [i].transform.Rotate (new Vector3 (0, 0, -zRot)); 

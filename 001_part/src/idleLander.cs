@@ -17,6 +17,6 @@ public class idleLander : MonoBehaviour
 	/// </summary>
 	public virtual void newIdle()
 	{
-		((Animator)(object)GetComponent(typeof(Animator))).Play("idle" + Random.Range(0, 4));
+		((Animator)GetComponent(typeof(Animator))).Play("idle" + Random.Range(0, 4));
 	}
 }

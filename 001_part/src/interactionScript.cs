@@ -19,6 +19,6 @@ public class interactionScript : MonoBehaviour
 	/// </summary>
 	public virtual void Press()
 	{
-		StartCoroutine(((cutsceneHandler)(object)cutsceneHandlerObject.GetComponent(typeof(cutsceneHandler))).InteractionPress(interactionID));
+		StartCoroutine(((cutsceneHandler)cutsceneHandlerObject.GetComponent(typeof(cutsceneHandler))).InteractionPress(interactionID));
 	}
 }

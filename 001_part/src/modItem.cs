@@ -26,8 +26,8 @@ public class modItem : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		((Image)(object)iconObject.GetComponent(typeof(Image))).sprite = image;
-		((Image)(object)iconObject.GetComponent(typeof(Image))).color = colour;
+		((Image)iconObject.GetComponent(typeof(Image))).sprite = image;
+		((Image)iconObject.GetComponent(typeof(Image))).color = colour;
 	}
 	public virtual void Update()
 	{

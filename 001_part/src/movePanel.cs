@@ -22,8 +22,8 @@ public class movePanel : MonoBehaviour
 	{
 		if(transform.parent.gameObject.GetComponent(typeof(UIpanel)))
 			currentPanel = transform.parent.gameObject;
-		((UIpanel)(object)currentPanel.GetComponent(typeof(UIpanel))).transitionOut();
-		UIpanel  nextPanelScript = ((UIpanel)(object)nextPanel.GetComponent(typeof(UIpanel)));
+		((UIpanel)currentPanel.GetComponent(typeof(UIpanel))).transitionOut();
+		UIpanel  nextPanelScript = ((UIpanel)nextPanel.GetComponent(typeof(UIpanel)));
 		// Sets the next panel's way back to this button's parent, even if that parent has no
 		// UIpanel.
 		nextPanelScript.previousPanel = transform.parent.gameObject;

@@ -16,9 +16,8 @@ public class moveUp : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		float  y1 = transform.localPosition.y + Time.deltaTime;
-		Vector3  tempPosition1 = transform.localPosition;
-		tempPosition1.y = y1;
-		transform.localPosition = tempPosition1;
+		Vector3  position = transform.localPosition;
+		position.y += Time.deltaTime;
+		transform.localPosition = position;
 	}
 }

@@ -36,11 +36,11 @@ public class musicHandlerV2 : MonoBehaviour
 	/// </summary>
 	public virtual void killCurrentMusic()
 	{
-		List<AudioObject>  listOfPlayingAudioObjects1 = AudioController.GetPlayingAudioObjects(false);
-		for (int i = 0; i < listOfPlayingAudioObjects1.Count; i++)
+		List<AudioObject>  playingAudioObjects = AudioController.GetPlayingAudioObjects(false);
+		for (int i = 0; i < playingAudioObjects.Count; i++)
 		{
-			if(listOfPlayingAudioObjects1[i].category.Name == "music")
-				listOfPlayingAudioObjects1[i].Stop();
+			if(playingAudioObjects[i].category.Name == "music")
+				playingAudioObjects[i].Stop();
 		}
 	}
 	/// <summary>
@@ -49,17 +49,17 @@ public class musicHandlerV2 : MonoBehaviour
 	/// </summary>
 	public virtual void playMusic( string loop, float duration, bool overide )
 	{
-		bool  canPlay1 = true;
+		bool  canPlay = true;
 		if(!overide)
 		{
-			List<AudioObject>  listOfPlayingAudioObjects1 = AudioController.GetPlayingAudioObjects(false);
-			for (int i = 0; i < listOfPlayingAudioObjects1.Count; i++)
+			List<AudioObject>  playingAudioObjects = AudioController.GetPlayingAudioObjects(false);
+			for (int i = 0; i < playingAudioObjects.Count; i++)
 			{
-				if(listOfPlayingAudioObjects1[i].category.Name == "music")
-					canPlay1 = false;
+				if(playingAudioObjects[i].category.Name == "music")
+					canPlay = false;
 			}
 		}
-		if(canPlay1)
+		if(canPlay)
 		{
 			// Old music is killed first so only one music loop plays at a time.
 			killCurrentMusic();
@@ -75,11 +75,11 @@ public class musicHandlerV2 : MonoBehaviour
 	/// </summary>
 	public virtual void StopMusic( string loop )
 	{
-		List<AudioObject>  listOfPlayingAudioObjects1 = AudioController.GetPlayingAudioObjects(false);
-		for (int i = 0; i < listOfPlayingAudioObjects1.Count; i++)
+		List<AudioObject>  playingAudioObjects = AudioController.GetPlayingAudioObjects(false);
+		for (int i = 0; i < playingAudioObjects.Count; i++)
 		{
-			if(listOfPlayingAudioObjects1[i].category.Name == "music" && listOfPlayingAudioObjects1[i].audioID == loop)
-				listOfPlayingAudioObjects1[i].Stop();
+			if(playingAudioObjects[i].category.Name == "music" && playingAudioObjects[i].audioID == loop)
+				playingAudioObjects[i].Stop();
 		}
 	}
 }

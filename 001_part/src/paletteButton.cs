@@ -37,10 +37,10 @@ public class paletteButton : MonoBehaviour
 	}
 	public virtual void SetColour( Color newColour )
 	{
-		((Image)(object)surface.GetComponent(typeof(Image))).color = newColour;
+		((Image)surface.GetComponent(typeof(Image))).color = newColour;
 	}
 	public virtual void SetImage( Sprite newImage )
 	{
-		((Image)(object)surface.GetComponent(typeof(Image))).sprite = newImage;
+		((Image)surface.GetComponent(typeof(Image))).sprite = newImage;
 	}
 }

@@ -23,10 +23,10 @@ public class pauseButton : MonoBehaviour
 	{
 		if(Time.timeScale == 1){
 			Time.timeScale = 0;
-			((Image)(object)iconObject.GetComponent(typeof(Image))).sprite = playImage;
+			((Image)iconObject.GetComponent(typeof(Image))).sprite = playImage;
 		}else{
 			Time.timeScale = 1;
-			((Image)(object)iconObject.GetComponent(typeof(Image))).sprite = pauseImage;
+			((Image)iconObject.GetComponent(typeof(Image))).sprite = pauseImage;
 		}
 	}
 }

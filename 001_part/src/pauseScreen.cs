@@ -17,21 +17,21 @@ public class pauseScreen : MonoBehaviour
 	public virtual void Start()
 	{
 		Capsule.SetActive(false);
-		UIPanel = ((UIpanel)(object)GetComponent(typeof(UIpanel)));
+		UIPanel = ((UIpanel)GetComponent(typeof(UIpanel)));
 	}
 	public virtual void Update()
 	{
 	}
 	public virtual void PauseButton()
 	{
-		if(!true.Equals(IsPaused))
+		if(!IsPaused)
 			Pause();
 		else
 			UnPause();
 	}
 	public virtual void Pause()
 	{
-		if(true.Equals(IsPaused) || !CanPause)
+		if(IsPaused || !CanPause)
 			return;
 		UIPanel.transitionInFast();
 		IsPaused = true;
@@ -47,7 +47,7 @@ public class pauseScreen : MonoBehaviour
 	}
 	public virtual void UnPause()
 	{
-		if(!true.Equals(IsPaused))
+		if(!IsPaused)
 			return;
 		IsPaused = false;
 		Capsule.SetActive(false);

@@ -22,14 +22,14 @@ public class planetCameraScript : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		Vector2  halfscreen1 = new Vector2(Screen.width/2, Screen.height/2);
-		Vector2 boxSize1 = new Vector2(0, 0);
+		Vector2  halfScreen = new Vector2(Screen.width/2, Screen.height/2);
+		Vector2 boxSize = new Vector2(0, 0);
 		if(fillsWidth)
-			boxSize1 = new Vector2(Screen.width, cameraBox.y);
+			boxSize = new Vector2(Screen.width, cameraBox.y);
 		else
-			boxSize1 = new Vector2(cameraBox.x, cameraBox.y);
+			boxSize = new Vector2(cameraBox.x, cameraBox.y);
 		// Centres the box on the screen plus an offset; for example a 1920-wide screen with a
 		// 400-high box and no offset spans y 340..740 at 1080 high.
-		cameraScript.pixelRect = new Rect(halfscreen1.x + positionRelativeToCenter.x - boxSize1.x/2, halfscreen1.y + positionRelativeToCenter.y - boxSize1.y/2, boxSize1.x, boxSize1.y);
+		cameraScript.pixelRect = new Rect(halfScreen.x + positionRelativeToCenter.x - boxSize.x/2, halfScreen.y + positionRelativeToCenter.y - boxSize.y/2, boxSize.x, boxSize.y);
 	}
 }
