@@ -1,5 +1,5 @@
 // The start: what the engine and the scene would do. Builds the game or the previewer scene and runs the
-// commands read from standard input (see README.md and DESIGN.md).
+// commands read from standard input (see README.md).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// The start's command loop: runs a built scene frame by frame and carries out the commands of DESIGN.md.
+// The start's command loop: runs a built scene frame by frame and carries out the commands listed in README.md.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
