@@ -109,7 +109,7 @@ public class ballScript : MonoBehaviour {
 	    Vector3 oldPos = transform.localPosition;
         // Move ball. It  will auto correct when it gets close to a reflector line so it always hits the correct point.
         transform.localPosition = transform.localPosition + force * Time.deltaTime * speed * tempSpeedBoost * bounceSpeedUp * freezeSpeedCorrect;
-		bool destroy = false;
+		bool bounced = false;
 		
 		// Only the midpoint of each reflector is tested, so a bounce happens at that midpoint, not
 		// where the ball meets the line.
@@ -150,7 +150,7 @@ public class ballScript : MonoBehaviour {
 					Bounce (reflectNumber, reflectorPos);
 					// A bounce this frame suppresses all trigger handling below, including
 					// updating inTrigger.
-					destroy = true;
+					bounced = true;
 				}
 			}
 		}
@@ -169,7 +169,7 @@ public class ballScript : MonoBehaviour {
 				newInTrigger = trigger;
 			}
 		}
-		if (!destroy) {
+		if (!bounced) {
 			// Effects fire only on entering a different trigger, so staying inside one cell
 			// applies it once.
 			if(newInTrigger != null && newInTrigger != inTrigger) {
@@ -226,7 +226,7 @@ public class ballScript : MonoBehaviour {
 						AudioController.Play("Gameplay_GUI_PointsTile" , new Vector3(0,0,1), audioControllerScript.gameObject.transform);
 					}
 					if (targetPointScript.isSolid) {
-						boardScript.UpdateScore((int)boardScript.pointsPerBounce,  new Vector3(newInTrigger.transform.localPosition.x, newInTrigger.transform.localPosition.y, 0));
+						boardScript.UpdateScore(boardScript.pointsPerBounce,  new Vector3(newInTrigger.transform.localPosition.x, newInTrigger.transform.localPosition.y, 0));
 						plantObjectScript.GrowthSpurt(.1f);
 						AudioController.Play("Gameplay_GUI_Bounce" , new Vector3(0,0,1), audioControllerScript.gameObject.transform);
 						// Bounce when it hits it
@@ -441,7 +441,7 @@ public class ballScript : MonoBehaviour {
 
 		boardScript.DestroyReflect(reflectNumber,true);
 		
-        boardScript.UpdateScore((int)boardScript.pointsPerBounce,  new Vector3(bouncePoint.x, bouncePoint.y, 0));
+        boardScript.UpdateScore(boardScript.pointsPerBounce,  new Vector3(bouncePoint.x, bouncePoint.y, 0));
 		plantObjectScript.GrowthSpurt(.1f);
 	}
 	
@@ -483,7 +483,7 @@ public class ballScript : MonoBehaviour {
 		if(boardScript.tutorialDeath) {
         
 		} else {
-			boardScript.UpdateScore((int)boardScript.pointsPerGoal, pointLocation);
+			boardScript.UpdateScore(boardScript.pointsPerGoal, pointLocation);
 		}
 		if(boardScript.tutorialStage > 0) boardScript.NextTutorialStage();
 		Destroy(target);

@@ -46,7 +46,7 @@ public class cameraOrbit : MonoBehaviour
     }
 
     public void SwitchToCinematicMode() {
-        cinematicCamera = (GameObject)Instantiate(cinematicCameraPrefab, new Vector3(0,0,0), Quaternion.identity);
+        cinematicCamera = Instantiate(cinematicCameraPrefab, new Vector3(0,0,0), Quaternion.identity);
         if (!cinematicCameraForwardMoveMode) {
             // Parented mode follows the rig; forward mode leaves it in world space and lifts the
             // canvas out of view to y 200.

@@ -22,8 +22,7 @@ public partial class cameraTakePhoto : MonoBehaviour {
 	public void Update () {
 		// Only active while hasFocus, which SetupScreen sets and TakePhoto clears.
 		if (hasFocus) {
-			bool runButtonPressed = false;
-				runButtonPressed = Input.GetButton("test");
+			bool runButtonPressed = Input.GetButton("test");
 			if (GvrController.State == GvrConnectionState.Connected) {
 				
 				// A connected Daydream controller's click overrides the test button.

@@ -30,16 +30,16 @@ public class hubPanel : MonoBehaviour
 	/// </summary>
 	public virtual void updateContents()
 	{
-		((prototypeBoard)(object)gameplayPanel.GetComponent(typeof(prototypeBoard))).isFreePlay = false;
-		((cellWarningScreen)(object)triggerWarningPanel.GetComponent(typeof(cellWarningScreen))).isFreePlay = false;
+		((prototypeBoard)gameplayPanel.GetComponent(typeof(prototypeBoard))).isFreePlay = false;
+		((cellWarningScreen)triggerWarningPanel.GetComponent(typeof(cellWarningScreen))).isFreePlay = false;
 		// Every save key below is suffixed (or prefixed, for planet keys) with this slot number,
 		// so the slots never share data.
-		playerNo = ((puppeteer)(object)puppeteerObject.GetComponent(typeof(puppeteer))).currentSaveData;
-		System.DateTime  date1 = System.DateTime.Now;
-		((Text)(object)dateText.GetComponent(typeof(Text))).text = ScriptLocalization.Get("UI_Earthdate") + " " + date1.Day + ScriptLocalization.Get("UI_Earthdate_AfterNumber") + ScriptLocalization.Get("UI_MONTH_" + date1.Month) + " " + ES2.Load<int>("playerYear" + playerNo);
-		((Text)(object)nameText.GetComponent(typeof(Text))).text = ES2.Load<string>("playerName" + playerNo);
-		((Text)(object)rankText.GetComponent(typeof(Text))).text = ES2.Load<int>("playerLevel" + playerNo) + string.Empty;
-		((Text)(object)starText.GetComponent(typeof(Text))).text = ES2.Load<int>("playerStars" + playerNo) + string.Empty;
+		playerNo = ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).currentSaveData;
+		System.DateTime  now = System.DateTime.Now;
+		((Text)dateText.GetComponent(typeof(Text))).text = ScriptLocalization.Get("UI_Earthdate") + " " + now.Day + ScriptLocalization.Get("UI_Earthdate_AfterNumber") + ScriptLocalization.Get("UI_MONTH_" + now.Month) + " " + ES2.Load<int>("playerYear" + playerNo);
+		((Text)nameText.GetComponent(typeof(Text))).text = ES2.Load<string>("playerName" + playerNo);
+		((Text)rankText.GetComponent(typeof(Text))).text = ES2.Load<int>("playerLevel" + playerNo) + string.Empty;
+		((Text)starText.GetComponent(typeof(Text))).text = ES2.Load<int>("playerStars" + playerNo) + string.Empty;
 		// The current level picks both the planet key and the threshold that completion is
 		// measured against.
 		int  playerLevel = ES2.Load<int>("playerLevel" + playerNo);
@@ -47,16 +47,16 @@ public class hubPanel : MonoBehaviour
 		// planetName key for this slot and level.
 		if(ES2.Exists(playerNo + "planetData" + playerLevel))
 		{
-			ES2Reader  reader1 = ES2Reader.Create(playerNo + "planetData" + playerLevel);
-			((Text)(object)planetNameText.GetComponent(typeof(Text))).text = reader1.Read<string>("planetName");
+			ES2Reader  reader = ES2Reader.Create(playerNo + "planetData" + playerLevel);
+			((Text)planetNameText.GetComponent(typeof(Text))).text = reader.Read<string>("planetName");
 			// Dispose releases the reader's file; skipping it leaves the data open.
-			reader1.Dispose();
+			reader.Dispose();
 		}
 		else
 		{
-			((Text)(object)planetNameText.GetComponent(typeof(Text))).text = ES2.Load<string>(playerNo + "planetName" + playerLevel);
+			((Text)planetNameText.GetComponent(typeof(Text))).text = ES2.Load<string>(playerNo + "planetName" + playerLevel);
 		}
-		((Text)(object)completionText.GetComponent(typeof(Text))).text = Mathf.Floor(ES2.Load<int>("playerScoreInLevel" + playerNo) * 1.0f / ((puppeteer)(object)puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>("playerLevel" + playerNo)] * 100.0f) + " %";
-		((Image)(object)completionBar.GetComponent(typeof(Image))).fillAmount = ES2.Load<int>("playerScoreInLevel" + playerNo) * 1.0f / ((puppeteer)(object)puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>("playerLevel" + playerNo)];
+		((Text)completionText.GetComponent(typeof(Text))).text = Mathf.Floor(ES2.Load<int>("playerScoreInLevel" + playerNo) * 1.0f / ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>("playerLevel" + playerNo)] * 100.0f) + " %";
+		((Image)completionBar.GetComponent(typeof(Image))).fillAmount = ES2.Load<int>("playerScoreInLevel" + playerNo) * 1.0f / ((puppeteer)puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>("playerLevel" + playerNo)];
 	}
 }

@@ -28,7 +28,6 @@ public class playButton : UnityEngine.MonoBehaviour
     {
         // This compares against the board's flag: free play takes the trigger from the free-play
         // screen, otherwise from the current save slot.
-        bool isFreePlay_1 = true;
         // On the trigger screen the button is nested three levels below its panel; elsewhere its
         // direct parent is the panel.
         if (onTriggerScreen)
@@ -40,7 +39,7 @@ public class playButton : UnityEngine.MonoBehaviour
             ((UIpanel)transform.parent.gameObject.GetComponent(typeof(UIpanel))).transitionOut();
         }
         ((UIpanel)gameplayPanel.GetComponent(typeof(UIpanel))).transitionIn();
-        if (((prototypeBoard)gameplayPanel.GetComponent(typeof(prototypeBoard))).isFreePlay == isFreePlay_1)
+        if (((prototypeBoard)gameplayPanel.GetComponent(typeof(prototypeBoard))).isFreePlay)
         {
             ((prototypeBoard)gameplayPanel.GetComponent(typeof(prototypeBoard))).triggerType = ((freePlayScreen)freePlayObject.GetComponent(typeof(freePlayScreen))).triggerType;
         }

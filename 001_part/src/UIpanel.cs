@@ -70,12 +70,12 @@ public class UIpanel : MonoBehaviour {
 
 		if (animating != 0) { 		//only animate if an animation is required
 			//scales down from transitionScale to 1.0 over transitionTime, while fading in.
-			float x = Mathf.Lerp(transitionScale, 1.0f, (Time.time-startOfAnimationTime) / transitionTime);
+			float scale = Mathf.Lerp(transitionScale, 1.0f, (Time.time-startOfAnimationTime) / transitionTime);
 			// Dividing by alphaPercent makes the fade finish early: with 0.2s and 0.5, alpha
 			// reaches 1 at 0.1s while scale keeps easing until 0.2s.
-			float y = Mathf.Lerp(0, 1, (Time.time - startOfAnimationTime) / transitionTime / alphaPercent);
-			rectTransform.localScale = new Vector3(x,x,x);
-			canvasGroup.alpha = y;
+			float alpha = Mathf.Lerp(0, 1, (Time.time - startOfAnimationTime) / transitionTime / alphaPercent);
+			rectTransform.localScale = new Vector3(scale,scale,scale);
+			canvasGroup.alpha = alpha;
 
 			// Lerp clamps, but this snap guarantees exact alpha 1 and unit scale before animating
 			// is cleared.
@@ -128,8 +128,8 @@ public class UIpanel : MonoBehaviour {
 		puppeteerObject.GetComponent<puppeteer>().CurrentPanel = this;
 
 		// Children must be active again before the per-screen scripts below fill them in.
-		foreach (Transform g in transform) {
-			g.gameObject.SetActive(true);
+		foreach (Transform child in transform) {
+			child.gameObject.SetActive(true);
 		}
 
 		rectTransform.localScale = new Vector3(transitionScale,transitionScale,transitionScale);
@@ -214,8 +214,8 @@ public class UIpanel : MonoBehaviour {
 				} else {
 						puppeteerObject.GetComponent<puppeteer>().PauseMenu.CanPause = true;
 					//figure out planet mechanics and weather from betaInit or next planet in campaign
-						PlanetWeather p = PlanetWeather.Clear;
-						var showColourInfo = false;
+						PlanetWeather weather = PlanetWeather.Clear;
+						var isRandomPlanet = false;
 						Color tempRing = new Color();
 						Color tempPlanet = new Color();
 						Color tempMoon = new Color();
@@ -224,13 +224,13 @@ public class UIpanel : MonoBehaviour {
 						int tempRockType = 0;
 						int tempRingType = 0;
 					
-						// showColourInfo true means a random free-play look; otherwise the look
+						// isRandomPlanet true means a random free-play look; otherwise the look
 						// comes from the save slot.
-						if (cellWarning==true){showColourInfo = GetComponent<cellWarningScreen>().isFreePlay;}
-						if (isGamePlay==true){showColourInfo= GetComponent<prototypeBoard>().isFreePlay;}
-						if (isCampaignScoreScreen==true){showColourInfo= false;}
+						if (cellWarning==true){isRandomPlanet = GetComponent<cellWarningScreen>().isFreePlay;}
+						if (isGamePlay==true){isRandomPlanet= GetComponent<prototypeBoard>().isFreePlay;}
+						if (isCampaignScoreScreen==true){isRandomPlanet= false;}
 					
-						if (showColourInfo == false){
+						if (isRandomPlanet == false){
 						int saveId= puppeteerObject.GetComponent<puppeteer>().currentSaveData;
 						if (ES2.Exists("playerName"+saveId)){
 							int levelToLoad=0;
@@ -262,7 +262,7 @@ public class UIpanel : MonoBehaviour {
 									tempRockSize = reader.Read<int>("rockSize");
 									tempRockType = reader.Read<int>("rockType");
 									tempRingType = reader.Read<int>("ringType");
-									p = reader.Read<PlanetWeather>("planetWeather");
+									weather = reader.Read<PlanetWeather>("planetWeather");
 									reader.Dispose();
 								} else {
 
@@ -274,20 +274,20 @@ public class UIpanel : MonoBehaviour {
 								tempRockType = ES2.Load<int>(saveId+"rockType"+levelToLoad);
 								tempRingType = ES2.Load<int>(saveId+"ringType"+levelToLoad);
 								if (ES2.Exists(saveId+"planetWeather"+levelToLoad)){
-									p = ES2.Load<PlanetWeather>(saveId+"planetWeather"+levelToLoad);
+									weather = ES2.Load<PlanetWeather>(saveId+"planetWeather"+levelToLoad);
 								}
 								
 								}
 							} else {
 								// A negative level has no saved planet to show, so a random one is
 								// made instead.
-								showColourInfo = true;
+								isRandomPlanet = true;
 							}
 						
 				}}
 					
 					
-					if (showColourInfo){
+					if (isRandomPlanet){
 						puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().shufflePalette();
 						tempRing = puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().primaryColour;
 						tempPlanet = puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().secondaryColour;
@@ -302,12 +302,12 @@ public class UIpanel : MonoBehaviour {
 						tempRockType = Random.Range(0,4);
 						tempRingType = Random.Range(0,3);
 
-						var temppWeatherTypeInt= puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().weatherSeed.Length;
-						var temppWeatherType= Random.Range(0,temppWeatherTypeInt);
-						p = puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().weatherSeed[temppWeatherType];
+						var weatherCount= puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().weatherSeed.Length;
+						var weatherIndex= Random.Range(0,weatherCount);
+						weather = puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().weatherSeed[weatherIndex];
 					}
 
-				puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().GenerateSurface(tempRing, tempPlanet, tempMoon, tempMoonCount, false, tempRockType, tempRockSize, showColourInfo, tempRingType, false, shuffle, p);
+				puppeteerObject.GetComponent<puppeteer>().surfaceGeneratorObject.GetComponent<surfaceGenerator>().GenerateSurface(tempRing, tempPlanet, tempMoon, tempMoonCount, false, tempRockType, tempRockSize, isRandomPlanet, tempRingType, false, shuffle, weather);
 				if (cellWarning) {
 						// The warning screen rebuilds the surface once more right after it is
 						// generated.
@@ -329,8 +329,8 @@ public class UIpanel : MonoBehaviour {
 		if (isCutscene && GetComponent<cutsceneHandler>().cutsceneObject){
 			Destroy(GetComponent<cutsceneHandler>().cutsceneObject);
 		}
-		foreach (Transform g in transform) {
-			g.gameObject.SetActive(false);
+		foreach (Transform child in transform) {
+			child.gameObject.SetActive(false);
 		}
 
 		

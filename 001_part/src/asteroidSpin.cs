@@ -29,9 +29,8 @@ public class asteroidSpin : MonoBehaviour {
 	public void Update () {
 		transform.Rotate (new Vector3 (0f, Time.deltaTime * -30, 0f));
 		for(int i=0;i<asteroids.Length;i++){
-			Vector3 ro = rotations[i];
 			// Halved, so each asteroid turns at half its stored rate.
-			asteroids[i].transform.Rotate(ro * Time.deltaTime/2);
+			asteroids[i].transform.Rotate(rotations[i] * Time.deltaTime/2);
 		}
 	}
 }

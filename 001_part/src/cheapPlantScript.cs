@@ -32,11 +32,11 @@ public class cheapPlantScript : MonoBehaviour
 
 		for (int i = 0; i < leafNum; i++)
 		{
-			GameObject newLeaf = (GameObject)Object.Instantiate(leafPrefab, new Vector3(0,0,0), Quaternion.identity);
+			GameObject newLeaf = Object.Instantiate(leafPrefab, new Vector3(0,0,0), Quaternion.identity);
 			newLeaf.transform.position = newLeaf.transform.position + this.transform.position;
 			newLeaf.transform.rotation = Quaternion.Euler(Random.Range(-80,80),Random.Range(0,360),Random.Range(-80,80));
-			float rand = Random.Range(leafScale.x,leafScale.y);
-			newLeaf.transform.localScale = new Vector3(rand,rand,rand);
+			float scale = Random.Range(leafScale.x,leafScale.y);
+			newLeaf.transform.localScale = new Vector3(scale,scale,scale);
 			// ScaleFrom grows each leaf from zero to its random size, with staggered delays of up
 			// to two seconds.
 			iTween.ScaleFrom(newLeaf,iTween.Hash("scale",new Vector3(0,0,0),"time",Random.Range(1.0f,2.0f),"delay",Random.Range(0.0f,2.0f),"islocal",true,"easetype", "easeInOutQuad"));

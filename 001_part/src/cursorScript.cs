@@ -211,20 +211,20 @@ public class cursorScript : MonoBehaviour
 			pointerRect.sizeDelta = new Vector3(15,15,1);
 		}
 
-		Quaternion r = Quaternion.identity;
+		Quaternion targetRotation = Quaternion.identity;
 
 		if(GvrController.State == GvrConnectionState.Connected)
 		{
-			r = GvrController.Orientation;
+			targetRotation = GvrController.Orientation;
 		}
 		else
 		{
-			r = cameraObject.transform.rotation;
+			targetRotation = cameraObject.transform.rotation;
 		}
 
 		// Eases from the pivot's rotation toward the target at a rate of 30 per real second, so at
 		// 60 fps each frame covers half the gap.
-		this.transform.rotation = Quaternion.Lerp(controllerPivot.transform.rotation,r,30 * Time.deltaTime / Time.timeScale);
+		this.transform.rotation = Quaternion.Lerp(controllerPivot.transform.rotation,targetRotation,30 * Time.deltaTime / Time.timeScale);
 		this.transform.localPosition = cameraObject.transform.position;
 
 		// The ray is rebuilt each frame and handed to CurvedUI, which uses it for hit tests.

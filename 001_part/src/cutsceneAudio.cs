@@ -15,8 +15,7 @@ public class cutsceneAudio : MonoBehaviour {
 	public void Start () {
 	
 		// Needs an object called AudioController in the scene, otherwise Start throws.
-		GameObject temp = GameObject.Find("AudioController");
-		audioControllerScript = (AudioController)temp.GetComponent(typeof(AudioController));
+		audioControllerScript = (AudioController)GameObject.Find("AudioController").GetComponent(typeof(AudioController));
 		if(waitsForInteraction == false)
 		{
 			PlaySound();

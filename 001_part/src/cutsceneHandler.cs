@@ -98,7 +98,7 @@ public class cutsceneHandler : MonoBehaviour
 
     public virtual void Update()
     {
-        if(interactable == true && cutsceneObject != null && !RuntimeServices.ToBool(puppeteerScript.PauseMenu.IsPaused))
+        if(interactable == true && cutsceneObject != null && !puppeteerScript.PauseMenu.IsPaused)
         {
             // Yaw is offset by 22.5 so each 45-degree sector is centred on a multiple of 45, then
             // shifted to start at 1. Example: yaw 10 gives (32.5/45)+1 = 1.72, so sector 1; yaw
@@ -228,13 +228,13 @@ public class cutsceneHandler : MonoBehaviour
             // the tie branch shows both arrows.
             int shortestLeft = 10;//saves a lot of effor if its 10
             int shortestRight = 10;
-            for(int num = 0; num < cutsceneObjectScript.interactionsAvailable.Length; num++)
+            for(int n = 0; n < cutsceneObjectScript.interactionsAvailable.Length; n++)
             {
                 clicked = false;
                 
-                for(int ik = 0; ik < clickedArray.length; ik++)
+                for(int i = 0; i < clickedArray.length; i++)
                 {
-                    if(object.Equals(cutsceneObjectScript.interactionsAvailable[num], clickedArray[ik]))
+                    if(object.Equals(cutsceneObjectScript.interactionsAvailable[n], clickedArray[i]))
                     {
                         clicked = true;
                     }
@@ -242,31 +242,31 @@ public class cutsceneHandler : MonoBehaviour
                 
                 if(!clicked)
                 {
-                    int ll = 0;
-                    int kk = 0;
+                    int leftDistance = 0;
+                    int rightDistance = 0;
                     
                     // Distances wrap over six ids. Example: from id 1 to id 5 the right distance
                     // is 4 and the left distance is 1+(6-5) = 2, so only the left arrow shows.
-                    if(realSelection < cutsceneObjectScript.interactionsAvailable[num])
+                    if(realSelection < cutsceneObjectScript.interactionsAvailable[n])
                     {
                         //right will be shorter
-                        kk = cutsceneObjectScript.interactionsAvailable[num]- realSelection;
-                        ll = realSelection + (6 - cutsceneObjectScript.interactionsAvailable[num]);
+                        rightDistance = cutsceneObjectScript.interactionsAvailable[n]- realSelection;
+                        leftDistance = realSelection + (6 - cutsceneObjectScript.interactionsAvailable[n]);
                     }
                     else
                     {
                         //left will be shorter
-                        ll = realSelection - cutsceneObjectScript.interactionsAvailable[num];
-                        kk = cutsceneObjectScript.interactionsAvailable[num] + (6 - realSelection);
+                        leftDistance = realSelection - cutsceneObjectScript.interactionsAvailable[n];
+                        rightDistance = cutsceneObjectScript.interactionsAvailable[n] + (6 - realSelection);
                     }
                     
-                    if(ll < shortestLeft)
+                    if(leftDistance < shortestLeft)
                     {
-                        shortestLeft = ll;
+                        shortestLeft = leftDistance;
                     }
-                    if(kk < shortestRight)
+                    if(rightDistance < shortestRight)
                     {
-                        shortestRight = kk;
+                        shortestRight = rightDistance;
                     }
                 }
             }
@@ -292,7 +292,7 @@ public class cutsceneHandler : MonoBehaviour
     /// isFirst is an object so that RuntimeServices.ToBool can read any truthy value, and only a
     /// first call starts music. A null scenePrefab skips all setup and ends the cutscene at once.
     /// </summary>
-    public virtual void StartCutscene(GameObject afterCutscenePanell, GameObject scenePrefabb, object isFirst)
+    public virtual void StartCutscene(GameObject newAfterCutscenePanel, GameObject newScenePrefab, object isFirst)
     {
         // Each term is set on the shared prompt Localize and its rendered text is copied out, so
         // localisedPromptStrings[0..5] follow control ids 0 to 5. This only works if Localize
@@ -315,8 +315,8 @@ public class cutsceneHandler : MonoBehaviour
         currentSelection = -1;
         
         //assigning it here in case it gives time for the prompt to appear before the UIPanel comes in
-        afterCutscenePanel = afterCutscenePanell;
-        scenePrefab = scenePrefabb;
+        afterCutscenePanel = newAfterCutscenePanel;
+        scenePrefab = newScenePrefab;
 
         //set it
         SetAnchoredY(interactionRect, 10000);
@@ -342,82 +342,82 @@ public class cutsceneHandler : MonoBehaviour
             surfaceGenerator scriptSurfaceGenerator = puppeteerScript.surfaceGeneratorObject.GetComponent<surfaceGenerator>();
             // environmentType 0 is the museum, 1 is the capsule and 2 is the saved planet. Any
             // other value builds the fixed earth surface and also turns off pausing.
-            int switchTemp = scenePrefab.GetComponent<cutsceneScript>().environmentType;
-            if(switchTemp == 0)
+            int environmentType = scenePrefab.GetComponent<cutsceneScript>().environmentType;
+            if(environmentType == 0)
             {
                 puppeteerScript.plantObject.GetComponent<plantScript>().KillPlant(false, true);
                 scriptSurfaceGenerator.GenerateMuseum();
             }
-            else if(switchTemp == 1)
+            else if(environmentType == 1)
             {
                 puppeteerScript.plantObject.GetComponent<plantScript>().KillPlant(false, true);
                 scriptSurfaceGenerator.GenerateCapsule(true, false);
             }
-            else if(switchTemp == 2)
+            else if(environmentType == 2)
             {
-                int tempSaveFileValue6 = puppeteerScript.currentSaveData;
+                int saveSlot = puppeteerScript.currentSaveData;
                 
-                int planetToBeLoaded6 = 0;
+                int planetToBeLoaded = 0;
                 // If the saved score in the level is -1 or lower, the previous level's planet is
                 // loaded instead of the current one.
-                if(ES2.Load<int>("playerScoreInLevel" + tempSaveFileValue6) > -1)
+                if(ES2.Load<int>("playerScoreInLevel" + saveSlot) > -1)
                 {
-                    planetToBeLoaded6 = ES2.Load<int>("playerLevel" + tempSaveFileValue6);
+                    planetToBeLoaded = ES2.Load<int>("playerLevel" + saveSlot);
                 }
                 else
                 {
-                    planetToBeLoaded6 = ES2.Load<int>("playerLevel" + tempSaveFileValue6)-1;
+                    planetToBeLoaded = ES2.Load<int>("playerLevel" + saveSlot)-1;
                 }
                 
                 //generate the end surface
-                Color tempRingColour6;
-                Color tempUniverseColour6;
-                Color tempMoonTint6;
-                int tempMoonCount6;
-                int tempRockSize6;
-                int tempRockType6;
-                int tempRingType6;
-                PlanetWeather tempWeather6;
+                Color tempRingColour;
+                Color tempUniverseColour;
+                Color tempMoonTint;
+                int tempMoonCount;
+                int tempRockSize;
+                int tempRockType;
+                int tempRingType;
+                PlanetWeather tempWeather;
                 
                 // Planet data comes from a single planetData file when it exists. Otherwise it
                 // falls back to per-field keys, where weather may be missing and then takes the
                 // enum default.
-                if(ES2.Exists(tempSaveFileValue6 + "planetData" + planetToBeLoaded6))
+                if(ES2.Exists(saveSlot + "planetData" + planetToBeLoaded))
                 {
-                    ES2Reader settings6 = ES2Reader.Create(tempSaveFileValue6 + "planetData" + planetToBeLoaded6);
-                    tempRingColour6 = settings6.Read<Color>("ringColor");
-                    tempUniverseColour6 = settings6.Read<Color>("planetColor");
-                    tempMoonTint6 = settings6.Read<Color>("moonColor");
-                    tempMoonCount6 = settings6.Read<int>("moonCount");
-                    tempRockSize6 = settings6.Read<int>("rockSize");
-                    tempRockType6 = settings6.Read<int>("rockType");
-                    tempRingType6 = settings6.Read<int>("ringType");
-                    tempWeather6 = settings6.Read<PlanetWeather>("planetWeather"); // 0 clear, 1 rain
-                    settings6.Dispose();
+                    ES2Reader reader = ES2Reader.Create(saveSlot + "planetData" + planetToBeLoaded);
+                    tempRingColour = reader.Read<Color>("ringColor");
+                    tempUniverseColour = reader.Read<Color>("planetColor");
+                    tempMoonTint = reader.Read<Color>("moonColor");
+                    tempMoonCount = reader.Read<int>("moonCount");
+                    tempRockSize = reader.Read<int>("rockSize");
+                    tempRockType = reader.Read<int>("rockType");
+                    tempRingType = reader.Read<int>("ringType");
+                    tempWeather = reader.Read<PlanetWeather>("planetWeather");
+                    reader.Dispose();
                 }
                 else
                 {
-                    tempRingColour6 = new Color(ES2.Load<float>(tempSaveFileValue6 + "ringR" + planetToBeLoaded6), ES2.Load<float>(tempSaveFileValue6 + "ringG" + planetToBeLoaded6), ES2.Load<float>(tempSaveFileValue6 + "ringB" + planetToBeLoaded6), 1);
+                    tempRingColour = new Color(ES2.Load<float>(saveSlot + "ringR" + planetToBeLoaded), ES2.Load<float>(saveSlot + "ringG" + planetToBeLoaded), ES2.Load<float>(saveSlot + "ringB" + planetToBeLoaded), 1);
                     
-                    tempUniverseColour6 = new Color(ES2.Load<float>(tempSaveFileValue6 + "planetR" + planetToBeLoaded6), ES2.Load<float>(tempSaveFileValue6 + "planetG" + planetToBeLoaded6), ES2.Load<float>(tempSaveFileValue6 + "planetB" + planetToBeLoaded6), 1);
+                    tempUniverseColour = new Color(ES2.Load<float>(saveSlot + "planetR" + planetToBeLoaded), ES2.Load<float>(saveSlot + "planetG" + planetToBeLoaded), ES2.Load<float>(saveSlot + "planetB" + planetToBeLoaded), 1);
                     
-                    tempMoonTint6 = new Color(ES2.Load<float>(tempSaveFileValue6 + "moonR" + planetToBeLoaded6), ES2.Load<float>(tempSaveFileValue6 + "moonG" + planetToBeLoaded6), ES2.Load<float>(tempSaveFileValue6 + "moonB" + planetToBeLoaded6), 1);
+                    tempMoonTint = new Color(ES2.Load<float>(saveSlot + "moonR" + planetToBeLoaded), ES2.Load<float>(saveSlot + "moonG" + planetToBeLoaded), ES2.Load<float>(saveSlot + "moonB" + planetToBeLoaded), 1);
                     
-                    tempMoonCount6 = ES2.Load<int>(tempSaveFileValue6 + "moonCount" + planetToBeLoaded6);
-                    tempRockSize6 = ES2.Load<int>(tempSaveFileValue6 + "rockSize" + planetToBeLoaded6);
-                    tempRockType6 = ES2.Load<int>(tempSaveFileValue6 + "rockType" + planetToBeLoaded6);
-                    tempRingType6 = ES2.Load<int>(tempSaveFileValue6 + "ringType" + planetToBeLoaded6);
-                    if(ES2.Exists(tempSaveFileValue6 + "planetWeather" + planetToBeLoaded6))
+                    tempMoonCount = ES2.Load<int>(saveSlot + "moonCount" + planetToBeLoaded);
+                    tempRockSize = ES2.Load<int>(saveSlot + "rockSize" + planetToBeLoaded);
+                    tempRockType = ES2.Load<int>(saveSlot + "rockType" + planetToBeLoaded);
+                    tempRingType = ES2.Load<int>(saveSlot + "ringType" + planetToBeLoaded);
+                    if(ES2.Exists(saveSlot + "planetWeather" + planetToBeLoaded))
                     {
-                        tempWeather6 = ES2.Load<PlanetWeather>(tempSaveFileValue6 + "planetWeather" + planetToBeLoaded6);
+                        tempWeather = ES2.Load<PlanetWeather>(saveSlot + "planetWeather" + planetToBeLoaded);
                     }
                     else
                     {
-                        tempWeather6 = default(PlanetWeather);
+                        tempWeather = default(PlanetWeather);
                     }
                 }
                 
-                scriptSurfaceGenerator.GenerateSurface(tempRingColour6, tempUniverseColour6, tempMoonTint6, tempMoonCount6, true, tempRockType6, tempRockSize6, false, tempRingType6, false, true, tempWeather6);
+                scriptSurfaceGenerator.GenerateSurface(tempRingColour, tempUniverseColour, tempMoonTint, tempMoonCount, true, tempRockType, tempRockSize, false, tempRingType, false, true, tempWeather);
             }
             else
             {
@@ -426,7 +426,7 @@ public class cutsceneHandler : MonoBehaviour
             }
             
             
-            cutsceneObject = (GameObject)Instantiate(scenePrefab, Vector3.zero, Quaternion.identity);
+            cutsceneObject = Instantiate(scenePrefab, Vector3.zero, Quaternion.identity);
             
             // Every cutscene except the closing one is turned to face the camera's current yaw.
             if(scenePrefab != csClosing)
@@ -459,26 +459,26 @@ public class cutsceneHandler : MonoBehaviour
                 
                 //spawn the prompts
                 prompts = new UnityScript.Lang.Array();
-                for(int kl = 0; kl < tempIntArray.length; kl++)
+                for(int i = 0; i < tempIntArray.length; i++)
                 {
                     //set the sprite
-                    promptPrefab.GetComponent<Image>().sprite = buttonIcons[(int)tempIntArray[kl]];
+                    promptPrefab.GetComponent<Image>().sprite = buttonIcons[(int)tempIntArray[i]];
                     //localize it
-                    promptTextPrefab.transform.GetChild(0).GetComponent<Localize>().SetTerm(cutsceneObjectScript.interactionDescriptionIDs[kl], cutsceneObjectScript.interactionDescriptionIDs[kl]);
-                    GameObject temPrompt = (GameObject)Instantiate(promptPrefab, Vector3.zero, Quaternion.identity);
-                    temPrompt.transform.parent = canvasObject.transform;
-                    temPrompt.transform.rotation = Quaternion.identity;
-                    temPrompt.transform.localScale = new Vector3(1,1,1);
+                    promptTextPrefab.transform.GetChild(0).GetComponent<Localize>().SetTerm(cutsceneObjectScript.interactionDescriptionIDs[i], cutsceneObjectScript.interactionDescriptionIDs[i]);
+                    GameObject newPrompt = Instantiate(promptPrefab, Vector3.zero, Quaternion.identity);
+                    newPrompt.transform.parent = canvasObject.transform;
+                    newPrompt.transform.rotation = Quaternion.identity;
+                    newPrompt.transform.localScale = new Vector3(1,1,1);
                     // Prompts stack downward 80 units apart from y 150. Example: the second prompt
                     // sits at y 70.
-                    temPrompt.GetComponent<RectTransform>().anchoredPosition = new Vector2(-330, 150-(kl*80));
-                    Vector3 promptPosition = temPrompt.GetComponent<RectTransform>().localPosition;
+                    newPrompt.GetComponent<RectTransform>().anchoredPosition = new Vector2(-330, 150-(i*80));
+                    Vector3 promptPosition = newPrompt.GetComponent<RectTransform>().localPosition;
                     // Reparenting can leave a depth offset, so z is set to zero to keep the prompt
                     // flat on the canvas.
                     promptPosition.z = 0;
-                    temPrompt.GetComponent<RectTransform>().localPosition = promptPosition;
+                    newPrompt.GetComponent<RectTransform>().localPosition = promptPosition;
                     
-                    prompts.Push(temPrompt);
+                    prompts.Push(newPrompt);
                 }
                 
                 titleObject.GetComponent<Localize>().SetTerm(cutsceneObjectScript.titleID, cutsceneObjectScript.titleID);
@@ -630,8 +630,7 @@ public class cutsceneHandler : MonoBehaviour
                 // Hides this handler's own canvas group while the cutscene plays. The value is the
                 // same on every pass of the loop.
                 GetComponent<CanvasGroup>().alpha = 0;
-                GameObject promptTemp = prompts[n] as GameObject;
-                Destroy(promptTemp);
+                Destroy(prompts[n] as GameObject);
             }
             
             interactable = false;

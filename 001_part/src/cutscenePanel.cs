@@ -85,13 +85,11 @@ public class cutscenePanel : MonoBehaviour {
 
     public IEnumerator Type() {
         isTyping = true;
-        char ch;
         // "kill it" is a sentinel set by ProgressDialogue to stop typing mid-line; the loop checks
         // it before each character.
         for (int i = 0; nextLine != "kill it" && i < nextLine.Length; i++) {
 
-            ch = nextLine[i];
-            (dialogueBox.GetComponent(typeof(Text)) as Text).text = (dialogueBox.GetComponent(typeof(Text)) as Text).text + ch;
+            (dialogueBox.GetComponent(typeof(Text)) as Text).text = (dialogueBox.GetComponent(typeof(Text)) as Text).text + nextLine[i];
             // About fifty characters a second.
             yield return new WaitForSeconds(0.02f);
         }

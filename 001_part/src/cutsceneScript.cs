@@ -83,9 +83,7 @@ public class cutsceneScript : MonoBehaviour {
             // When the duration runs out, every cutsceneAudio on this object is stopped before
             // control passes on, so sounds do not outlive the cutscene.
             if(Time.time >= startTime+duration) {
-            	Component[] audios;
-				audios=null;
-				audios=GetComponents(typeof(cutsceneAudio));
+            	Component[] audios=GetComponents(typeof(cutsceneAudio));
 					foreach(cutsceneAudio cs in audios) {
 						cs.KillSound();
 					}
@@ -112,9 +110,7 @@ public class cutsceneScript : MonoBehaviour {
             voHandlerScript.PlayLandVO();
         }
 
-        Component[] audios;
-        audios=null;
-        audios=GetComponents(typeof(cutsceneAudio));
+        Component[] audios=GetComponents(typeof(cutsceneAudio));
             foreach(cutsceneAudio cs in audios) {
                 // Only sounds marked as waiting for interaction are played here.
                 if(cs.waitsForInteraction) {
