@@ -18,6 +18,6 @@ public class planetCompletePanelScript : MonoBehaviour
 	public virtual void updateContents()
 	{
 		print("updated contents");
-		((buttonScript)(object)continueButton.GetComponent(typeof(buttonScript))).ChangeText("UI_LAUNCH_", 10);
+		((buttonScript)continueButton.GetComponent(typeof(buttonScript))).ChangeText("UI_LAUNCH_", 10);
 	}
 }

@@ -35,22 +35,22 @@ public class planetScript : MonoBehaviour {
 	public void Update () {
 		transform.Rotate(Vector3.up * Time.deltaTime * spin);
 		for (int i=0; i<moons.length; i++) {
-			GameObject temp = moons[i] as GameObject;
+			GameObject moon = moons[i] as GameObject;
 			// moonSpeeds is filled in step with moons, so index i gives the speed of moon i; the
 			// cast assumes each entry is a float.
 			float moonSpeed = (float)moonSpeeds[i];
-			temp.transform.Rotate(Vector3.up * Time.deltaTime * moonSpeed);
+			moon.transform.Rotate(Vector3.up * Time.deltaTime * moonSpeed);
 		}
 	}
 
 	public void DestroyPlanet() {
 		for (int i=0; i<moons.length; i++) {
-			GameObject temp = moons[i] as GameObject;
-			Destroy(temp);
+			GameObject moon = moons[i] as GameObject;
+			Destroy(moon);
 		}
 		for (int i=0; i<rings.length; i++) {
-			GameObject temp = rings[i] as GameObject;
-			Destroy(temp);
+			GameObject ring = rings[i] as GameObject;
+			Destroy(ring);
 		}
 		if (weatherObject != null) Destroy(weatherObject);
 		rings = new UnityScript.Lang.Array();
@@ -77,16 +77,16 @@ public class planetScript : MonoBehaviour {
 		Mesh planetMesh = GetComponent<MeshFilter>().mesh;
 		//Based on the height of each vertex, blend the planet color towards the lit color
 		Vector3[] vertices = planetMesh.vertices;
-		Color[] texture = new Color[vertices.Length];
+		Color[] planetVertexColors = new Color[vertices.Length];
 		for (int i=0; i<vertices.Length; i++) {
 			// Lerp factor is vertex height plus 0.5, so a vertex at y -0.5 keeps planetColor and
 			// one at y 0.5 gets the full half of aboveLight added; values outside that range are
 			// clamped.
-			texture[i] = Color.Lerp(planetColor, planetColor + aboveLight/2, (vertices[i].y+0.5f));
+			planetVertexColors[i] = Color.Lerp(planetColor, planetColor + aboveLight/2, (vertices[i].y+0.5f));
 		}
-		planetMesh.colors = texture;
-		float perlinSize = Random.Range(((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).minPlanetSize,((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).maxPlanetSize);
-		transform.localScale = new Vector3(perlinSize, perlinSize, perlinSize);
+		planetMesh.colors = planetVertexColors;
+		float planetSize = Random.Range(((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).minPlanetSize,((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).maxPlanetSize);
+		transform.localScale = new Vector3(planetSize, planetSize, planetSize);
 
 		int weatherValue = (Random.Range(0, ((surfaceGenerator)((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).surfaceGeneratorObject.GetComponent(typeof(surfaceGenerator))).weatherSeed.Length));
 		weather = ((surfaceGenerator)((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).surfaceGeneratorObject.GetComponent(typeof(surfaceGenerator))).weatherSeed[weatherValue];
@@ -97,7 +97,7 @@ public class planetScript : MonoBehaviour {
 			weatherObject.transform.localScale = new Vector3(1,1,1);
 			var snowPS = (ParticleSystem)weatherObject.GetComponent(typeof(ParticleSystem));
 			var snowPS_shape = snowPS.shape;
-			// Scale was just set to perlinSize, so the emitter radius is a tenth of the planet
+			// Scale was just set to planetSize, so the emitter radius is a tenth of the planet
 			// size, e.g. size 3 gives radius 0.3.
 			snowPS_shape.radius = transform.localScale.x*.1f;
 			snowPS.Clear();
@@ -123,7 +123,7 @@ public class planetScript : MonoBehaviour {
 			windPS.Play();
 		}
 		if (weather == PlanetWeather.ShootingStars) {
-			weatherObject = (GameObject)GameObject.Instantiate(((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).shootingStarsPrefab);
+			weatherObject = GameObject.Instantiate(((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).shootingStarsPrefab);
 			weatherObject.transform.parent = transform;
 			weatherObject.transform.localPosition = ((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).shootingStarsPrefab.transform.position;
 			weatherObject.transform.localScale = new Vector3(1,1,1);
@@ -148,12 +148,12 @@ public class planetScript : MonoBehaviour {
 				ringColor.a = 0.3f;
 				Mesh ringMesh = ring.GetComponent<MeshFilter>().mesh;
 
-				Vector3[] testVertices = ringMesh.vertices;
-				Color[] ringTexture = new Color[testVertices.Length];
-				for (int j=0; j<testVertices.Length; j++) {
-					ringTexture[j] = ringColor;
+				Vector3[] ringVertices = ringMesh.vertices;
+				Color[] ringVertexColors = new Color[ringVertices.Length];
+				for (int j=0; j<ringVertices.Length; j++) {
+					ringVertexColors[j] = ringColor;
 				}
-				ringMesh.colors = ringTexture;
+				ringMesh.colors = ringVertexColors;
 
 				// The tiny y scale flattens the ring prefab into a disc.
 				ring.transform.localScale = new Vector3(ringSize, 0.01f, ringSize);
@@ -184,12 +184,12 @@ public class planetScript : MonoBehaviour {
 			moonColor.a = 0.3f;
 			Mesh moonMesh = moon.transform.GetChild(0).GetComponent<MeshFilter>().mesh;
 
-			Vector3[] testVertices2 = moonMesh.vertices;
-			Color[] moonTexture = new Color[testVertices2.Length];
-			for (int j=0; j<testVertices2.Length; j++) {
-				moonTexture[j] = moonColor;
+			Vector3[] moonVertices = moonMesh.vertices;
+			Color[] moonVertexColors = new Color[moonVertices.Length];
+			for (int j=0; j<moonVertices.Length; j++) {
+				moonVertexColors[j] = moonColor;
 			}
-			moonMesh.colors = moonTexture;
+			moonMesh.colors = moonVertexColors;
 
 			// Only the child is scaled and offset; the parent stays at the planet centre and its
 			// rotation in Update swings the child around the orbit.
@@ -203,7 +203,7 @@ public class planetScript : MonoBehaviour {
 
 			// Orbit distance starts at half of planet size plus moon size, so the moon never
 			// overlaps the planet.
-			moon.transform.GetChild(0).transform.localPosition = Vector3.forward * Random.Range((perlinSize+moonSize)/2 ,(perlinSize+moonSize)/2 + ((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).maxMoonOrbit );
+			moon.transform.GetChild(0).transform.localPosition = Vector3.forward * Random.Range((planetSize+moonSize)/2 ,(planetSize+moonSize)/2 + ((planetSelect)planetPanelObject.GetComponent(typeof(planetSelect))).maxMoonOrbit );
 
 			float xRo = Random.Range(0f,360f) ;
 			float zRo = Random.Range(0f,360f) ;
@@ -265,9 +265,6 @@ public class planetScript : MonoBehaviour {
 		s = s * .50f;
 		v = v * .25f;
 
-		Color output = Color.HSVToRGB(h, s, v);
-
-
-		return output;
+		return Color.HSVToRGB(h, s, v);
 	}
 }

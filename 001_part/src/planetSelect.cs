@@ -72,28 +72,28 @@ public class planetSelect : MonoBehaviour
 				// Maps the cursor's yaw to a slot 36 degrees wide, offset by 27 so each slot is
 				// centred on a planet. Yaw 0 gives (0+27)/36+1 = 1; yaw 90 gives 117/36+1 = 4. The
 				// +1 keeps the value positive before the int cast truncates.
-				int i = (int)((cursorPivotObject.transform.eulerAngles.y + 27) / 36 + 1);
+				int slot = (int)((cursorPivotObject.transform.eulerAngles.y + 27) / 36 + 1);
 				// Raw slots run 1 to 10 because eulerAngles.y is 0 to 360, and 8 to 11 fold back
 				// onto the eight-planet range 0..7 so the index into planets stays in bounds.
-				if (i == 8)
+				if (slot == 8)
 				{
-					i = 7;
+					slot = 7;
 				}
-				if (i == 9)
+				if (slot == 9)
 				{
-					i = 0;
+					slot = 0;
 				}
-				if (i == 10)
+				if (slot == 10)
 				{
-					i = 0;
+					slot = 0;
 				}
-				if (i == 11)
+				if (slot == 11)
 				{
-					i = 1;
+					slot = 1;
 				}
-				if (currentPlanet != i)
+				if (currentPlanet != slot)
 				{
-					ChangePlanet(i);
+					ChangePlanet(slot);
 				}
 			}
 			return;
@@ -237,7 +237,7 @@ public class planetSelect : MonoBehaviour
 		canvasObject.transform.localPosition = canvasStartPosition;
 		// Moves the info canvas around the world origin so it faces slot planetNumber. Slot 1
 		// stays at the start angle and each further slot adds 36 degrees.
-		canvasObject.transform.RotateAround(Vector3.zero, Vector3.up, (float)((planetNumber - 1) * 36));
+		canvasObject.transform.RotateAround(Vector3.zero, Vector3.up, (planetNumber - 1) * 36);
 		currentPlanet = planetNumber;
 		object planetEntry = planets[currentPlanet];
 		if (!(planetEntry is GameObject))

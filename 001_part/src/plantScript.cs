@@ -104,11 +104,11 @@ public class plantScript : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void GrowthSpurt(float growthSpurtDuration)
     {
-        int i_1 = 0;
-        int len_1 = ((surfaceScriptRemote.plantrEffects != null) ? surfaceScriptRemote.plantrEffects.Length : 0);
-        for (; i_1 < len_1; ++i_1)
+        int effectIndex = 0;
+        int effectCount = ((surfaceScriptRemote.plantrEffects != null) ? surfaceScriptRemote.plantrEffects.Length : 0);
+        for (; effectIndex < effectCount; ++effectIndex)
         {
-            surfaceScriptRemote.plantrEffects[i_1].GetComponent<UnityEngine.ParticleSystem>().Play();
+            surfaceScriptRemote.plantrEffects[effectIndex].GetComponent<UnityEngine.ParticleSystem>().Play();
         }
         if (isDebug)
         {
@@ -128,19 +128,19 @@ public class plantScript : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void KillPlant(bool isFreePlay, bool shouldKillCheapPlantsToo)
     {
-        int i_2 = 0;
-        int len_2 = leaves.length;
-        for (; i_2 < len_2; ++i_2)
+        int leafIndex = 0;
+        int leafCount = leaves.length;
+        for (; leafIndex < leafCount; ++leafIndex)
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object)leaves[i_2]);
+            UnityEngine.Object.Destroy((UnityEngine.Object)leaves[leafIndex]);
         }
         leaves = new UnityScript.Lang.Array();
-        int i_3 = 0;
-        int len_3 = branches.length;
-        for (; i_3 < len_3; ++i_3)
+        int branchIndex = 0;
+        int branchCount = branches.length;
+        for (; branchIndex < branchCount; ++branchIndex)
         {
-            Vectrosity.VectorLine toBeKilled_1 = (Vectrosity.VectorLine)branches[i_3];
-            Vectrosity.VectorLine.Destroy(ref toBeKilled_1);
+            Vectrosity.VectorLine toBeKilled = (Vectrosity.VectorLine)branches[branchIndex];
+            Vectrosity.VectorLine.Destroy(ref toBeKilled);
         }
         // All four parallel branch arrays are reset together so their indices stay aligned.
         branches = new UnityScript.Lang.Array();
@@ -150,11 +150,11 @@ public class plantScript : UnityEngine.MonoBehaviour
         Vectrosity.VectorLine.Destroy(ref stem);
         if (shouldKillCheapPlantsToo)
         {
-            int i_5 = 0;
-            int len_5 = cheapPlants.length;
-            for (; i_5 < len_5; ++i_5)
+            int cheapPlantIndex = 0;
+            int cheapPlantCount = cheapPlants.length;
+            for (; cheapPlantIndex < cheapPlantCount; ++cheapPlantIndex)
             {
-                UnityEngine.Object.Destroy((UnityEngine.Object)cheapPlants[i_5]);
+                UnityEngine.Object.Destroy((UnityEngine.Object)cheapPlants[cheapPlantIndex]);
             }
             cheapPlants = new UnityScript.Lang.Array();
             // A fresh stem is only built on the path that also clears the outer plants.
@@ -162,12 +162,12 @@ public class plantScript : UnityEngine.MonoBehaviour
         }
         else
         {
-            int i_4 = 0;
-            int len_4 = cheapPlants.length;
-            for (; i_4 < len_4; ++i_4)
+            int cheapPlantIndex = 0;
+            int cheapPlantCount = cheapPlants.length;
+            for (; cheapPlantIndex < cheapPlantCount; ++cheapPlantIndex)
             {
-                UnityEngine.GameObject plantToKill_1 = (UnityEngine.GameObject)cheapPlants[i_4];
-                plantToKill_1.transform.RotateAround(UnityEngine.Vector3.zero, UnityEngine.Vector3.up, (float)UnityEngine.Random.Range(0, 360));
+                UnityEngine.GameObject cheapPlant = (UnityEngine.GameObject)cheapPlants[cheapPlantIndex];
+                cheapPlant.transform.RotateAround(UnityEngine.Vector3.zero, UnityEngine.Vector3.up, UnityEngine.Random.Range(0, 360));
             }
         }
     }
@@ -189,46 +189,46 @@ public class plantScript : UnityEngine.MonoBehaviour
         }
         else
         {
-            var currentPlayerLevel_1 = 0;
+            var currentPlayerLevel = 0;
             // Without a saved profile the level stays 0, so only items unlocked at level 0 can be
             // picked.
             if (ES2.Exists("playerName" + puppeteerScript.currentSaveData))
-                currentPlayerLevel_1 = ES2.Load<int>("playerLevel" + puppeteerScript.currentSaveData);
-            var availableModLeafShape_1 = new UnityScript.Lang.Array();
-            var availableModLeafColour_1 = new UnityScript.Lang.Array();
-            var availableModStemColour_1 = new UnityScript.Lang.Array();
-            var availableModFlowerShape_1 = new UnityScript.Lang.Array();
-            var availableModFlowerColour_1 = new UnityScript.Lang.Array();
-            int i_6 = 0;
-            int len_6 = ((puppeteerScript.modObjects != null) ? puppeteerScript.modObjects.Length : 0);
-            for (; i_6 < len_6; ++i_6)
+                currentPlayerLevel = ES2.Load<int>("playerLevel" + puppeteerScript.currentSaveData);
+            var availableModLeafShape = new UnityScript.Lang.Array();
+            var availableModLeafColour = new UnityScript.Lang.Array();
+            var availableModStemColour = new UnityScript.Lang.Array();
+            var availableModFlowerShape = new UnityScript.Lang.Array();
+            var availableModFlowerColour = new UnityScript.Lang.Array();
+            int modIndex = 0;
+            int modCount = ((puppeteerScript.modObjects != null) ? puppeteerScript.modObjects.Length : 0);
+            for (; modIndex < modCount; ++modIndex)
             {
                 // An item can unlock for several categories at once if more than one of its flags
                 // is set.
-                if (((modItem)puppeteerScript.modObjects[i_6].GetComponent(typeof(modItem))).unlockAt <= currentPlayerLevel_1)
+                if (((modItem)puppeteerScript.modObjects[modIndex].GetComponent(typeof(modItem))).unlockAt <= currentPlayerLevel)
                 {
-                    if (((modItem)puppeteerScript.modObjects[i_6].GetComponent(typeof(modItem))).leafColourMod)
-                        availableModLeafColour_1.Push(puppeteerScript.modObjects[i_6]);
-                    if (((modItem)puppeteerScript.modObjects[i_6].GetComponent(typeof(modItem))).leafShapeMod)
-                        availableModLeafShape_1.Push(puppeteerScript.modObjects[i_6]);
-                    if (((modItem)puppeteerScript.modObjects[i_6].GetComponent(typeof(modItem))).flowerColourMod)
-                        availableModFlowerColour_1.Push(puppeteerScript.modObjects[i_6]);
-                    if (((modItem)puppeteerScript.modObjects[i_6].GetComponent(typeof(modItem))).flowerShapeMod)
-                        availableModFlowerShape_1.Push(puppeteerScript.modObjects[i_6]);
-                    if (((modItem)puppeteerScript.modObjects[i_6].GetComponent(typeof(modItem))).stemColourMod)
-                        availableModStemColour_1.Push(puppeteerScript.modObjects[i_6]);
+                    if (((modItem)puppeteerScript.modObjects[modIndex].GetComponent(typeof(modItem))).leafColourMod)
+                        availableModLeafColour.Push(puppeteerScript.modObjects[modIndex]);
+                    if (((modItem)puppeteerScript.modObjects[modIndex].GetComponent(typeof(modItem))).leafShapeMod)
+                        availableModLeafShape.Push(puppeteerScript.modObjects[modIndex]);
+                    if (((modItem)puppeteerScript.modObjects[modIndex].GetComponent(typeof(modItem))).flowerColourMod)
+                        availableModFlowerColour.Push(puppeteerScript.modObjects[modIndex]);
+                    if (((modItem)puppeteerScript.modObjects[modIndex].GetComponent(typeof(modItem))).flowerShapeMod)
+                        availableModFlowerShape.Push(puppeteerScript.modObjects[modIndex]);
+                    if (((modItem)puppeteerScript.modObjects[modIndex].GetComponent(typeof(modItem))).stemColourMod)
+                        availableModStemColour.Push(puppeteerScript.modObjects[modIndex]);
                 }
             }
             // Random.Range with integers excludes the upper bound, so this index is valid for a
             // non-empty list. An empty leaf-colour list yields index 0 on an empty array.
-            int randInt_1 = UnityEngine.Random.Range(0, availableModLeafColour_1.length);
-            leafColourObject = (UnityEngine.GameObject)availableModLeafColour_1[randInt_1];
+            int colourIndex = UnityEngine.Random.Range(0, availableModLeafColour.length);
+            leafColourObject = (UnityEngine.GameObject)availableModLeafColour[colourIndex];
             // The stem colour reuses the leaf-colour index, so the stem list must hold at least as
             // many entries as the leaf-colour list.
-            stemColourObject = (UnityEngine.GameObject)availableModStemColour_1[randInt_1];
-            leafShapeObject = (UnityEngine.GameObject)availableModLeafShape_1[UnityEngine.Random.Range(0, availableModLeafShape_1.length)];
-            flowerShapeObject = (UnityEngine.GameObject)availableModFlowerShape_1[UnityEngine.Random.Range(0, availableModFlowerShape_1.length)];
-            flowerColourObject = (UnityEngine.GameObject)availableModFlowerColour_1[UnityEngine.Random.Range(0, availableModFlowerColour_1.length)];
+            stemColourObject = (UnityEngine.GameObject)availableModStemColour[colourIndex];
+            leafShapeObject = (UnityEngine.GameObject)availableModLeafShape[UnityEngine.Random.Range(0, availableModLeafShape.length)];
+            flowerShapeObject = (UnityEngine.GameObject)availableModFlowerShape[UnityEngine.Random.Range(0, availableModFlowerShape.length)];
+            flowerColourObject = (UnityEngine.GameObject)availableModFlowerColour[UnityEngine.Random.Range(0, availableModFlowerColour.length)];
         }
         leafPrefab = ((modItem)leafShapeObject.GetComponent(typeof(modItem))).leafObject;
         flowerPrefab = ((modItem)flowerShapeObject.GetComponent(typeof(modItem))).leafObject;
@@ -238,12 +238,12 @@ public class plantScript : UnityEngine.MonoBehaviour
         flowerPrefab.GetComponent<UnityEngine.Renderer>().sharedMaterial.color = ((modItem)flowerColourObject.GetComponent(typeof(modItem))).colour;
         // Both points start at the same spot; FixedUpdate then moves the last point, so the line
         // lengthens from zero.
-        var startingSegs_1 = new System.Collections.Generic.List<UnityEngine.Vector3>
+        var startingSegs = new System.Collections.Generic.List<UnityEngine.Vector3>
         {
             transform.position,
             transform.position
         };
-        stem = new Vectrosity.VectorLine("Stem", startingSegs_1, lineTex, 20.0f, Vectrosity.LineType.Continuous, Vectrosity.Joins.Weld);
+        stem = new Vectrosity.VectorLine("Stem", startingSegs, lineTex, 20.0f, Vectrosity.LineType.Continuous, Vectrosity.Joins.Weld);
         stem.material = stemMaterial;
         stem.AddNormals();
         stem.color = ((modItem)stemColourObject.GetComponent(typeof(modItem))).colour;
@@ -278,74 +278,74 @@ public class plantScript : UnityEngine.MonoBehaviour
             {
                 timeOfLastCheapPlant = growthDuration;
                 cheapPlantGap = UnityEngine.Random.Range(cheapPlantGaps.x, cheapPlantGaps.y);
-                var newCheapPlant_1 = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(cheapPlantPrefab, new UnityEngine.Vector3(0, 0, UnityEngine.Random.Range(cheapPlantDist.x, cheapPlantDist.y)), UnityEngine.Quaternion.identity);
-                newCheapPlant_1.transform.RotateAround(UnityEngine.Vector3.zero, UnityEngine.Vector3.up, (float)UnityEngine.Random.Range(0, 360));
+                var newCheapPlant = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(cheapPlantPrefab, new UnityEngine.Vector3(0, 0, UnityEngine.Random.Range(cheapPlantDist.x, cheapPlantDist.y)), UnityEngine.Quaternion.identity);
+                newCheapPlant.transform.RotateAround(UnityEngine.Vector3.zero, UnityEngine.Vector3.up, UnityEngine.Random.Range(0, 360));
                 // The offset is applied after the rotation about the origin, so every outer plant
                 // ring shares the same shift of 3 on Z as the stem base.
-                newCheapPlant_1.transform.position = newCheapPlant_1.transform.position + new UnityEngine.Vector3(0, 0, 3);
-                AudioController.Play("Gameplay_OuterPlantsGrow", newCheapPlant_1.transform.position, audioControllerScript.transform);
-                cheapPlants.Push(newCheapPlant_1);
-                ((cheapPlantScript)newCheapPlant_1.GetComponent(typeof(cheapPlantScript))).realPlant = this.gameObject;
+                newCheapPlant.transform.position = newCheapPlant.transform.position + new UnityEngine.Vector3(0, 0, 3);
+                AudioController.Play("Gameplay_OuterPlantsGrow", newCheapPlant.transform.position, audioControllerScript.transform);
+                cheapPlants.Push(newCheapPlant);
+                ((cheapPlantScript)newCheapPlant.GetComponent(typeof(cheapPlantScript))).realPlant = this.gameObject;
             }
-            int i_7 = 0;
-            int len_7 = branches.length;
-            for (; i_7 < len_7; ++i_7)
+            int branchIndex = 0;
+            int branchCount = branches.length;
+            for (; branchIndex < branchCount; ++branchIndex)
             {
-                Vectrosity.VectorLine currentBranch_1 = (Vectrosity.VectorLine)branches[i_7];
-                UnityEngine.Vector3 currentDir_1 = (UnityEngine.Vector3)branchesDirection[i_7];
-                float currentLength_1 = System.Convert.ToSingle(branchesLength[i_7]);
+                Vectrosity.VectorLine currentBranch = (Vectrosity.VectorLine)branches[branchIndex];
+                UnityEngine.Vector3 currentDir = (UnityEngine.Vector3)branchesDirection[branchIndex];
+                float currentLength = System.Convert.ToSingle(branchesLength[branchIndex]);
                 // The next-leaf value is stored as a boxed float, so it must always be pushed as a
                 // float for this cast to work.
-                float currentLeaf_1 = (float)branchesNextLeaf[i_7];
+                float currentLeaf = (float)branchesNextLeaf[branchIndex];
                 // A branch stops growing once its point count reaches the length drawn for it.
                 // Branches keep growing even after the stem has stopped.
-                if (!(currentBranch_1.points3.Count >= currentLength_1))
+                if (!(currentBranch.points3.Count >= currentLength))
                 {
                     // The branches share the stem's lastPointTime, so they add points on the same
                     // beat. That timer is updated after this loop, by the stem block while it grows.
                     if (growthDuration >= lastPointTime + resolution)
                     {
-                        currentDir_1 = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(-branchDrift, branchDrift), UnityEngine.Random.Range(-branchDrift, branchDrift), UnityEngine.Random.Range(-branchDrift, branchDrift)) * currentDir_1;
-                        branchesDirection[i_7] = currentDir_1;
+                        currentDir = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(-branchDrift, branchDrift), UnityEngine.Random.Range(-branchDrift, branchDrift), UnityEngine.Random.Range(-branchDrift, branchDrift)) * currentDir;
+                        branchesDirection[branchIndex] = currentDir;
                         // The new point duplicates the tip, and the else branch then drags it
                         // along the current direction.
-                        currentBranch_1.points3.Add(currentBranch_1.points3[currentBranch_1.points3.Count - 1]);
+                        currentBranch.points3.Add(currentBranch.points3[currentBranch.points3.Count - 1]);
                     }
                     else
                     {
-                        currentBranch_1.points3[currentBranch_1.points3.Count - 1] = currentBranch_1.points3[currentBranch_1.points3.Count - 1] + currentDir_1 * UnityEngine.Time.deltaTime * branchGrowthPerSecond;
+                        currentBranch.points3[currentBranch.points3.Count - 1] = currentBranch.points3[currentBranch.points3.Count - 1] + currentDir * UnityEngine.Time.deltaTime * branchGrowthPerSecond;
                     }
-                    if (growthDuration >= currentLeaf_1)
+                    if (growthDuration >= currentLeaf)
                     {
                         // Leaves grow in the first half of life, flowers in the second half.
                         // Flowers come at double the gap, e.g. 0.2 to 1.0 seconds with the default
                         // 0.1 to 0.5.
                         if (growthDuration < lifeDuration / 2)
                         {
-                            branchesNextLeaf[i_7] = growthDuration + UnityEngine.Random.Range(leafSpawnGapMin, leafSpawnGapMax);
-                            var newLeaf_1 = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(leafPrefab, currentBranch_1.points3[currentBranch_1.points3.Count - 1], UnityEngine.Quaternion.identity);
-                            newLeaf_1.transform.rotation = UnityEngine.Quaternion.Euler((float)UnityEngine.Random.Range(0, 360), (float)UnityEngine.Random.Range(0, 360), (float)UnityEngine.Random.Range(0, 360));
-                            float scaleRand_1 = UnityEngine.Random.Range(leafScaleMin, leafScaleMax);
-                            newLeaf_1.transform.localScale = new UnityEngine.Vector3(scaleRand_1, scaleRand_1, scaleRand_1);
-                            iTween.ScaleFrom(newLeaf_1, new UnityEngine.Vector3(0, 0, 0), 1);
-                            leaves.Push(newLeaf_1);
+                            branchesNextLeaf[branchIndex] = growthDuration + UnityEngine.Random.Range(leafSpawnGapMin, leafSpawnGapMax);
+                            var newLeaf = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(leafPrefab, currentBranch.points3[currentBranch.points3.Count - 1], UnityEngine.Quaternion.identity);
+                            newLeaf.transform.rotation = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360));
+                            float leafScale = UnityEngine.Random.Range(leafScaleMin, leafScaleMax);
+                            newLeaf.transform.localScale = new UnityEngine.Vector3(leafScale, leafScale, leafScale);
+                            iTween.ScaleFrom(newLeaf, new UnityEngine.Vector3(0, 0, 0), 1);
+                            leaves.Push(newLeaf);
                         }
                         else
                         {
-                            branchesNextLeaf[i_7] = growthDuration + UnityEngine.Random.Range(leafSpawnGapMin * 2, leafSpawnGapMax * 2);
-                            var newLeaf_2 = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(flowerPrefab, currentBranch_1.points3[currentBranch_1.points3.Count - 1], UnityEngine.Quaternion.identity);
+                            branchesNextLeaf[branchIndex] = growthDuration + UnityEngine.Random.Range(leafSpawnGapMin * 2, leafSpawnGapMax * 2);
+                            var newFlower = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(flowerPrefab, currentBranch.points3[currentBranch.points3.Count - 1], UnityEngine.Quaternion.identity);
                             // The aim target is put one unit along the branch direction from the
                             // flower, so LookAt points the flower along its branch.
-                            lookTowards.transform.localPosition = currentDir_1 + newLeaf_2.transform.localPosition;
-                            newLeaf_2.transform.LookAt(lookTowards.transform);
-                            newLeaf_2.transform.Rotate(new UnityEngine.Vector3(0, 0, UnityEngine.Random.Range(0, 360)));
-                            float scaleRand_2 = UnityEngine.Random.Range(leafScaleMin, leafScaleMax);
-                            newLeaf_2.transform.localScale = new UnityEngine.Vector3(scaleRand_2, scaleRand_2, scaleRand_2);
-                            iTween.ScaleFrom(newLeaf_2, new UnityEngine.Vector3(0, 0, 0), 1);
-                            leaves.Push(newLeaf_2);
+                            lookTowards.transform.localPosition = currentDir + newFlower.transform.localPosition;
+                            newFlower.transform.LookAt(lookTowards.transform);
+                            newFlower.transform.Rotate(new UnityEngine.Vector3(0, 0, UnityEngine.Random.Range(0, 360)));
+                            float flowerScale = UnityEngine.Random.Range(leafScaleMin, leafScaleMax);
+                            newFlower.transform.localScale = new UnityEngine.Vector3(flowerScale, flowerScale, flowerScale);
+                            iTween.ScaleFrom(newFlower, new UnityEngine.Vector3(0, 0, 0), 1);
+                            leaves.Push(newFlower);
                         }
                     }
-                    currentBranch_1.Draw3D();
+                    currentBranch.Draw3D();
                 }
             }
 
@@ -360,7 +360,7 @@ public class plantScript : UnityEngine.MonoBehaviour
                     // Sun position times 100000 puts the target far along the sun's direction, so
                     // the pull acts like a direction rather than a point. Each point turns at most
                     // 0.05 radians toward it.
-                    currentGrowthDirection = UnityEngine.Vector3.RotateTowards(transform.forward, sunTransform.position * 100000 - stem.points3[stem.points3.Count - 1], (float)0.05, 0);
+                    currentGrowthDirection = UnityEngine.Vector3.RotateTowards(transform.forward, sunTransform.position * 100000 - stem.points3[stem.points3.Count - 1], 0.05f, 0);
                     currentGrowthDirection = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(-stemDrift, stemDrift), UnityEngine.Random.Range(-stemDrift, stemDrift), UnityEngine.Random.Range(-stemDrift, stemDrift)) * currentGrowthDirection;
                     lookTowards.transform.position = currentGrowthDirection + transform.position;
                     transform.LookAt(lookTowards.transform);
@@ -378,18 +378,18 @@ public class plantScript : UnityEngine.MonoBehaviour
                     // Each branch starts at the current stem tip with half the stem width, and its
                     // first leaf is scheduled from now.
                     nextBranchTime = growthDuration + UnityEngine.Random.Range(branchSpawnMin, branchSpawnMax);
-                    var startingSegs_2 = new System.Collections.Generic.List<UnityEngine.Vector3>
+                    var startingSegs = new System.Collections.Generic.List<UnityEngine.Vector3>
                     {
                         stem.points3[stem.points3.Count - 1],
                         stem.points3[stem.points3.Count - 1]
                     };
-                    var newStem_1 = new Vectrosity.VectorLine("Stem", startingSegs_2, lineTex, 10.0f, Vectrosity.LineType.Continuous, Vectrosity.Joins.Weld);
-                    newStem_1.material = stemMaterial;
-                    newStem_1.AddNormals();
-                    newStem_1.color = stem.color;
-                    branches.Push(newStem_1);
-                    UnityEngine.Vector3 randomBranchDir_1 = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(-branchVariation, branchVariation), UnityEngine.Random.Range(-branchVariation, branchVariation), UnityEngine.Random.Range(-branchVariation, branchVariation)) * currentGrowthDirection;
-                    branchesDirection.Push(randomBranchDir_1);
+                    var newBranch = new Vectrosity.VectorLine("Stem", startingSegs, lineTex, 10.0f, Vectrosity.LineType.Continuous, Vectrosity.Joins.Weld);
+                    newBranch.material = stemMaterial;
+                    newBranch.AddNormals();
+                    newBranch.color = stem.color;
+                    branches.Push(newBranch);
+                    UnityEngine.Vector3 randomBranchDir = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(-branchVariation, branchVariation), UnityEngine.Random.Range(-branchVariation, branchVariation), UnityEngine.Random.Range(-branchVariation, branchVariation)) * currentGrowthDirection;
+                    branchesDirection.Push(randomBranchDir);
                     branchesNextLeaf.Push(growthDuration + UnityEngine.Random.Range(leafSpawnGapMin, leafSpawnGapMax));
                     // Integer Random.Range excludes the max, so with the defaults a branch length
                     // is 4 to 14 points.

@@ -705,7 +705,7 @@ public class prototypeBoard : MonoBehaviour
 		{
 			for (int j = 0; j < 2; j++)
 			{
-				int j2 = (j * 2) - 1;
+				int sideSign = (j * 2) - 1;
 				Vector3 spawnPosition = new Vector3(0, 0, 0);
 				if (i == 0)
 				{
@@ -713,7 +713,7 @@ public class prototypeBoard : MonoBehaviour
 					{
 						// For example, width 5 and GridSize 100 give x = ±250, against outer
 						// points at ±200.
-						spawnPosition.x = j2 * ((GridSize * currentWidth) / 2);
+						spawnPosition.x = sideSign * ((GridSize * currentWidth) / 2);
 						spawnPosition.y = k * (GridSize) - GridSize * currentHeight / 2;
 						potentialSpawns.Push(spawnPosition);
 					}
@@ -723,7 +723,7 @@ public class prototypeBoard : MonoBehaviour
 					for (int k = 1; k < currentWidth; k++)
 					{
 						spawnPosition.x = k * (GridSize) - GridSize * currentWidth / 2;
-						spawnPosition.y = j2 * ((GridSize * currentHeight) / 2);
+						spawnPosition.y = sideSign * ((GridSize * currentHeight) / 2);
 						potentialSpawns.Push(spawnPosition);
 					}
 				}
@@ -826,7 +826,7 @@ public class prototypeBoard : MonoBehaviour
 	{
 		AudioController.Play("Gameplay_GUI_Draw_Start", new Vector3(0, 0, 1), audioControllerScript.gameObject.transform);
 		centerPoint = newCenterPoint;
-		bool monitor = true;
+		bool showTarget = true;
 		// In tutorial stages only the one direction listed for the pressed point is offered. An
 		// unknown point falls back to the first entry.
 		if (tutorialStage == 1 || tutorialStage == 2)
@@ -857,26 +857,26 @@ public class prototypeBoard : MonoBehaviour
 				gridPoint checkPoint = centerPoint.GetComponent<gridPoint>();
 				// A neighbour is hidden if it would fall off the board's edge or land on a
 				// disabled point.
-				monitor = true;
+				showTarget = true;
 				if ((!(targetPoints[i].GetComponent<targetPoint>().offset.x >= 0)) && checkPoint.edgeLeft)
-					monitor = false;
+					showTarget = false;
 				if ((!(targetPoints[i].GetComponent<targetPoint>().offset.y >= 0)) && checkPoint.edgeTop)
-					monitor = false;
+					showTarget = false;
 				if ((!(targetPoints[i].GetComponent<targetPoint>().offset.x <= 0)) && checkPoint.edgeRight)
-					monitor = false;
+					showTarget = false;
 				if ((!(targetPoints[i].GetComponent<targetPoint>().offset.y <= 0)) && checkPoint.edgeBottom)
-					monitor = false;
-				foreach (GameObject j in gridPoints)
+					showTarget = false;
+				foreach (GameObject otherPoint in gridPoints)
 				{
 					// Neighbours are matched to grid points by world position within 0.01, so both
 					// must share the same parent transform.
-					if (Vector3.Distance(j.transform.position, targetPoints[i].transform.position) < 0.01f)
+					if (Vector3.Distance(otherPoint.transform.position, targetPoints[i].transform.position) < 0.01f)
 					{
-						if (j.GetComponent<gridPoint>().disabled)
-							monitor = false;
+						if (otherPoint.GetComponent<gridPoint>().disabled)
+							showTarget = false;
 					}
 				}
-				if (monitor)
+				if (showTarget)
 					targetPoints[i].SetActive(true);
 			}
 		}
@@ -939,18 +939,16 @@ public class prototypeBoard : MonoBehaviour
 		}
 		if (closestTarget == null)
 		{
-			float zeroSize = 0;
 			Vector2 sizeDelta = aimLockLineRectT.sizeDelta;
-			sizeDelta.x = zeroSize;
+			sizeDelta.x = 0;
 			aimLockLineRectT.sizeDelta = sizeDelta;
 			aimLockLineObject.transform.localPosition = centerPoint.transform.localPosition;
 		}
 		else
 		{
 			float distance = Vector2.Distance(new Vector2(closestTarget.transform.localPosition.x, closestTarget.transform.localPosition.y), new Vector2(centerPoint.transform.localPosition.x, centerPoint.transform.localPosition.y));
-			float distanceForSize = distance;
 			Vector2 sizeDelta = aimLockLineRectT.sizeDelta;
-			sizeDelta.x = distanceForSize;
+			sizeDelta.x = distance;
 			aimLockLineRectT.sizeDelta = sizeDelta;
 			aimLockLineObject.transform.rotation = Quaternion.identity;
 			aimLockLineObject.transform.localPosition = centerPoint.transform.localPosition + ((closestTarget.transform.localPosition - centerPoint.transform.localPosition) / 2);
@@ -1066,10 +1064,9 @@ public class prototypeBoard : MonoBehaviour
 		triggersEntered = 0;
 		for (int i = 0; i < gridPoints.Length; i++)
 			gridPoints[i].GetComponent<gridPoint>().EnablePoint();
-		// Despite its name, this roll only picks a new random gameplay track, with a chance of 1
-		// in 5.
-		int becomesSpikedSpot = Random.Range(0, 5);
-		if (becomesSpikedSpot == 0)
+		// This roll picks a new random gameplay track, with a chance of 1 in 5.
+		int musicRoll = Random.Range(0, 5);
+		if (musicRoll == 0)
 		{
 			int randomMusic = Random.Range(0, 3);
 			musicHandlerScript.playMusic("gameplay" + randomMusic, 60, false);
@@ -1114,13 +1111,13 @@ public class prototypeBoard : MonoBehaviour
 			// A spawn on the left or bottom border flips the sign to -1, so the force always
 			// points into the board. For example, x = -250 on a 5-wide board gives a force of
 			// +GridSize along x.
-			int boardEdgeRefineRemoveZero = 1;
+			int edgeSign = 1;
 			if (ballPlacement.x == 0 - ((GridSize * currentWidth) / 2) || ballPlacement.y == 0 - ((GridSize * currentHeight) / 2))
-				boardEdgeRefineRemoveZero = -1;
-			if (ballPlacement.x == boardEdgeRefineRemoveZero * ((GridSize * currentWidth) / 2))
-				ballComponent.force = new Vector3(GridSize * (0 - boardEdgeRefineRemoveZero), 0, 0);
+				edgeSign = -1;
+			if (ballPlacement.x == edgeSign * ((GridSize * currentWidth) / 2))
+				ballComponent.force = new Vector3(GridSize * (0 - edgeSign), 0, 0);
 			else
-				ballComponent.force = new Vector3(0, GridSize * (0 - boardEdgeRefineRemoveZero), 0);
+				ballComponent.force = new Vector3(0, GridSize * (0 - edgeSign), 0);
 			ballSpawn = ballIndex;
 			// Old trigger boxes are destroyed on every spawn. The list is only renewed when a new
 			// trigger type is active.
@@ -1132,43 +1129,43 @@ public class prototypeBoard : MonoBehaviour
 				// Shuffling first, then taking cells in order, picks a random subset of cell
 				// centres.
 				RandomizeVector3(permissableDangerTriggers);
-				GameObject triggerBoxPossibilty = triggerBoxPrefab[triggerType - 1];
-				targetPoint triggerBoxPossibiltyComponent = triggerBoxPossibilty.GetComponent<targetPoint>();
+				GameObject chosenTriggerPrefab = triggerBoxPrefab[triggerType - 1];
+				targetPoint chosenTriggerSettings = chosenTriggerPrefab.GetComponent<targetPoint>();
 				// maxSpawn is inclusive here, because integer Random.Range excludes its upper
 				// bound.
-				int spawnCount = Random.Range(triggerBoxPossibiltyComponent.minSpawn, triggerBoxPossibiltyComponent.maxSpawn + 1);
+				int spawnCount = Random.Range(chosenTriggerSettings.minSpawn, chosenTriggerSettings.maxSpawn + 1);
 				triggerCumulativeTotal = spawnCount;
-				cumulativePointBonus = triggerBoxPossibiltyComponent.cumulativeBonus;
-				foreach (Vector3 perPermission in permissableDangerTriggers)
+				cumulativePointBonus = chosenTriggerSettings.cumulativeBonus;
+				foreach (Vector3 cellCenter in permissableDangerTriggers)
 				{
 					if (spawnCount > 0)
 					{
-						bool neverMind = false;
+						bool placeTrigger = false;
 						// A cell counts as interior when its centre lies strictly inside the outer
 						// ring of cells.
-						if (!(perPermission.x <= (0 - (GridSize * (currentWidth - 2)) / 2)) && !(perPermission.x >= (GridSize * (currentWidth - 2)) / 2) && !(perPermission.y <= (0 - (GridSize * (currentHeight - 2)) / 2)) && !(perPermission.y >= (GridSize * (currentHeight - 2)) / 2))
-							neverMind = true;
+						if (!(cellCenter.x <= (0 - (GridSize * (currentWidth - 2)) / 2)) && !(cellCenter.x >= (GridSize * (currentWidth - 2)) / 2) && !(cellCenter.y <= (0 - (GridSize * (currentHeight - 2)) / 2)) && !(cellCenter.y >= (GridSize * (currentHeight - 2)) / 2))
+							placeTrigger = true;
 						// Triggers without avoidEdge may go in any cell. Those with it go only in
 						// interior cells that share neither a row nor a column with the ball's
 						// spawn.
-						if (!triggerBoxPossibiltyComponent.avoidEdge)
+						if (!chosenTriggerSettings.avoidEdge)
 						{
-							neverMind = true;
+							placeTrigger = true;
 						}
-						else if (!(perPermission.x <= (0 - (GridSize * (currentWidth - 2)) / 2)) && !(perPermission.x >= (GridSize * (currentWidth - 2)) / 2) && !(perPermission.y <= (0 - (GridSize * (currentHeight - 2)) / 2)) && !(perPermission.y >= (GridSize * (currentHeight - 2)) / 2))
+						else if (!(cellCenter.x <= (0 - (GridSize * (currentWidth - 2)) / 2)) && !(cellCenter.x >= (GridSize * (currentWidth - 2)) / 2) && !(cellCenter.y <= (0 - (GridSize * (currentHeight - 2)) / 2)) && !(cellCenter.y >= (GridSize * (currentHeight - 2)) / 2))
 						{
-							if (ballPlacement.x == perPermission.x || ballPlacement.y == perPermission.y)
-								neverMind = false;
+							if (ballPlacement.x == cellCenter.x || ballPlacement.y == cellCenter.y)
+								placeTrigger = false;
 							else
-								neverMind = true;
+								placeTrigger = true;
 						}
-						if (neverMind)
+						if (placeTrigger)
 						{
-							GameObject newTriggerBox = (GameObject)Instantiate(triggerBoxPrefab[triggerType - 1], perPermission, Quaternion.identity);
+							GameObject newTriggerBox = (GameObject)Instantiate(triggerBoxPrefab[triggerType - 1], cellCenter, Quaternion.identity);
 							newTriggerBox.transform.SetParent(transform, false);
 							triggerBoxes.Push(newTriggerBox);
 							spawnCount -= 1;
-							if (triggerBoxPossibiltyComponent.disableGridPoints)
+							if (chosenTriggerSettings.disableGridPoints)
 							{
 								foreach (GameObject point in gridPoints)
 								{
@@ -1199,11 +1196,11 @@ public class prototypeBoard : MonoBehaviour
 		{
 			for (int i = 0; i < reflectorLines.length; i++)
 			{
-				GameObject newline = reflectorLines[i] as GameObject;
-				RectTransform newlineRT = newline.GetComponent<RectTransform>();
+				GameObject reflectorLine = reflectorLines[i] as GameObject;
+				RectTransform reflectorRect = reflectorLine.GetComponent<RectTransform>();
 				// Distance is measured from the reflector's midpoint, so a spawn within 100 of any
 				// line is rejected.
-				if (Vector3.Distance(newlineRT.localPosition, pos) < 100)
+				if (Vector3.Distance(reflectorRect.localPosition, pos) < 100)
 					return true;
 			}
 			return false;
@@ -1212,15 +1209,13 @@ public class prototypeBoard : MonoBehaviour
 
 	public static void RandomizeVector3(Array arr)
 	{
-		// tempArr refers to the same array, so this Fisher–Yates shuffle works in place on the
-		// caller's list.
-		Array tempArr = arr;
+		// This Fisher–Yates shuffle works in place on the caller's list.
 		for (int i = arr.length - 1; i > 0; i--)
 		{
 			int j = Random.Range(0, i + 1);
-			object temp = tempArr[i];
-			tempArr[i] = tempArr[j];
-			tempArr[j] = temp;
+			object temp = arr[i];
+			arr[i] = arr[j];
+			arr[j] = temp;
 		}
 	}
 }
