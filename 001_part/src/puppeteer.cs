@@ -57,10 +57,10 @@ public class puppeteer : UnityEngine.MonoBehaviour
             int imageIndex = 0;
             while (imageIndex < this.missionColImages.Length)
             {
-                UnityEngine.UI.Image vickMissionImage = ((UnityEngine.UI.Image)(this.missionColImages[imageIndex].GetComponent(typeof(UnityEngine.UI.Image))));
-                float vickmissionAlpha = vickMissionImage.color.a;
-                vickMissionImage.color = playerColours[playerInt];
-                vickMissionImage.color = new UnityEngine.Color(vickMissionImage.color.r, vickMissionImage.color.g, vickMissionImage.color.b, vickmissionAlpha);
+                UnityEngine.UI.Image missionImage = ((UnityEngine.UI.Image)(this.missionColImages[imageIndex].GetComponent(typeof(UnityEngine.UI.Image))));
+                float missionAlpha = missionImage.color.a;
+                missionImage.color = playerColours[playerInt];
+                missionImage.color = new UnityEngine.Color(missionImage.color.r, missionImage.color.g, missionImage.color.b, missionAlpha);
                 imageIndex++;
             }
         }

@@ -8,7 +8,7 @@ public class reflector : UnityEngine.MonoBehaviour
     private UnityEngine.UI.Image imageObject;
     public UnityEngine.Vector3 directionOfBounce;
     public float bounceSpeed;
-    private UnityEngine.RectTransform rectTransformmy;
+    private UnityEngine.RectTransform rectTransform;
     public reflector()
     {
         bounceSpeed = 1;
@@ -16,7 +16,7 @@ public class reflector : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         imageObject = (UnityEngine.UI.Image)this.GetComponent(typeof(UnityEngine.UI.Image));
-        rectTransformmy = (UnityEngine.RectTransform)this.GetComponent(typeof(UnityEngine.RectTransform));
+        rectTransform = (UnityEngine.RectTransform)this.GetComponent(typeof(UnityEngine.RectTransform));
     }
     public virtual void LateUpdate()
     {
@@ -24,13 +24,13 @@ public class reflector : UnityEngine.MonoBehaviour
         {
             // Alpha drops by one per second, so a knocked piece starting at 0.6 is gone after
             // about 0.6 seconds.
-            float vickaVal = imageObject.color.a - UnityEngine.Time.deltaTime * 1;
-            imageObject.color = new UnityEngine.Color(imageObject.color.r, imageObject.color.g, imageObject.color.b, vickaVal);
+            float alpha = imageObject.color.a - UnityEngine.Time.deltaTime * 1;
+            imageObject.color = new UnityEngine.Color(imageObject.color.r, imageObject.color.g, imageObject.color.b, alpha);
             // Moves against directionOfBounce in anchored space and sinks 500 units per second in
             // z, both scaled by bounceSpeed.
-            rectTransformmy.anchoredPosition += (UnityEngine.Vector2)(-directionOfBounce * UnityEngine.Time.deltaTime * 0.5f * bounceSpeed);
-            float z = rectTransformmy.localPosition.z + UnityEngine.Time.deltaTime * -500 * bounceSpeed;
-            rectTransformmy.localPosition = new UnityEngine.Vector3(rectTransformmy.localPosition.x, rectTransformmy.localPosition.y, z);
+            rectTransform.anchoredPosition += (UnityEngine.Vector2)(-directionOfBounce * UnityEngine.Time.deltaTime * 0.5f * bounceSpeed);
+            float z = rectTransform.localPosition.z + UnityEngine.Time.deltaTime * -500 * bounceSpeed;
+            rectTransform.localPosition = new UnityEngine.Vector3(rectTransform.localPosition.x, rectTransform.localPosition.y, z);
             // Checks for not above zero rather than equal to zero, because the subtraction usually
             // goes below zero.
             if (!(imageObject.color.a > 0))

@@ -186,7 +186,7 @@ public class scoreScreen : MonoBehaviour
 	public virtual void ShowScreen()
 	{
 		// The counter sound plays until Update reaches the target fill or the player leaves.
-		AudioController.Play("Gameplay_GUI_Results_Counter", new Vector3(0f, 0f, 1f), ((Component)this.audioControllerScript).gameObject.transform);
+		AudioController.Play("Gameplay_GUI_Results_Counter", new Vector3(0f, 0f, 1f), this.audioControllerScript.gameObject.transform);
 		// The bar grows only when this round earned stars.
 		if (this.starsToAdd > 0)
 		{
@@ -273,13 +273,13 @@ public class scoreScreen : MonoBehaviour
 		// Buying needs a star balance at least equal to the cost; otherwise the bar flashes red.
 		if (this.modItems[itemIndex].starCost <= ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerStars", this.playerNo)))
 		{
-			((Selectable)(Button)this.plantTraits[itemIndex].GetComponent(typeof(Button))).interactable = false;
-			Color costColour = ((Graphic)(Text)this.plantCosts[itemIndex].GetComponent(typeof(Text))).color;
+			((Button)this.plantTraits[itemIndex].GetComponent(typeof(Button))).interactable = false;
+			Color costColour = ((Text)this.plantCosts[itemIndex].GetComponent(typeof(Text))).color;
 			costColour.a = 0.3f;
-			((Graphic)(Text)this.plantCosts[itemIndex].GetComponent(typeof(Text))).color = costColour;
-			Color iconColour = ((Graphic)(Image)this.plantStarIcons[itemIndex].GetComponent(typeof(Image))).color;
+			((Text)this.plantCosts[itemIndex].GetComponent(typeof(Text))).color = costColour;
+			Color iconColour = ((Image)this.plantStarIcons[itemIndex].GetComponent(typeof(Image))).color;
 			iconColour.a = 0.3f;
-			((Graphic)(Image)this.plantStarIcons[itemIndex].GetComponent(typeof(Image))).color = iconColour;
+			((Image)this.plantStarIcons[itemIndex].GetComponent(typeof(Image))).color = iconColour;
 			ES2.Save<int>(ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerStars", this.playerNo)) - this.modItems[itemIndex].starCost, global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerStars", this.playerNo));
 			// The unlock flag is keyed by the trait's index in puppeteer.modObjects, not by the
 			// button index.
@@ -328,12 +328,12 @@ public class scoreScreen : MonoBehaviour
 				((paletteButton)this.plantTraits[i].GetComponent(typeof(paletteButton))).SetColour(this.modItems[i].colour);
 				((Text)this.plantCosts[i].GetComponent(typeof(Text))).text = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(this.modItems[i].starCost, "");
 				((Selectable)this.plantTraits[i].GetComponent(typeof(Button))).interactable = true;
-				Color costColour = ((Graphic)(Text)this.plantCosts[i].GetComponent(typeof(Text))).color;
+				Color costColour = ((Text)this.plantCosts[i].GetComponent(typeof(Text))).color;
 				costColour.a = 1f;
-				((Graphic)(Text)this.plantCosts[i].GetComponent(typeof(Text))).color = costColour;
-				Color iconColour = ((Graphic)(Image)this.plantStarIcons[i].GetComponent(typeof(Image))).color;
+				((Text)this.plantCosts[i].GetComponent(typeof(Text))).color = costColour;
+				Color iconColour = ((Image)this.plantStarIcons[i].GetComponent(typeof(Image))).color;
 				iconColour.a = 1f;
-				((Graphic)(Image)this.plantStarIcons[i].GetComponent(typeof(Image))).color = iconColour;
+				((Image)this.plantStarIcons[i].GetComponent(typeof(Image))).color = iconColour;
 			}
 			// Links each trait button to its modObjects index for tooltips.
 			for (int j = 0; j < this.puppeteerObject.GetComponent<puppeteer>().modObjects.Length; j++)
@@ -353,13 +353,13 @@ public class scoreScreen : MonoBehaviour
 					{
 						if (this.modItems[l].gameObject == this.puppeteerObject.GetComponent<puppeteer>().modObjects[j])
 						{
-							((Selectable)(Button)this.plantTraits[l].GetComponent(typeof(Button))).interactable = false;
-							Color costColour = ((Graphic)(Text)this.plantCosts[l].GetComponent(typeof(Text))).color;
+							((Button)this.plantTraits[l].GetComponent(typeof(Button))).interactable = false;
+							Color costColour = ((Text)this.plantCosts[l].GetComponent(typeof(Text))).color;
 							costColour.a = 0.3f;
-							((Graphic)(Text)this.plantCosts[l].GetComponent(typeof(Text))).color = costColour;
-							Color iconColour = ((Graphic)(Image)this.plantStarIcons[l].GetComponent(typeof(Image))).color;
+							((Text)this.plantCosts[l].GetComponent(typeof(Text))).color = costColour;
+							Color iconColour = ((Image)this.plantStarIcons[l].GetComponent(typeof(Image))).color;
 							iconColour.a = 0.3f;
-							((Graphic)(Image)this.plantStarIcons[l].GetComponent(typeof(Image))).color = iconColour;
+							((Image)this.plantStarIcons[l].GetComponent(typeof(Image))).color = iconColour;
 						}
 					}
 				}
@@ -367,28 +367,28 @@ public class scoreScreen : MonoBehaviour
 			this.playerNo = ((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).currentSaveData;
 			this.startingLevelValue = ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo));
 			// starsPerLevel and levelThresholds are indexed by the saved level.
-			this.starCount = (int)((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).starsPerLevel[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
+			this.starCount = ((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).starsPerLevel[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
 			this.starLines = new Array();
 			this.stars = new Array();
 			for (int m = 0; m < this.starCount; m++)
 			{
-				GameObject star = (GameObject)UnityEngine.Object.Instantiate(this.starPrefab, ((RectTransform)this.completionFill.GetComponent(typeof(RectTransform))).anchoredPosition, Quaternion.identity);
+				GameObject star = UnityEngine.Object.Instantiate(this.starPrefab, ((RectTransform)this.completionFill.GetComponent(typeof(RectTransform))).anchoredPosition, Quaternion.identity);
 				((RectTransform)star.GetComponent(typeof(RectTransform))).anchoredPosition = new Vector3(0f, 250f, 0f);
-				((Transform)(RectTransform)star.GetComponent(typeof(RectTransform))).RotateAround(Vector3.zero, new Vector3(0f, 0f, 1f), -(m + 1) * 360 * (1f / ((float)this.starCount + 1f)));
-				((Transform)(RectTransform)star.GetComponent(typeof(RectTransform))).rotation = Quaternion.identity;
+				((RectTransform)star.GetComponent(typeof(RectTransform))).RotateAround(Vector3.zero, new Vector3(0f, 0f, 1f), -(m + 1) * 360 * (1f / (this.starCount + 1f)));
+				((RectTransform)star.GetComponent(typeof(RectTransform))).rotation = Quaternion.identity;
 				this.stars.Push(star);
-				((Transform)(RectTransform)star.GetComponent(typeof(RectTransform))).SetParent((Transform)(RectTransform)this.completionFill.GetComponent(typeof(RectTransform)), false);
-				GameObject starLine = (GameObject)UnityEngine.Object.Instantiate(this.starLinePrefab, ((RectTransform)this.completionFill.GetComponent(typeof(RectTransform))).anchoredPosition, Quaternion.identity);
+				((RectTransform)star.GetComponent(typeof(RectTransform))).SetParent((RectTransform)this.completionFill.GetComponent(typeof(RectTransform)), false);
+				GameObject starLine = UnityEngine.Object.Instantiate(this.starLinePrefab, ((RectTransform)this.completionFill.GetComponent(typeof(RectTransform))).anchoredPosition, Quaternion.identity);
 				((RectTransform)starLine.GetComponent(typeof(RectTransform))).anchoredPosition = new Vector3(0f, 185f, 1f);
-				((Transform)(RectTransform)starLine.GetComponent(typeof(RectTransform))).RotateAround(Vector3.zero, new Vector3(0f, 0f, 1f), -(m + 1) * 360 * (1f / ((float)this.starCount + 1f)));
+				((RectTransform)starLine.GetComponent(typeof(RectTransform))).RotateAround(Vector3.zero, new Vector3(0f, 0f, 1f), -(m + 1) * 360 * (1f / (this.starCount + 1f)));
 				this.starLines.Push(starLine);
-				((Transform)(RectTransform)starLine.GetComponent(typeof(RectTransform))).SetParent((Transform)(RectTransform)this.completionFill.GetComponent(typeof(RectTransform)), false);
+				((RectTransform)starLine.GetComponent(typeof(RectTransform))).SetParent((RectTransform)this.completionFill.GetComponent(typeof(RectTransform)), false);
 			}
-			this.starIncrement = 1f / (float)(this.starCount + 1);
+			this.starIncrement = 1f / (this.starCount + 1);
 			this.shouldLevelUp = false;
 			this.shouldEndGame = false;
 			// Only a score that goes past the threshold levels up; reaching it exactly does not.
-			if (this.startingLevelValue + score > (int)((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))])
+			if (this.startingLevelValue + score > ((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))])
 			{
 				this.remainButton.SetActive(false);
 				// Being on the last threshold entry ends the game instead of levelling up.
@@ -401,21 +401,21 @@ public class scoreScreen : MonoBehaviour
 				{
 					this.shouldLevelUp = true;
 					// Banked score is capped at the threshold, so the ring fills to exactly 1.
-					ES2.Save<int>((int)((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))], global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo));
-					this.scorePercentageToFill = ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo)) * 1f / (int)((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
+					ES2.Save<int>(((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))], global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo));
+					this.scorePercentageToFill = ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo)) * 1f / ((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
 				}
 			}
 			else
 			{
 				ES2.Save<int>(this.startingLevelValue + score, global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo));
 				this.remainButton.SetActive(true);
-				this.scorePercentageToFill = ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo)) * 1f / (int)((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
+				this.scorePercentageToFill = ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerScoreInLevel", this.playerNo)) * 1f / ((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
 			}
 			this.scorePercentageToFill = Mathf.Floor(this.scorePercentageToFill * 100) / 100;
 			((Text)this.completionText.GetComponent(typeof(Text))).text = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(Mathf.Floor(this.scorePercentageToFill * 100), "%");
 			// The ring starts at the score banked before this round.
 			float startValue = this.startingLevelValue;
-			float thresholdValue = (int)((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
+			float thresholdValue = ((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
 			this.ringImage.fillAmount = startValue / thresholdValue;
 			// Seeds the previous index so stars already passed do not pop again.
 			this.previousStarIndex = this.FloatIndexFromIncrement(this.ringImage.fillAmount, this.starIncrement);
@@ -424,7 +424,7 @@ public class scoreScreen : MonoBehaviour
 			{
 				// Star mark in score units. With threshold 100 and 3 stars, the marks are 25, 50
 				// and 75.
-				float starThreshold = (n + 1) * (1f / ((float)this.starCount + 1f)) * (int)((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
+				float starThreshold = (n + 1) * (1f / (this.starCount + 1f)) * ((puppeteer)this.puppeteerObject.GetComponent(typeof(puppeteer))).levelThresholds[ES2.Load<int>(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("playerLevel", this.playerNo))];
 				object entry = this.stars[n];
 				if (!(entry is GameObject))
 				{
@@ -436,21 +436,21 @@ public class scoreScreen : MonoBehaviour
 				if (!(this.startingLevelValue >= starThreshold) && !(this.startingLevelValue + score < starThreshold))
 				{
 					this.starsToAdd++;
-					Color starColour = ((Graphic)(Image)starObject.GetComponent(typeof(Image))).color;
+					Color starColour = ((Image)starObject.GetComponent(typeof(Image))).color;
 					starColour.a = 1f;
-					((Graphic)(Image)starObject.GetComponent(typeof(Image))).color = starColour;
+					((Image)starObject.GetComponent(typeof(Image))).color = starColour;
 				}
 				else if (!(this.startingLevelValue >= starThreshold))
 				{
-					Color starColour = ((Graphic)(Image)starObject.GetComponent(typeof(Image))).color;
+					Color starColour = ((Image)starObject.GetComponent(typeof(Image))).color;
 					starColour.a = 0.3f;
-					((Graphic)(Image)starObject.GetComponent(typeof(Image))).color = starColour;
+					((Image)starObject.GetComponent(typeof(Image))).color = starColour;
 				}
 				else
 				{
-					Color starColour = ((Graphic)(Image)starObject.GetComponent(typeof(Image))).color;
+					Color starColour = ((Image)starObject.GetComponent(typeof(Image))).color;
 					starColour.a = 0f;
-					((Graphic)(Image)starObject.GetComponent(typeof(Image))).color = starColour;
+					((Image)starObject.GetComponent(typeof(Image))).color = starColour;
 				}
 			}
 			// Earned stars are saved now, before any purchase on this screen.

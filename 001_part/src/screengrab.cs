@@ -27,12 +27,12 @@ public class screengrab : MonoBehaviour
 	{
 		if (Input.GetKeyDown("s"))
 		{
-			((Behaviour)this.canvasObject.GetComponent<Canvas>()).enabled = false;
+			this.canvasObject.GetComponent<Canvas>().enabled = false;
 			Application.CaptureScreenshot(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Screenshot", Time.time), ".png"), this.superSize);
 		}
 		if (Input.GetKeyUp("s"))
 		{
-			((Behaviour)this.canvasObject.GetComponent<Canvas>()).enabled = true;
+			this.canvasObject.GetComponent<Canvas>().enabled = true;
 		}
 	}
 

@@ -165,9 +165,9 @@ AudioController.Stop("Intro_CricketAmb_R");
 AudioController.Stop("Intro_Takeoff");
 if (handHandler != null)
 ((handHandleScript) handHandler.GetComponent(typeof(handHandleScript))).HolsterHose();
-Destroy((UnityEngine.Object) floor);
-if ((bool) skyElement)
-Destroy((UnityEngine.Object) skyElement);
+Destroy(floor);
+if (skyElement)
+Destroy(skyElement);
 for (int i = 0; i < landscapeProps.length; ++i)
 {
 if (landscapeProps[i] == null)
@@ -175,7 +175,7 @@ if (landscapeProps[i] == null)
 continue;
 }
 GameObject landProp = ((GameObject) landscapeProps[i]);
-Destroy((UnityEngine.Object) landProp);
+Destroy(landProp);
 }
 
 for (int i = 0; i < landscapePropsSmall.length; ++i)
@@ -185,24 +185,24 @@ if (landscapePropsSmall[i] == null)
 continue;
 }
 GameObject landProp = ((GameObject) landscapePropsSmall[i]);
-Destroy((UnityEngine.Object) landProp);
+Destroy(landProp);
 }
 
 for (int i = 0; i < moons.length; ++i)
 {
 GameObject moon = ((GameObject) moons[i]);
-Destroy((UnityEngine.Object) moon);
+Destroy(moon);
 }
 if (weatherObject != null)
 {
-Destroy((UnityEngine.Object) weatherObject);
+Destroy(weatherObject);
 weatherObject = null;
 }
 landscapeProps = new Array();
 landscapePropsSmall = new Array();
 moons = new Array();
-Destroy((UnityEngine.Object) HorizonHighObject);
-Destroy((UnityEngine.Object) HorizonLowObject);
+Destroy(HorizonHighObject);
+Destroy(HorizonLowObject);
 HorizonHighObject = null;
 HorizonLowObject = null;
 }
@@ -214,18 +214,18 @@ AudioController.Stop("ShipInterior_Amb_Base_B");
 AudioController.Stop("ShipInterior_Amb_Base_F");
 AudioController.Stop("ShipInterior_Engine_Hum");
 AudioController.Stop("ShipInterior_Telemetry");
-Destroy((UnityEngine.Object) capsuleObject);
-Destroy((UnityEngine.Object) capsuleSeasonalObject);
+Destroy(capsuleObject);
+Destroy(capsuleSeasonalObject);
 for (int i = 0; i < landscapeProps.length; ++i)
 {
 GameObject landProp = ((GameObject) landscapeProps[i]);
-Destroy((UnityEngine.Object) landProp);
+Destroy(landProp);
 }
 
 for (int i = 0; i < landscapePropsSmall.length; ++i)
 {
 GameObject landProp = ((GameObject) landscapePropsSmall[i]);
-Destroy((UnityEngine.Object) landProp);
+Destroy(landProp);
 }
 
 landscapeProps = new Array();
@@ -241,7 +241,7 @@ AudioController.Stop("Museum_Birds");
 AudioController.Stop("Museum_Lights");
 AudioController.Stop("Museum_Conversation");
 AudioController.Stop("Museum_Footsteps");
-Destroy((UnityEngine.Object) museumObject);
+Destroy(museumObject);
 musicHandlerScript.StopMusic("opening");
 }
 public virtual void  shufflePalette ()
@@ -251,17 +251,17 @@ int primaryColourIndex = 0;
 // secondary colour. The palette must have more than 20 entries, or at least one at or below 13, or
 // this loop never ends.
 do
-primaryColourIndex = UnityEngine.Random.Range(0, ((System.Array)colourPalette).Length);while (!(primaryColourIndex <= 13 || primaryColourIndex >= 20));
+primaryColourIndex = UnityEngine.Random.Range(0, colourPalette.Length);while (!(primaryColourIndex <= 13 || primaryColourIndex >= 20));
 int secondaryColourIndex = 0;
 if (UnityEngine.Random.Range(0, 2) == 0)
 {
 // Opposite colour: half the palette length back, then moved by -1, 0 or +1. For example, with 24
 // entries and primary 3: 3 - 12 = -9, plus a jitter of +1 gives -8, which wraps to 16. The result
 // never reaches the length, so only the negative side needs wrapping.
-secondaryColourIndex = primaryColourIndex - ((System.Array)colourPalette).Length / 2;
+secondaryColourIndex = primaryColourIndex - colourPalette.Length / 2;
 secondaryColourIndex += UnityEngine.Random.Range(-1, 2);
 if (secondaryColourIndex < 0)
-secondaryColourIndex += ((System.Array)colourPalette).Length;
+secondaryColourIndex += colourPalette.Length;
 }
 else
 {
@@ -271,9 +271,9 @@ if (UnityEngine.Random.Range(0, 2) == 0)
 steps *= -1;
 secondaryColourIndex = primaryColourIndex + steps;
 if (secondaryColourIndex < 0)
-secondaryColourIndex += ((System.Array)colourPalette).Length;
-if (secondaryColourIndex >= ((System.Array)colourPalette).Length)
-secondaryColourIndex -= ((System.Array)colourPalette).Length;
+secondaryColourIndex += colourPalette.Length;
+if (secondaryColourIndex >= colourPalette.Length)
+secondaryColourIndex -= colourPalette.Length;
 }
 primaryColour = colourPalette[primaryColourIndex];
 secondaryColour = colourPalette[secondaryColourIndex];
@@ -281,7 +281,7 @@ secondaryColour = colourPalette[secondaryColourIndex];
 public virtual void  GenerateMuseum ()
 {
 // The hand handler is removed even when the museum is already showing, before the early return.
-Destroy((UnityEngine.Object) handHandler);
+Destroy(handHandler);
 if (currentEnvironment == 0)
 return;
 // The museum sounds start before DestroySurface and DestroyCapsule run. Those two only stop
@@ -300,10 +300,10 @@ DestroyCapsule();
 RenderSettings.fog = true;
 RenderSettings.fogColor = Color.grey;
 RenderSettings.ambientLight = museumAmbient;
-museumObject = ((GameObject) Instantiate(museumPrefab, Vector3.zero, Quaternion.identity));
+museumObject = Instantiate(museumPrefab, Vector3.zero, Quaternion.identity);
 // Character materials are shared assets, so these colour changes reach every renderer that uses
 // them until another scene builder overwrites them.
-for (int i = 0;((System.Array)characterMaterials).Length > i; ++i)
+for (int i = 0;characterMaterials.Length > i; ++i)
 {
 characterMaterials[i].SetColor("_Color", Color.white);
 characterMaterials[i].SetColor("_RimColor", museumAmbient);
@@ -311,7 +311,7 @@ characterMaterials[i].SetColor("_RimColor", museumAmbient);
 }
 public virtual void  InstantiateHandHandler ()
 {
-handHandler = ((GameObject) Instantiate(handHandlerPrefab, new Vector3(0f, 1.8f, 0f), Quaternion.identity));
+handHandler = Instantiate(handHandlerPrefab, new Vector3(0f, 1.8f, 0f), Quaternion.identity);
 ((handHandleScript) handHandler.GetComponent(typeof(handHandleScript))).testOrient = testOrient;
 ((handHandleScript) handHandler.GetComponent(typeof(handHandleScript))).handHUDcanvas = ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).handHUDcanvas;
 ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).handHandler = handHandler;
@@ -350,22 +350,22 @@ if (handHandler == null)
 InstantiateHandHandler();
 // This sets the state on the prefab's skybox before Instantiate, so the new capsule copies it. A
 // saved score of -1 gives state 0; any other score gives state 2.
-if ((int) ES2.Load<int>("playerScoreInLevel" + ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).currentSaveData) == -1)
+if (ES2.Load<int>("playerScoreInLevel" + ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).currentSaveData) == -1)
 ((capsuleSkybox) ((capsuleScript) capsulePrefab.GetComponent(typeof(capsuleScript))).skyboxObject.GetComponent(typeof(capsuleSkybox))).state = 0;
 else
 ((capsuleSkybox) ((capsuleScript) capsulePrefab.GetComponent(typeof(capsuleScript))).skyboxObject.GetComponent(typeof(capsuleSkybox))).state = 2;
-capsuleObject = ((GameObject) Instantiate(capsulePrefab, Vector3.zero, Quaternion.identity));
+capsuleObject = Instantiate(capsulePrefab, Vector3.zero, Quaternion.identity);
 {
 DateTime dateToday = DateTime.Now;
 // DateTime.Month runs from 1 to 12, so subtracting 1 gives the row in seasonalDateRanges and
 // capsuleSeasonalPrefab. Both must have 12 entries.
-int currentSeasonalObject = dateToday.Month - 1;
+int monthIndex = dateToday.Month - 1;
 // A month needs both a prefab and a day inside its inclusive range before anything is spawned.
-if (capsuleSeasonalPrefab[currentSeasonalObject] != null && dateToday.Day >= seasonalDateRanges[currentSeasonalObject, 0] && dateToday.Day <= seasonalDateRanges[currentSeasonalObject, 1])
-capsuleSeasonalObject = ((GameObject) Instantiate(capsuleSeasonalPrefab[currentSeasonalObject], capsuleSeasonalPrefab[currentSeasonalObject].transform.position, Quaternion.identity));
+if (capsuleSeasonalPrefab[monthIndex] != null && dateToday.Day >= seasonalDateRanges[monthIndex, 0] && dateToday.Day <= seasonalDateRanges[monthIndex, 1])
+capsuleSeasonalObject = Instantiate(capsuleSeasonalPrefab[monthIndex], capsuleSeasonalPrefab[monthIndex].transform.position, Quaternion.identity);
 }
 RenderSettings.ambientLight = capsuleAmbience;
-for (int i = 0;((System.Array)characterMaterials).Length > i; ++i)
+for (int i = 0;characterMaterials.Length > i; ++i)
 {
 // The player colour index comes from the save file for the current slot and must be a valid index
 // into playerColours.
@@ -398,19 +398,19 @@ if (isCutscene)
 nearDist = cutsceneNearDist;
 landProp.transform.rotation = Quaternion.identity;
 landProp.transform.localPosition = (Vector3.forward * UnityEngine.Random.Range(nearDist, landscapeFarDist));
-landProp.transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
+landProp.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
 if (currentWeather != PlanetWeather.Snow)
 {
-landProp.transform.Rotate(Vector3.forward * ((float) UnityEngine.Random.Range(-35, 35)));
-landProp.transform.Rotate(Vector3.left * ((float) UnityEngine.Random.Range(-35, 35)));
-landProp.transform.Rotate(Vector3.left * ((float) UnityEngine.Random.Range(0, 2)) * 180);
+landProp.transform.Rotate(Vector3.forward * UnityEngine.Random.Range(-35, 35));
+landProp.transform.Rotate(Vector3.left * UnityEngine.Random.Range(-35, 35));
+landProp.transform.Rotate(Vector3.left * UnityEngine.Random.Range(0, 2) * 180);
 }
 // Scale uses the rock size from the last GenerateSurface call and shrinks or grows with distance
 // through the falloff curve.
 landProp.transform.localScale = new Vector3(1f, 1f, 1f) * RockScaleModifier(lastRockSize, landProp.transform.localPosition.magnitude);
 // Rotating the root before attaching means the prop keeps its world pose now, but moves with the
 // root when the root is reset below.
-transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
+transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
 landProp.transform.parent = transform;
 }
 }
@@ -427,7 +427,7 @@ continue;
 }
 landProp.SetActive(true);
 landProp.transform.parent = null;
-transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
+transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
 landProp.transform.parent = transform;
 }
 
@@ -441,7 +441,7 @@ for (;i < landscapeProps.length; ++i)
 GameObject landProp = (GameObject) landscapeProps[i];
 // Large props that ended up within 30 units of the origin are hidden rather than removed. The next
 // shuffle reactivates them.
-if (((double) landProp.transform.position.magnitude) < 30)
+if (landProp.transform.position.magnitude < 30)
 landProp.SetActive(false);
 }
 
@@ -452,15 +452,15 @@ for (;i < landscapePropsSmall.length; ++i)
 {
 GameObject landProp = (GameObject) landscapePropsSmall[i];
 // Small props inside the box -25 < z < 0 and -10 < x < 10 are hidden.
-if (((double) landProp.transform.position.z) < 0)
-if (((double) landProp.transform.position.z) > -25)
-if (((double) landProp.transform.position.x) < 10)
-if (((double) landProp.transform.position.x) > -10)
+if (landProp.transform.position.z < 0)
+if (landProp.transform.position.z > -25)
+if (landProp.transform.position.x < 10)
+if (landProp.transform.position.x > -10)
 landProp.SetActive(false);
 }
 
 }
-if ((bool) skyElement)
+if (skyElement)
 skyElement.transform.RotateAround(Vector3.zero, Vector3.up, UnityEngine.Random.Range(0f, 360f));
 float skyRotation = UnityEngine.Random.Range(0f, 360f);
 // Each horizon layer gets an extra random yaw on top of its current one, so shuffles build on each
@@ -470,8 +470,8 @@ skyRotation = UnityEngine.Random.Range(0f, 360f);
 HorizonHighObject.transform.Rotate(Vector3.up, skyRotation);
 if (currentWeather == PlanetWeather.Wind)
 {
-float weatherSpeed = UnityEngine.Random.Range(0, 360);
-weatherObject.transform.RotateAround(Vector3.zero, Vector3.up, weatherSpeed);
+float weatherAngle = UnityEngine.Random.Range(0, 360);
+weatherObject.transform.RotateAround(Vector3.zero, Vector3.up, weatherAngle);
 }
 }
 /// <summary>
@@ -489,7 +489,7 @@ if (currentEnvironment == 2)
 if (shuffle)
 if (isCutscene)
 {
-Destroy((UnityEngine.Object) handHandler);
+Destroy(handHandler);
 ((surfaceScript) floor.GetComponent(typeof(surfaceScript))).SetupSurface(true);
 ShuffleSurface(true);
 }
@@ -522,7 +522,7 @@ InstantiateHandHandler();
 StartCoroutine(((handHandleScript) handHandler.GetComponent(typeof(handHandleScript))).DrawHose());
 }
 else
-Destroy((UnityEngine.Object) handHandler);
+Destroy(handHandler);
 currentEnvironment = 2;
 ((cameraOrbit) cameraObject.GetComponent(typeof(cameraOrbit))).autoAim = true;
 DestroyCapsule();
@@ -530,7 +530,7 @@ DestroyMuseum();
 cameraObject.GetComponent<Camera>().backgroundColor = skyColour;
 {
 int i = 0;
-for (;i < ((System.Array)additionalCameraObjects).Length; ++i)
+for (;i < additionalCameraObjects.Length; ++i)
 additionalCameraObjects[i].GetComponent<Camera>().backgroundColor = skyColour;
 }
 float colourGrayscale = skyColour.grayscale;
@@ -543,7 +543,7 @@ RenderSettings.fog = true;
 RenderSettings.fogColor = skyColour;
 {
 int i = 0;
-for (;i < ((System.Array)rockMaterials).Length; ++i)
+for (;i < rockMaterials.Length; ++i)
 {
 rockMaterials[i].color = floorColour;
 rockMaterials[i].SetColor("_RimColor", skyColour);
@@ -561,7 +561,7 @@ rockMaterials[i].SetFloat("_SnowStrength", 1);
 }
 {
 int i = 0;
-for (;i < ((System.Array)snowRockMaterials).Length; ++i)
+for (;i < snowRockMaterials.Length; ++i)
 {
 snowRockMaterials[i].color = floorColour;
 snowRockMaterials[i].SetColor("_RimColor", skyColour);
@@ -571,12 +571,12 @@ snowRockMaterials[i].SetColor("_RimColor", skyColour);
 stemMaterial.SetColor("_RimColor", skyColour);
 int selectedPlayerColour = 0;
 if (isFreePlay)
-selectedPlayerColour = UnityEngine.Random.Range(0, ((System.Array)((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).playerColours).Length);
+selectedPlayerColour = UnityEngine.Random.Range(0, ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).playerColours.Length);
 else
 selectedPlayerColour = ES2.Load<int>("playerColour" + ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).currentSaveData);
 {
 int i = 0;
-for (;((System.Array)characterMaterials).Length > i; ++i)
+for (;characterMaterials.Length > i; ++i)
 {
 ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).UpdateUIcolors(selectedPlayerColour);
 characterMaterials[i].SetColor("_Color", ((puppeteer) puppeteerObject.GetComponent(typeof(puppeteer))).playerColours[selectedPlayerColour]);
@@ -587,11 +587,11 @@ characterMaterials[i].SetColor("_RimColor", skyColour);
 floorMaterial.color = floorColour;
 {
 int i = 0;
-for (;i < ((System.Array)moonMaterials).Length; ++i)
+for (;i < moonMaterials.Length; ++i)
 moonMaterials[i].color = skyColour * 1.5f;
 }
 skyboxMaterial.color = skyColour;
-floor = ((GameObject) Instantiate(floorPrefab, Vector3.zero, Quaternion.identity));
+floor = Instantiate(floorPrefab, Vector3.zero, Quaternion.identity);
 ((plantScript) plantObject.GetComponent(typeof(plantScript))).surfaceScriptRemote = ((surfaceScript) floor.GetComponent(typeof(surfaceScript)));
 ((surfaceScript) floor.GetComponent(typeof(surfaceScript))).plantObject = plantObject;
 // The floor is parented to the root, but it is created before any root rotation here, so it stays
@@ -601,14 +601,14 @@ floor.transform.parent = transform;
 float nearDist = landscapeNearDist;
 if (isCutscene)
 nearDist = cutsceneNearDist;
-int skyboxSelection = UnityEngine.Random.Range(0, ((System.Array)HorizonLowPrefabs).Length);
+int skyboxSelection = UnityEngine.Random.Range(0, HorizonLowPrefabs.Length);
 float skyRotation = UnityEngine.Random.Range(0f, 360f);
-HorizonLowObject = ((GameObject) Instantiate(HorizonLowPrefabs[skyboxSelection], Vector3.zero, Quaternion.identity));
+HorizonLowObject = Instantiate(HorizonLowPrefabs[skyboxSelection], Vector3.zero, Quaternion.identity);
 HorizonLowObject.transform.Rotate(Vector3.up, skyRotation);
 HorizonLowObject.transform.parent = transform;
-int skyboxSelection2 = UnityEngine.Random.Range(0, ((System.Array)HorizonHighPrefabs).Length);
+int skyboxSelection2 = UnityEngine.Random.Range(0, HorizonHighPrefabs.Length);
 float skyRotation2 = UnityEngine.Random.Range(0f, 360f);
-HorizonHighObject = ((GameObject) Instantiate(HorizonHighPrefabs[skyboxSelection2], Vector3.zero, Quaternion.identity));
+HorizonHighObject = Instantiate(HorizonHighPrefabs[skyboxSelection2], Vector3.zero, Quaternion.identity);
 HorizonHighObject.transform.Rotate(Vector3.up, skyRotation2);
 HorizonHighObject.transform.parent = transform;
 if (!isEarth)
@@ -621,27 +621,27 @@ AudioController.Play("Planet_Amb_Base_0" + whichPlanetAmbience + "_F", new Vecto
 AudioController.Play("Planet_Amb_Base_0" + whichPlanetAmbience + "_L", new Vector3(-2f, 2f, 0f), audioControllerScript.gameObject.transform);
 AudioController.Play("Planet_Amb_Base_0" + whichPlanetAmbience + "_R", new Vector3(2f, 2f, 0f), audioControllerScript.gameObject.transform);
 skyboxMaterial.SetColor("_HorizonColor", atmosphericColor);
-landscapePropCountIndex = UnityEngine.Random.Range(0, ((System.Array)landscapePropCountRanges).Length);
+landscapePropCountIndex = UnityEngine.Random.Range(0, landscapePropCountRanges.Length);
 // The float overload is used, so the count is a fractional value between x and y, and the loop
 // spawns as many whole props as fit below it.
 float landscapePropCount = UnityEngine.Random.Range(landscapePropCountRanges[landscapePropCountIndex].x, landscapePropCountRanges[landscapePropCountIndex].y);
 int spawnIndex = 0;
 for (;spawnIndex < landscapePropCount; ++spawnIndex)
 {
-GameObject landProp = ((GameObject) Instantiate(landscapePropPrefabs[UnityEngine.Random.Range(0, ((System.Array)landscapePropPrefabs).Length)], (Vector3.forward * UnityEngine.Random.Range(nearDist, landscapeFarDist)), Quaternion.identity));
-landProp.transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
+GameObject landProp = Instantiate(landscapePropPrefabs[UnityEngine.Random.Range(0, landscapePropPrefabs.Length)], (Vector3.forward * UnityEngine.Random.Range(nearDist, landscapeFarDist)), Quaternion.identity);
+landProp.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
 if (currentWeather != PlanetWeather.Snow)
 {
-landProp.transform.Rotate(Vector3.forward * ((float) UnityEngine.Random.Range(-35, 35)));
-landProp.transform.Rotate(Vector3.left * ((float) UnityEngine.Random.Range(-35, 35)));
-landProp.transform.Rotate(Vector3.left * ((float) UnityEngine.Random.Range(0, 2)) * 180);
+landProp.transform.Rotate(Vector3.forward * UnityEngine.Random.Range(-35, 35));
+landProp.transform.Rotate(Vector3.left * UnityEngine.Random.Range(-35, 35));
+landProp.transform.Rotate(Vector3.left * UnityEngine.Random.Range(0, 2) * 180);
 }
 landProp.transform.localScale = new Vector3(1f, 1f, 1f) * RockScaleModifier(rockSize, landProp.transform.localPosition.magnitude);
 landProp.transform.parent = transform;
 // Spinning the root after parenting rotates all props attached so far together. Together with the
 // reset below, this spreads them around the origin.
-transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
-landscapeProps.Push((object) landProp);
+transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
+landscapeProps.Push(landProp);
 }
 
 // The int overload excludes closeLandscapePropsMax, so at most one fewer than it is spawned.
@@ -650,19 +650,19 @@ spawnIndex = 0;
 for (;spawnIndex < landscapePropCount; ++spawnIndex)
 if (currentWeather == PlanetWeather.Snow)
 {
-GameObject landProp = ((GameObject) Instantiate(smallSnowMoundPrefabs[UnityEngine.Random.Range(0, ((System.Array)smallSnowMoundPrefabs).Length)], (Vector3.forward * UnityEngine.Random.Range(closeLandscapeNearDist, closeLandscapeFarDist)), Quaternion.identity));
-landProp.transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
+GameObject landProp = Instantiate(smallSnowMoundPrefabs[UnityEngine.Random.Range(0, smallSnowMoundPrefabs.Length)], (Vector3.forward * UnityEngine.Random.Range(closeLandscapeNearDist, closeLandscapeFarDist)), Quaternion.identity);
+landProp.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
 landProp.transform.parent = transform;
-transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
-landscapePropsSmall.Push((object) landProp);
+transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
+landscapePropsSmall.Push(landProp);
 }
 else
 {
-GameObject landProp = ((GameObject) Instantiate(closeLandscapePropPrefabs[UnityEngine.Random.Range(0, ((System.Array)closeLandscapePropPrefabs).Length)], (Vector3.forward * UnityEngine.Random.Range(closeLandscapeNearDist, closeLandscapeFarDist)), Quaternion.identity));
-landProp.transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
+GameObject landProp = Instantiate(closeLandscapePropPrefabs[UnityEngine.Random.Range(0, closeLandscapePropPrefabs.Length)], (Vector3.forward * UnityEngine.Random.Range(closeLandscapeNearDist, closeLandscapeFarDist)), Quaternion.identity);
+landProp.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
 landProp.transform.parent = transform;
-transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
-landscapePropsSmall.Push((object) landProp);
+transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
+landscapePropsSmall.Push(landProp);
 }
 
 transform.rotation = Quaternion.identity;
@@ -672,7 +672,7 @@ for (;i < landscapeProps.length; ++i)
 {
 GameObject landProp = (GameObject) landscapeProps[i];
 // Large props that landed within 30 units of the origin are hidden.
-if (((double) landProp.transform.position.magnitude) < 30)
+if (landProp.transform.position.magnitude < 30)
 landProp.SetActive(false);
 }
 
@@ -683,20 +683,20 @@ for (;i < landscapePropsSmall.length; ++i)
 {
 GameObject landProp = (GameObject) landscapePropsSmall[i];
 // Small props in the box -25 < z < 0 and -10 < x < 10 are hidden.
-if (((double) landProp.transform.position.z) < 0)
-if (((double) landProp.transform.position.z) > -25)
-if (((double) landProp.transform.position.x) < 10)
-if (((double) landProp.transform.position.x) > -10)
+if (landProp.transform.position.z < 0)
+if (landProp.transform.position.z > -25)
+if (landProp.transform.position.x < 10)
+if (landProp.transform.position.x > -10)
 landProp.SetActive(false);
 }
 
 }
 // One moon prefab is picked per surface, so all moons match.
-int moonPrefabSelection = UnityEngine.Random.Range(0, ((System.Array)moonPrefabs).Length);
+int moonPrefabSelection = UnityEngine.Random.Range(0, moonPrefabs.Length);
 spawnIndex = 0;
 for (;spawnIndex < moonCount; ++spawnIndex)
 {
-GameObject moon = ((GameObject) Instantiate(moonPrefabs[moonPrefabSelection], (Vector3.forward * (landscapeFarDist + moonDistance)), Quaternion.identity));
+GameObject moon = Instantiate(moonPrefabs[moonPrefabSelection], (Vector3.forward * (landscapeFarDist + moonDistance)), Quaternion.identity);
 float scale = UnityEngine.Random.Range(minMoonSize, maxMoonSize);
 moon.transform.localScale = new Vector3(scale, scale, scale);
 // First swing: the root pitches by 0 to 179 degrees with the moon attached. Resetting the root
@@ -708,22 +708,22 @@ transform.rotation = Quaternion.identity;
 moon.transform.parent = null;
 // Second swing sets the moon's compass direction the same way. The moon ends parented to an
 // unrotated root.
-transform.Rotate(Vector3.up * ((float) UnityEngine.Random.Range(0, 360)));
+transform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 360));
 moon.transform.parent = transform;
 transform.rotation = Quaternion.identity;
-moons.Push((object) moon);
+moons.Push(moon);
 }
 // Ring 0 means clouds. Any other value picks ringPrefabs[ring - 1], so ring must not exceed the
 // ring prefab count.
 if (ring == 0)
 {
-int cloudSelection = UnityEngine.Random.Range(0, ((System.Array)cloudPrefabs).Length);
-skyElement = ((GameObject) Instantiate(cloudPrefabs[cloudSelection], cloudPrefabs[cloudSelection].transform.position, Quaternion.identity));
+int cloudSelection = UnityEngine.Random.Range(0, cloudPrefabs.Length);
+skyElement = Instantiate(cloudPrefabs[cloudSelection], cloudPrefabs[cloudSelection].transform.position, Quaternion.identity);
 skyElement.transform.Rotate(new Vector3(0f, UnityEngine.Random.Range(0f, 360f), 0f));
 }
 else
 {
-skyElement = ((GameObject) Instantiate(ringPrefabs[ring - 1], ringPrefabs[ring - 1].transform.position, Quaternion.identity));
+skyElement = Instantiate(ringPrefabs[ring - 1], ringPrefabs[ring - 1].transform.position, Quaternion.identity);
 skyElement.transform.rotation = Quaternion.identity;
 // The ring tilt is kept within ±60 degrees before a random yaw is applied.
 skyElement.transform.RotateAround(Vector3.zero, Vector3.forward, UnityEngine.Random.Range(-60f, 60f));
@@ -731,7 +731,7 @@ skyElement.transform.RotateAround(Vector3.zero, Vector3.up, UnityEngine.Random.R
 }
 if (currentWeather == PlanetWeather.Snow)
 {
-weatherObject = ((GameObject) Instantiate(snowPrefab, snowPrefab.transform.position, snowPrefab.transform.rotation));
+weatherObject = Instantiate(snowPrefab, snowPrefab.transform.position, snowPrefab.transform.rotation);
 weatherObject.transform.parent = transform;
 float weatherColourIncrement = 0.25f;
 ParticleSystem particles = (ParticleSystem) weatherObject.GetComponent(typeof(ParticleSystem));
@@ -747,9 +747,9 @@ if (currentWeather == PlanetWeather.Wind)
 {
 // An increment of 0 means wind particles use the floor colour unchanged.
 float weatherColourIncrement = 0;
-weatherObject = ((GameObject) Instantiate(windPrefab, windPrefab.transform.position, windPrefab.transform.rotation));
-float weatherSpeed = UnityEngine.Random.Range(0, 360);
-weatherObject.transform.RotateAround(Vector3.zero, Vector3.up, weatherSpeed);
+weatherObject = Instantiate(windPrefab, windPrefab.transform.position, windPrefab.transform.rotation);
+float weatherAngle = UnityEngine.Random.Range(0, 360);
+weatherObject.transform.RotateAround(Vector3.zero, Vector3.up, weatherAngle);
 weatherObject.transform.parent = transform;
 ParticleSystem particles = (ParticleSystem) weatherObject.GetComponent(typeof(ParticleSystem));
 particles.startColor = new Color(floorColour.r + weatherColourIncrement, floorColour.g + weatherColourIncrement, floorColour.b + weatherColourIncrement, 1);
@@ -759,9 +759,9 @@ particles.Play();
 }
 if (currentWeather == PlanetWeather.ShootingStars)
 {
-weatherObject = ((GameObject) Instantiate(shootingStarsPrefab, shootingStarsPrefab.transform.position, shootingStarsPrefab.transform.rotation));
-float weatherSpeed = UnityEngine.Random.Range(0, 360);
-weatherObject.transform.RotateAround(Vector3.zero, Vector3.up, weatherSpeed);
+weatherObject = Instantiate(shootingStarsPrefab, shootingStarsPrefab.transform.position, shootingStarsPrefab.transform.rotation);
+float weatherAngle = UnityEngine.Random.Range(0, 360);
+weatherObject.transform.RotateAround(Vector3.zero, Vector3.up, weatherAngle);
 weatherObject.transform.parent = transform;
 }
 }
@@ -783,7 +783,7 @@ Component[] soundTriggers = floor.GetComponents(typeof(environmentalSoundTrigger
 {
 int i = 0;
 for (;i < soundTriggers.Length; ++i)
-Destroy((UnityEngine.Object) soundTriggers[i]);
+Destroy(soundTriggers[i]);
 }
 }
 }

@@ -30,7 +30,7 @@ public class targetPoint : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        pointTransform = GetComponent<Transform>() as Transform;
+        pointTransform = GetComponent<Transform>();
     }
 
     // Update is called once per frame
@@ -40,15 +40,15 @@ public class targetPoint : MonoBehaviour
         {
             // Scale runs from 1 down to 0; with removeDuration 0.5 and 0.25 s elapsed it is 0.5.
             // Clamp keeps the last frame from going negative.
-            float scaleInt = 1 - removeTimer / removeDuration;
-            scaleInt = Mathf.Clamp01(scaleInt);
-            pointTransform.localScale = new Vector3(scaleInt, scaleInt, scaleInt);
+            float scale = 1 - removeTimer / removeDuration;
+            scale = Mathf.Clamp01(scale);
+            pointTransform.localScale = new Vector3(scale, scale, scale);
             removeTimer += Time.deltaTime;
             // Disabling this behaviour ends the shrink, so the image stays hidden at zero scale
             // rather than being destroyed.
             if (removeTimer >= removeDuration)
             {
-                (GetComponent<UnityEngine.UI.Image>() as UnityEngine.UI.Image).enabled = false;
+                GetComponent<UnityEngine.UI.Image>().enabled = false;
                 this.enabled = false;
             }
         }

@@ -16,7 +16,6 @@ public class toggleSettingsVariable : MonoBehaviour {
 	public GameObject iconObject;
 	// Use this for initialization
 	public virtual void Start () {
-		var trueBool = true;
 		// A missing key is written as enabled, so a first run starts with the sound on.
 		if(ES2.Exists(settingName + "Volume"))
 		{
@@ -27,15 +26,15 @@ public class toggleSettingsVariable : MonoBehaviour {
 			settingEnabled = true;
 		}
 		
-		if(settingEnabled == trueBool)
+		if(settingEnabled)
 		{
 			// 0 dB is full volume and -80 dB is effectively silent in the mixer.
 			Audio.SetFloat(settingName + "Volume",0f);
-			(iconObject.GetComponent<UnityEngine.UI.Image>() as UnityEngine.UI.Image).sprite = tickImage;
+			iconObject.GetComponent<UnityEngine.UI.Image>().sprite = tickImage;
 		}else
 		{
 			Audio.SetFloat(settingName + "Volume",-80f);
-			(iconObject.GetComponent<UnityEngine.UI.Image>() as UnityEngine.UI.Image).sprite = crossImage;			
+			iconObject.GetComponent<UnityEngine.UI.Image>().sprite = crossImage;			
 		}
 		
 
@@ -51,20 +50,18 @@ public class toggleSettingsVariable : MonoBehaviour {
 	/// </summary>
 	public virtual void Press()
 	{
-		var trueBool = true;
-
-		if (settingEnabled == trueBool)
+		if (settingEnabled)
 		{
 			settingEnabled = false;
 			ES2.Save(false,settingName + "Volume");
 			Audio.SetFloat(settingName + "Volume",-80f);
-			(iconObject.GetComponent<UnityEngine.UI.Image>() as UnityEngine.UI.Image).sprite = crossImage;
+			iconObject.GetComponent<UnityEngine.UI.Image>().sprite = crossImage;
 		}else
 		{
 			settingEnabled = true;
 			ES2.Save(true,settingName + "Volume");
 			Audio.SetFloat(settingName + "Volume",0f);
-			(iconObject.GetComponent<UnityEngine.UI.Image>() as UnityEngine.UI.Image).sprite = tickImage;
+			iconObject.GetComponent<UnityEngine.UI.Image>().sprite = tickImage;
 		}
 	}
 }

@@ -29,7 +29,7 @@ public class triggerCutscene : MonoBehaviour
     /// </summary>
     public virtual void Press()
     {
-        var cutsceneScript = cutscenePanelObject.GetComponent<cutsceneHandler>() as cutsceneHandler;
+        var cutsceneScript = cutscenePanelObject.GetComponent<cutsceneHandler>();
         cutscenePanelObject.SetActive(true);
         foreach (Transform child in cutscenePanelObject.transform)
         {
@@ -90,12 +90,12 @@ public class triggerCutscene : MonoBehaviour
         if (isHubPlayButton)
         {
             //check the current level.  if its lvl 1, override the after panel P1
-            var puppeteerScript = puppeteerObject.GetComponent<puppeteer>() as puppeteer;
+            var puppeteerScript = puppeteerObject.GetComponent<puppeteer>();
             // The level key is built per save slot, for example "playerLevel" followed by the slot
             // value.
             var currentSaveData = puppeteerScript.currentSaveData;
-            var lvlNumber = "playerLevel" + currentSaveData;
-            var playerLevel = ES2.Load<int>(lvlNumber);
+            var levelKey = "playerLevel" + currentSaveData;
+            var playerLevel = ES2.Load<int>(levelKey);
             // Level 0 means the tutorial has not been played, so the cutscene leads into the
             // tutorial panel instead of the usual one.
             if (playerLevel == 0)

@@ -209,13 +209,13 @@ public class voHandler : MonoBehaviour
 	if(isCoastClear()) {
 
         //get next part of string and save
-        var countInt = ES2.Load<int>("nextCompleteString");
-        AudioController.Play(completeStrings[countInt], new Vector3(0, 2, 0), transform);
-        ShowSubtitle("complete_" + countInt);
-        countInt++;
-        if (countInt >= completeStrings.Length)
-            countInt = 0;
-        ES2.Save(countInt, "nextCompleteString");
+        var completeInt = ES2.Load<int>("nextCompleteString");
+        AudioController.Play(completeStrings[completeInt], new Vector3(0, 2, 0), transform);
+        ShowSubtitle("complete_" + completeInt);
+        completeInt++;
+        if (completeInt >= completeStrings.Length)
+            completeInt = 0;
+        ES2.Save(completeInt, "nextCompleteString");
 
     }
     }
